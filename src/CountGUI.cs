@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour.
+/// </summary>
+public class CountGUI : MonoBehaviour
+{
+
+	private void Start()
+	{
+	}
+	
+	private void Update()
+	{
+	}
+}

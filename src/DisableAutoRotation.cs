@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Does nothing on wake.
+/// </summary>
+public class DisableAutoRotation : MonoBehaviour {
+	
+	private void Awake() {
+	}
+}

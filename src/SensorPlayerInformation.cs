@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SensorPlayerInformation {
+	public int id;
+	public float value;
+}

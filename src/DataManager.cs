@@ -282,9 +282,9 @@ public class DataManager : MonoBehaviour
             // languages has it as identifier, otherwise "English".
             string systemLanguage = Application.systemLanguage.ToString();
             currentLangIdentifier = "English";
-            foreach (LanguageInformation lang in languages)
+            foreach (LanguageInformation language in languages)
             {
-                if (lang.identifier == systemLanguage)
+                if (language.identifier == systemLanguage)
                 {
                     currentLangIdentifier = systemLanguage;
                     break;

@@ -6,5 +6,6 @@ public enum QualityAppSettings
 	POOR,
 	FAST,
 	AVERAGE,
-	HIGH
+	HIGH,
+	NONE
 }

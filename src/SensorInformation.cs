@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// Static goal for one sensor: the target value and how the player's value is compared with it.
+/// </summary>
 [System.Serializable]
 public class SensorInformation {
 	public SensorType type;
@@ -10,4 +13,5 @@ public class SensorInformation {
 	
 	public string achievementName;
 	public bool achievementDone;
+	public SensorOwner owner;
 }

@@ -4,5 +4,6 @@
 public enum WeaponLevel
 {
 	PRIMARY,
-	SECONDARY
+	SECONDARY,
+	NONE
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of hit the player took.
+/// </summary>
+public enum HurtType
+{
+	HIT
+}

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The one loading screen that lives across scenes: StartSplash loads a scene, and once the new
-/// scene is up splashScreenOver tells the scene's scripts they can start.
+/// The one loading screen that lives across scenes: StartSplash fades out, loads a scene and fades
+/// it in, and splashScreenOver then tells the new scene's scripts they can start.
 /// </summary>
 public class SplashScreen : MonoBehaviour
 {
@@ -14,8 +14,15 @@ public class SplashScreen : MonoBehaviour
 	/// </summary>
 	public string levelToLoad;
 
+	/// <summary>
+	/// Seconds of each fade, out of the old scene and into the new one, in real time.
+	/// </summary>
+	public float fadeDuration = 0.5f;
+
 	private bool isLoading;
+	private bool loadRequested;
 	private bool levelLoaded;
+	private float fade;
 
 	void Awake()
 	{
@@ -26,23 +33,36 @@ public class SplashScreen : MonoBehaviour
 	{
 		levelToLoad = level;
 		isLoading = true;
-		Application.LoadLevel(level);
+		loadRequested = false;
+		levelLoaded = false;
+		fade = 0f;
 	}
 
 	void OnLevelWasLoaded(int level)
 	{
 		levelLoaded = isLoading;
+		fade = 0f;
 	}
 
-	/// <summary>
-	/// The frame after the load, once the new scene's objects are awake and listening.
-	/// </summary>
 	void Update()
 	{
-		if (!levelLoaded)
+		if (!isLoading)
 			return;
-		levelLoaded = false;
+		fade += Time.unscaledDeltaTime;
+		if (!levelLoaded)
+		{
+			// Fades out, then loads; the load itself happens at the end of the frame.
+			if (fade >= fadeDuration && !loadRequested)
+			{
+				loadRequested = true;
+				Application.LoadLevel(levelToLoad);
+			}
+			return;
+		}
+		if (fade < fadeDuration)
+			return;
 		isLoading = false;
+		levelLoaded = false;
 		if (splashScreenOver != null)
 			splashScreenOver();
 	}

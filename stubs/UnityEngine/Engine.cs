@@ -43,6 +43,8 @@ namespace UnityEngine
 		/// <summary>Forgets every object, scene, prefab and clock value (tests start from here).</summary>
 		public static void Reset()
 		{
+			foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList())
+				try { DestroyNow(g); } catch (Exception) { }
 			objects.Clear(); scenes.Clear(); sceneOrder.Clear(); prefabs.Clear(); pendingDestroy.Clear(); pendingAwake.Clear();
 			building = 0; buildingPrefab = false; Errors.Clear(); pendingLevel = null; QuitRequested = false;
 			Time.Reset(); Input.Reset(); GUI.Reset();

@@ -720,8 +720,9 @@ public class InventoryGUIManager : MonoBehaviour
 	private void PlayLastLevel()
 	{
 		// roundIdToKeep 0 means the level starts from its beginning, so its cut scene plays first.
-		this.dataManager.roundIdToKeep = this.dataManager.lastRoundPlayed;
-		this.dataManager.currentLevelId = this.dataManager.lastLevelPlayed;
+		// Nothing played yet (-1) starts the first level from its beginning.
+		this.dataManager.roundIdToKeep = Mathf.Max(0, this.dataManager.lastRoundPlayed);
+		this.dataManager.currentLevelId = Mathf.Max(0, this.dataManager.lastLevelPlayed);
 		if(dataManager.roundIdToKeep == 0) {
 			// The level id is cast directly to a cut-scene identifier, so the two enumerations
 			// must stay in the same order.

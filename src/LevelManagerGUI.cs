@@ -199,9 +199,6 @@ public class LevelManagerGUI : MonoBehaviour {
 		// Clicks arriving during a transition are dropped.
 		if(!animLaunched)
 		{
-			// change menu history
-			currentMenuState=MenuHistoryState.LEVELS;
-			
 			ButtonMessageParameters message=sender.GetComponent<ButtonMessageParameters>() as ButtonMessageParameters;
 			chooseLevel(message.intParam,message.stringParam);
 		}

@@ -1,5 +1,6 @@
 // Scene builders for the menus: main menu with its settings panel, level and round picker, cut scene
 // viewer and credits.
+using System.Linq;
 using UnityEngine;
 using static Build;
 
@@ -8,6 +9,9 @@ public static class Menus
 	public static void Register()
 	{
 		Engine.RegisterScene("MainMenu", MainMenu);
+		Engine.RegisterScene("LevelsPicker", LevelsPicker);
+		Engine.RegisterScene("CutSceneViewer", CutSceneViewer);
+		Engine.RegisterScene("Credits", Credits);
 	}
 
 	static void MainMenu()
@@ -30,8 +34,8 @@ public static class Menus
 			m.newStuffScale = badge.Add<TweenScale>(t => { t.from = Vector3.one; t.to = Vector3.one * 1.2f; t.duration = 0.5f; t.style = UITweener.Style.PingPong; });
 			m.contentRequester = root.Add<PlayHavenContentRequester>(r => r.placement = "main_menu");
 		});
-		Button(root, "Play", root, "playAppTag", "[TEX]-[GUI]-Play", null).Add<RefreshableText>(r => { r.label = Label(r.gameObject, "Play-Label", "[PLAY]"); r.textId = "[PLAY]"; });
-		Button(root, "Shop", root, "goToShop", "[TEX]-[GUI]-Shop", null).Add<RefreshableText>(r => { r.label = Label(r.gameObject, "Shop-Label", "[SHOP]"); r.textId = "[SHOP]"; });
+		TextButton(root, "Play", root, "playAppTag", "[TEX]-[GUI]-Play", "[PLAY]");
+		TextButton(root, "Shop", root, "goToShop", "[TEX]-[GUI]-Shop", "[SHOP]");
 		Button(root, "Settings", root, "displaySettings", "[TEX]-[GUI]-Settings");
 		settings.SetActiveRecursively(false);
 	}
@@ -45,10 +49,10 @@ public static class Menus
 			s.settingsTitle = Label(panel, "Title", "[SETTINGS]");
 			s.settingTextEntry = Label(panel, "HelpText");
 			s.hoverButtonTextColor = Color.yellow;
-			s.modeButton = Button(panel, "Mode", panel, "SelectSettingsOption", 0, null, "[TEX]-[GUI]-TouchMode", "[MODE]");
-			s.qualityButton = Button(panel, "Quality", panel, "SelectSettingsOption", 1, null, "[TEX]-[GUI]-GraphismHD", "[QUALITY]");
-			s.soundButton = Button(panel, "Sound", panel, "SelectSettingsOption", 2, null, "[TEX]-[GUI]-SoundOn", "[SOUND]");
-			s.aboutButton = Button(panel, "About", panel, "SelectSettingsOption", 3, null, "[TEX]-[GUI]-About", "[ABOUT]");
+			s.modeButton = TextButton(panel, "Mode", panel, "SelectSettingsOption", "[TEX]-[GUI]-TouchMode", "[MODE]", 0);
+			s.qualityButton = TextButton(panel, "Quality", panel, "SelectSettingsOption", "[TEX]-[GUI]-GraphismHD", "[QUALITY]", 1);
+			s.soundButton = TextButton(panel, "Sound", panel, "SelectSettingsOption", "[TEX]-[GUI]-SoundOn", "[SOUND]", 2);
+			s.aboutButton = TextButton(panel, "About", panel, "SelectSettingsOption", "[TEX]-[GUI]-About", "[ABOUT]", 3);
 			s.languageButtons = new[]
 			{
 				Button(panel, "Flag-English", panel, "onChangeLanguage", 0, "English", "[TEX]-[GUI]-Flag-English"),
@@ -56,9 +60,146 @@ public static class Menus
 			};
 			s.currentJoystick = Object.FindObjectOfType(typeof(EasyJoystick)) as EasyJoystick;
 		});
-		Button(panel, "Credits", panel, "goToCredits", "[TEX]-[GUI]-Credits").Add<RefreshableText>(r => { r.label = Label(r.gameObject, "Credits-Label", "[CREDITS]"); r.textId = "[CREDITS]"; });
+		TextButton(panel, "Credits", panel, "goToCredits", "[TEX]-[GUI]-Credits", "[CREDITS]");
 		Button(panel, "Close", panel, "closeSettings", "[TEX]-[GUI]-Close");
 		Button(panel, "Quit", panel, "quitGame", "[TEX]-[GUI]-Quit");
 		return panel;
+	}
+
+	/// <summary>Level grid, round picker of the chosen level, achievements screen, score panel and the ways out.</summary>
+	static void LevelsPicker()
+	{
+		GameObject root = Obj("[GUI]LevelsPicker");
+		GameObject levels = Obj("Levels", root);
+		GameObject rounds = Obj("Rounds", root);
+		GameObject achievements = Obj("AchievementsScreen", root);
+		GameObject avatar = Sprite(root, "Avatar", "[TEX]-[GUI]-Avatar").gameObject;
+		GameObject shop = TextButton(root, "Shop", root, "goToShop", "[TEX]-[GUI]-Shop", "[SHOP]");
+		GameObject badge = Sprite(shop, "NewStuff", "[TEX]-[GUI]-NewStuff").gameObject;
+		root.Add<LevelManagerGUI>(g =>
+		{
+			g.levelButtons = Boot.LevelScenes.Select((scene, i) => LevelButton(levels, root, i, scene)).ToArray();
+			g.waveButtons = Enumerable.Range(0, Boot.RoundsPerLevel).Select(i => RoundButton(rounds, root, i)).ToArray();
+			g.arrows = new[] { Sprite(levels, "Arrow-Left", "[TEX]-[GUI]-ArrowLeft"), Sprite(levels, "Arrow-Right", "[TEX]-[GUI]-ArrowRight") };
+			g.scorePanel = Obj("ScorePanel", root).Add<ScorePanelGUI>(p =>
+			{
+				p.globalScorelabel = Label(p.gameObject, "Points");
+				p.globalStarslabel = Label(p.gameObject, "Stars");
+				p.globalGoldlabel = Label(p.gameObject, "Gold");
+			});
+			g.soundWaveOk = Clip("wave-ok");
+			g.levelPicker = levels;
+			g.roundPicker = rounds;
+			g.achievementsScreen = achievements;
+			g.levelsTween = Slide(levels, new Vector2(0f, 0f), new Vector2(-1f, 0f), root, "bgLevelPickerTweenComplete");
+			g.achievementsScreenTween = Slide(achievements, new Vector2(0f, -1f), new Vector2(0f, -0.035f), root, "bgAchievementsTweenComplete");
+			g.avatarTween = avatar.Add<NGUITweenAnimation>(t => { t.tweenType = NGUITweenAnimationType.STRETCH; t.stretchFrom = new Vector3(0.5f, 0.5f, 1f); t.stretchTo = Vector3.one; t.time = 0.5f; t.startAutomatically = false; });
+			g.newStuffToBuy = Label(badge, "NewStuffCount");
+			g.newStuffScale = badge.Add<TweenScale>(t => { t.from = Vector3.one; t.to = Vector3.one * 1.2f; t.duration = 0.5f; t.style = UITweener.Style.PingPong; });
+		});
+		rounds.Add<TweenAlpha>(t => { t.from = 0f; t.to = 1f; t.duration = 1f; t.enabled = false; });
+		AchievementsScreen(achievements);
+		TextButton(root, "Back", root, "back", "[TEX]-[GUI]-Back", "[BACK]");
+		TextButton(root, "Achievements", root, "displayAchievements", "[TEX]-[GUI]-Achievements", "[ACHIEVEMENTS]");
+		TextButton(root, "Inventory", root, "openInventory", "[TEX]-[GUI]-Inventory", "[INVENTORY]");
+		rounds.SetActiveRecursively(false);
+		achievements.SetActiveRecursively(false);
+	}
+
+	/// <summary>A level of the grid: "Level-N" (from 1) hands its level id and scene to chooseLevel.</summary>
+	static LevelInformationButton LevelButton(GameObject parent, GameObject target, int levelId, string scene)
+	{
+		string name = "Level-" + (levelId + 1);
+		GameObject b = Button(parent, name, target, "chooseLevel", levelId, scene);
+		return b.Add<LevelInformationButton>(l =>
+		{
+			l.backgroundSprite = Sprite(b, name + "-Sprite", "[TEX]-[GUI]-LevelLocked");
+			l.levelTitle = Label(b, name + "-Title");
+			l.scoreLabel = Label(b, name + "-Stars");
+			l.starSprite = Sprite(b, name + "-Star", "[TEX]-[GUI]-Star");
+			l.lockedSprite = Sprite(b, name + "-Lock", "[TEX]-[GUI]-Lock");
+			l.newSprite = Sprite(b, name + "-New", "[TEX]-[GUI]-New");
+		});
+	}
+
+	/// <summary>A round of the picker: "Round-N" (from 1) with its number, lock, stars, cleared, new and chosen marks.</summary>
+	static WaveInformationButton RoundButton(GameObject parent, GameObject target, int roundId)
+	{
+		string name = "Round-" + (roundId + 1);
+		GameObject b = Button(parent, name, target, "chooseWave", null, "");
+		b.Add<UIButtonSound>();
+		return b.Add<WaveInformationButton>(w =>
+		{
+			w.waveId = roundId;
+			w.unclearedSpriteName = "[TEX]-[GUI]-StarEmpty";
+			w.stars = Enumerable.Range(1, 3).Select(i => Sprite(b, name + "-Star" + i, "[TEX]-[GUI]-Star")).ToArray();
+			w.lockedSprite = Sprite(b, name + "-Lock", "[TEX]-[GUI]-Lock");
+			w.clearedSprite = Sprite(b, name + "-Cleared", "[TEX]-[GUI]-Cleared");
+			w.selectedSprite = Sprite(b, name + "-Chosen", "[TEX]-[GUI]-Chosen");
+			w.newSprite = Sprite(b, name + "-New", "[TEX]-[GUI]-New");
+		});
+	}
+
+	/// <summary>One entry for each achievement of the AchievementManager, and the share done.</summary>
+	static void AchievementsScreen(GameObject screen)
+	{
+		Text(screen, "AchievementsTitle", "[ACHIEVEMENTS]");
+		GameObject grid = Obj("Grid", screen);
+		grid.Add<UIGrid>();
+		int count = AchievementManager.GetInstance().achievementsStaticData.Length;
+		screen.Add<AchievementManagerGUI>(a =>
+		{
+			a.achievementPercentageLabel = Label(screen, "AchievementsDone");
+			a.achievementList = Enumerable.Range(1, count).Select(i =>
+			{
+				GameObject e = Obj("Achievement-" + i, grid);
+				Sprite(e, "Achievement-" + i + "-Icon", "[TEX]-[GUI]-AchievementIconLocked");
+				return e.Add<AchievementElement>(x => { x.title = Label(e, "Achievement-" + i + "-Title"); x.subTitle = Label(e, "Achievement-" + i + "-Legend"); });
+			}).ToArray();
+		});
+	}
+
+	/// <summary>The level's cut scene: pictures with their captions drawn by OnGUI, a skip button, then the level.</summary>
+	static void CutSceneViewer()
+	{
+		Obj("CutSceneViewer").Add<CutSceneViewer>(c => { c.customSkin = new GUISkin(); c.blackPixel = Texture("black-pixel"); });
+	}
+
+	/// <summary>Credits that scroll up; the ad service on the scene for the ad shown after the last level.</summary>
+	static void Credits()
+	{
+		GameObject root = Obj("[GUI]Credits");
+		GameObject content = Obj("CreditsContent", root);
+		content.transform.localPosition = new Vector3(0f, -400f, 0f);
+		string[] lines = { "[CREDITS]", "[CREDITS_CODE]", "[CREDITS_ART]", "[CREDITS_SOUND]", "[CREDITS_THANKS]" };
+		for (int i = 0; i < lines.Length; i++)
+		{
+			GameObject line = Obj("Credits-" + (i + 1), content);
+			line.transform.localPosition = new Vector3(0f, -100f * i, 0f);
+			line.Add<MeshRenderer>();
+			Text(line, "Credits-" + (i + 1) + "-Label", lines[i]);
+		}
+		root.Add<CreditsManager>(c =>
+		{
+			c.creditsContent = content;
+			c.yToReach = 900f;
+			c.playHavenManager = root.Add<PlayHavenManager>();
+			c.playHavenContentRequester = root.Add<PlayHavenContentRequester>(r => r.placement = "credits");
+		});
+	}
+
+	/// <summary>A button with its sprite and a label showing the key in the current language; an option number when given.</summary>
+	static GameObject TextButton(GameObject parent, string name, GameObject target, string function, string sprite, string key, int option = -1)
+	{
+		GameObject b = option >= 0 ? Button(parent, name, target, function, option, null, sprite) : Button(parent, name, target, function, sprite);
+		Text(b, name + "-Label", key);
+		return b;
+	}
+
+	/// <summary>An anchored panel that slides between two offsets and tells target when it is done.</summary>
+	static NGUITweenAnimation Slide(GameObject panel, Vector2 from, Vector2 to, GameObject target, string done)
+	{
+		UIAnchor anchor = panel.Add<UIAnchor>(a => a.relativeOffset = from);
+		return panel.Add<NGUITweenAnimation>(t => { t.tweenType = NGUITweenAnimationType.ANCHOR; t.anchor = anchor; t.anchorFrom = from; t.anchorTo = to; t.time = 0.5f; t.startAutomatically = false; t.target = target; t.callWhenComplete = done; });
 	}
 }

@@ -100,8 +100,12 @@ namespace UnityEngine
 		}
 		public void SetActiveRecursively(bool state)
 		{
-			SetActive(state);
-			foreach (Transform child in transform.children.ToList()) child.gameObject.SetActiveRecursively(state);
+			// Awake waits until the whole hierarchy is on, so it finds the children active.
+			Engine.Build(() =>
+			{
+				SetActive(state);
+				foreach (Transform child in transform.children.ToList()) child.gameObject.SetActiveRecursively(state);
+			});
 		}
 
 		internal IEnumerable<Behaviour> HierarchyBehaviours()

@@ -105,12 +105,15 @@ public class Host
 
 	string Aim(string name)
 	{
-		GameObject target = Active().FirstOrDefault(g => g.name == name);
+		GameObject target = Active().FirstOrDefault(g => g.name == name) ?? Active().FirstOrDefault(g => g.name == name + "(Clone)");
 		Camera camera = Camera.main;
 		if (target == null) return "nothing named '" + name + "' on screen";
 		if (camera == null) return "there is no camera to aim with";
 		Collider box = target.GetComponent<Collider>();
 		camera.transform.LookAt(box != null ? box.bounds.center : target.transform.position);
+		// The FPS camera sets its rotation from its own look angles each frame: they turn too.
+		vp_FPSCamera look = camera.GetComponent<vp_FPSCamera>();
+		if (look != null) look.SetAngle(camera.transform.eulerAngles.y, camera.transform.eulerAngles.x);
 		return Frames();
 	}
 

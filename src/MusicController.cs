@@ -17,6 +17,13 @@ public class MusicController : MonoBehaviour
 		instance = this;
 	}
 
+	void Start()
+	{
+		AudioSource source = GetComponent<AudioSource>();
+		if (source != null && source.clip != null)
+			source.Play();
+	}
+
 	public void stopSound()
 	{
 		AudioSource source = GetComponent<AudioSource>();

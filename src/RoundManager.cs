@@ -519,10 +519,10 @@ public class RoundManager : MonoBehaviour
                 yield return 0;
             }
         }
-        //////BLOCK SHOOT Buttons
-        reloadButton.enable = false;
-        fireButton.enable = false;
-        currentCameraJoystick.enable = false;
+        //////UNBLOCK SHOOT Buttons
+        reloadButton.enable = true;
+        fireButton.enable = true;
+        currentCameraJoystick.enable = true;
 
         (FindObjectOfType(typeof(AchievementManager)) as AchievementManager).LevelStarted();
         (m_Player.GetComponent<vp_FPSCrosshair>()).enabled = true;

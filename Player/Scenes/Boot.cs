@@ -124,7 +124,7 @@ public static class Boot
 				delayBetweenWaves = 2.5f,
 				probaAtkZombieThrower = 0.1f + 0.01f * r,
 				probaWeaponDrop = new[] { 0.05f, 0.05f },
-				nursesWavePop = Enumerable.Range(0, waves).Select(w => r >= 3 && w == waves - 1 ? 1 : 0).ToArray(),
+				nursesWavePop = Enumerable.Range(0, waves).Select(w => r >= 3 && w == waves - 2 ? 1 : 0).ToArray(),
 				probaSpecialZombiePop = Enumerable.Range(0, waves).Select(w => r >= 2 ? "0.2-0.1" : "0").ToArray(),
 				minAttackCycles = 1,
 				maxAttackCycles = 5 - r / 5,
@@ -132,7 +132,7 @@ public static class Boot
 				{
 					Objective(levelId, r, 0, SensorType.SCORE_REACHED_POINTS, SensorOperandType.SUPERIOR, 50 + 25 * r),
 					Objective(levelId, r, 1, SensorType.MOB_HEADSHOT, SensorOperandType.SUPERIOR, 1 + r / 3),
-					Objective(levelId, r, 2, r % 2 == 0 ? SensorType.NO_HURT : SensorType.SHOOT_ACCURACY, SensorOperandType.SUPERIOR, r % 2 == 0 ? 1 : 0.5f),
+					r % 2 == 0 ? Objective(levelId, r, 2, SensorType.NO_HURT, SensorOperandType.EQUALS, 0) : Objective(levelId, r, 2, SensorType.SHOOT_ACCURACY, SensorOperandType.SUPERIOR, 0.5f),
 				}
 			};
 		}

@@ -1,62 +1,15 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the player avatar's sounds by id on its AudioSource.
+/// Plays the player avatar's sounds by id on its AudioSource, the way a mob plays its own.
 /// </summary>
-public class FxAvatarController : MonoBehaviour
+public class FxAvatarController : MobFxController
 {
-	public ClipAudio[] clipAudios = new ClipAudio[0];
-
-	private AudioSource source;
-
-	/// <summary>
-	/// Finds the AudioSource; called when the avatar is put in the scene.
-	/// </summary>
-	public void Init()
-	{
-		source = GetComponent<AudioSource>();
-	}
-
 	/// <summary>
 	/// Plays the clip with this id. Unless force is set, a sound already playing is not cut.
 	/// </summary>
 	public void playAvatarSound(string clipId, bool force)
 	{
-		if (source == null)
-			Init();
-		if (source == null || (!force && source.isPlaying))
-			return;
-		foreach (ClipAudio clipAudio in clipAudios)
-		{
-			if (clipAudio.clipId == clipId)
-			{
-				source.clip = clipAudio.clip;
-				source.Play();
-				return;
-			}
-		}
-	}
-
-	/// <summary>
-	/// Stops the clip with this id; an empty id stops whatever plays.
-	/// </summary>
-	public void stopSound(string clipId)
-	{
-		if (source == null)
-			Init();
-		if (source == null)
-			return;
-		if (string.IsNullOrEmpty(clipId) || isClip(clipId, source.clip))
-			source.Stop();
-	}
-
-	private bool isClip(string clipId, AudioClip clip)
-	{
-		foreach (ClipAudio clipAudio in clipAudios)
-		{
-			if (clipAudio.clipId == clipId && clipAudio.clip == clip)
-				return true;
-		}
-		return false;
+		playMobSound(clipId, force);
 	}
 }

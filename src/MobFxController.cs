@@ -10,7 +10,8 @@ public class MobFxController : MonoBehaviour
 	private AudioSource source;
 
 	/// <summary>
-	/// Finds the AudioSource; called by the lane when the mob is built and again when it spawns.
+	/// Finds the AudioSource; called by the lane when the mob is built and again when it spawns, and
+	/// by AvatarManager when the avatar is put in the scene.
 	/// </summary>
 	public void Init()
 	{

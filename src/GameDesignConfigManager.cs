@@ -338,13 +338,21 @@ public class GameDesignConfigManager : MonoBehaviour {
 	/// <summary>
 	/// Uses the saved file when there is one; otherwise it takes the inspector values for the
 	/// current level, and it leaves gdValues unchanged when roundId is past the end of that list.
+	/// The designer's fields are filled with the values taken.
 	/// </summary>
 	public GDValues loadRound(int roundId){
 		// The path is built from gdValues.roundId, not from the roundId parameter, so callers
 		// change gdValues.roundId first.
-		if(loadFromStaticData == false && ES2.Exists(DataManager.es2Settings.pcDataPath+"/"+"Level-" + currentLevelId+"/"+"GD-Test-Round-"+gdValues.roundId+".txt")){
+		bool fromFile = loadFromStaticData == false && ES2.Exists(DataManager.es2Settings.pcDataPath+"/"+"Level-" + currentLevelId+"/"+"GD-Test-Round-"+gdValues.roundId+".txt");
+		if(fromFile || staticValues[currentLevelId].roundValues.Length > roundId){
 			Debug.Log(gdValues.roundId);
-			gdValues = GDValues.load(DataManager.es2Settings.pcDataPath+"/"+"Level-" + currentLevelId+"/"+"GD-Test-Round-"+gdValues.roundId+".txt", gdValues.roundId);
+			if(fromFile) {
+				gdValues = GDValues.load(DataManager.es2Settings.pcDataPath+"/"+"Level-" + currentLevelId+"/"+"GD-Test-Round-"+gdValues.roundId+".txt", gdValues.roundId);
+			} else {
+				// changeRound moved the id of the round it left, so the designed round takes its own id back.
+				gdValues = staticValues[currentLevelId].roundValues[roundId];
+				gdValues.roundId = roundId;
+			}
 			
 			currentNbWavesInput = string.Empty + gdValues.nbWavesPerRound;
 			currentNbZombiePerWaveInput = string.Empty + gdValues.nbZombiePerWave;
@@ -392,10 +400,6 @@ public class GameDesignConfigManager : MonoBehaviour {
 					currentSpecialZombieProbaInput[i].probaInputs = string.Empty;
 				}
 			}
-		} else {
-			if(staticValues[currentLevelId].roundValues.Length > roundId) {
-				gdValues = staticValues[currentLevelId].roundValues[roundId];
-			}
 		}
 		return gdValues;
 	}
@@ -406,6 +410,8 @@ public class GameDesignConfigManager : MonoBehaviour {
 				m_Player = FindObjectOfType(typeof(vp_FPSPlayer)) as vp_FPSPlayer;
 				m_camera = FindObjectOfType(typeof(vp_FPSCamera)) as vp_FPSCamera;
 			}
+			// Without a player (menus, cut scenes) Escape is the scene's own and pause stays as it is.
+			if(m_Player == null) return;
 			// Escape switches pause, which frees the cursor and turns off camera control; the
 			// player and camera are looked up again if they were lost when a scene changed.
 			pause = !pause;

@@ -195,8 +195,8 @@ public class LaneController : MonoBehaviour {
 			}
 		} else if ( isNurseLane )  { 
 			// A value of 1 in nursesWavePop adds one nurse for that entry; any other value adds
-			// none.
-			for (int i=0 ; i < roundInfo.gdValuesForTest.nursesWavePop.Length ; i++) { 
+			// none. A round file saved without its waves has none.
+			for (int i=0 ; roundInfo.gdValuesForTest.nursesWavePop != null && i < roundInfo.gdValuesForTest.nursesWavePop.Length ; i++) { 
 				if (roundInfo.gdValuesForTest.nursesWavePop[i] == 1){
 					MobInformation staticMobForPopulation  = staticNurses[Random.Range(0 ,staticNurses.Length)];
 					staticMobForPopulation.Init(roundManager.getRoundInformation());

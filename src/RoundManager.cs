@@ -241,8 +241,8 @@ public class RoundManager : MonoBehaviour
     {
         bool allReached = true;
         // Nurses come only on waves flagged 1 in nursesWavePop. They come once every lane that has
-        // started is at or past this lane's wave index.
-        if ((roundInformation.gdValuesForTest.nursesWavePop.Length > lane.getCurrentLaneWavesInfo().currentWaveIndex)
+        // started is at or past this lane's wave index. A round file saved without its waves has none.
+        if ((roundInformation.gdValuesForTest.nursesWavePop != null && roundInformation.gdValuesForTest.nursesWavePop.Length > lane.getCurrentLaneWavesInfo().currentWaveIndex)
         && (roundInformation.gdValuesForTest.nursesWavePop[lane.getCurrentLaneWavesInfo().currentWaveIndex] == 1)
         && (!alreadyReachedWave.Contains(lane.getCurrentLaneWavesInfo().currentWaveIndex)))
         {

@@ -192,6 +192,7 @@ public class PauseMenuManager : MonoBehaviour {
 	
 	// Go to the shop
 	void goToShop(){
+		Time.timeScale=1;
 		splashScreen.StartSplash("Inventory");
 	}
 }

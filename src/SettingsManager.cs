@@ -345,6 +345,7 @@ public class SettingsManager : MonoBehaviour {
 	{
 		// Clears the flag before the splash starts, so the credits run without the commercial.
 		dataManager.displayCommercialWithCredits=false;
+		Time.timeScale=1;
 		splashScreen.StartSplash("Credits");
 	}
 	

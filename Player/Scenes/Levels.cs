@@ -38,8 +38,7 @@ public static class Levels
 		EasyButton fire = Obj("FireButton", touch).Add<EasyButton>(b => { b.buttonName = "Fire"; b.enable = false; });
 		EasyButton reload = Obj("ReloadButton", touch).Add<EasyButton>(b => { b.buttonName = "Reload"; b.enable = false; });
 		EasyJoystick joystick = Obj("Joystick", touch).Add<EasyJoystick>(j => j.enable = false);
-		// Found by name by the pause menu: the panel stays in place, its content shows when opened.
-		foreach (Transform child in Menus.SettingsPanel(null).transform) child.gameObject.SetActiveRecursively(false);
+		SettingsPanel();
 		Tutorials();
 
 		List<Gun> guns = Guns();
@@ -541,6 +540,22 @@ public static class Levels
 		});
 	}
 
+	/// <summary>
+	/// The settings panel that the pause menu finds by name: it stays active, its content hidden until
+	/// options opens it. The flags wait in a hidden group (the panel's start shows the current one),
+	/// fade in when it opens, then have it keep the current language's flag only.
+	/// </summary>
+	static void SettingsPanel()
+	{
+		GameObject panel = Menus.SettingsPanel(null), flags = Obj("Flags", panel);
+		foreach (GameObject flag in panel.GetComponent<SettingsManager>().languageButtons)
+		{
+			flag.transform.parent = flags.transform;
+			flag.Add<TweenAlpha>(t => { t.from = 0f; t.to = 1f; t.duration = 0.3f; t.eventReceiver = panel; t.callWhenFinished = "enableFlags"; });
+		}
+		foreach (Transform child in panel.transform) child.gameObject.SetActiveRecursively(false);
+	}
+
 	static GameObject PauseMenu()
 	{
 		return Prefab("[GUI]PauseMenu", p => p.Add<PauseMenuManager>(m =>
@@ -568,6 +583,7 @@ public static class Levels
 			Button(g, "GameOver-Retry", g, "retry", "[TEX]-[GUI]-Retry");
 			Button(g, "GameOver-Levels", g, "goToMainMenu", "[TEX]-[GUI]-Levels");
 			Button(g, "GameOver-Shop", g, "goToShop", "[TEX]-[GUI]-Shop");
+			Button(g, "GameOver-Next", g, "nextRound", "[TEX]-[GUI]-Next");
 		}));
 	}
 

@@ -1,7 +1,8 @@
 // Stand-in for NGUI's UITweener: the base of the Tween* components. The tween runs in Update over
-// scaled time from factor 0 to 1 (or back when played in reverse), eased by method, once, looped or
-// ping-ponged by style. When a "once" tween reaches an end it sends callWhenFinished to
-// eventReceiver and turns itself off, unless that call started it again.
+// real time (scaled time when ignoreTimeScale is off) from factor 0 to 1 (or back when played in
+// reverse), eased by method, once, looped or ping-ponged by style. When a "once" tween reaches an
+// end it sends callWhenFinished to eventReceiver and turns itself off, unless that call started it
+// again.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -15,6 +16,8 @@ public abstract class UITweener : MonoBehaviour
 	public float duration = 1f;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
+	/// <summary>As NGUI: on by default, so tweens run while the game is paused (Time.timeScale 0).</summary>
+	public bool ignoreTimeScale = true;
 
 	float factorValue;
 	float direction = 1f;
@@ -28,15 +31,16 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
+		float now = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
 		if (!started)
 		{
 			started = true;
-			startTime = Time.time + delay;
+			startTime = now + delay;
 		}
-		if (Time.time < startTime)
+		if (now < startTime)
 			return;
 
-		factorValue += (duration > 0f ? Time.deltaTime / duration : 1f) * direction;
+		factorValue += (duration > 0f ? (ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime) / duration : 1f) * direction;
 
 		if (style == Style.Loop)
 		{

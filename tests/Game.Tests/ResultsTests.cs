@@ -10,34 +10,16 @@ public class ResultsTests
 {
 	static DataManager Data { get { return DataManager.GetInstance(); } }
 	static PlayerStatusManager Player { get { return UnityEngine.Object.FindObjectOfType<PlayerStatusManager>(); } }
-	static bool RoundOver() { return UnityEngine.Object.FindObjectOfType<ScoreGUIManager>() != null; }
 
 	static string Run(Host host, params string[] commands)
 	{
 		return string.Join("\n", commands.Select(host.Execute).Where(o => o.Length > 0));
 	}
 
-	static string Label(string screen, string name)
-	{
-		return screen.Split('\n').FirstOrDefault(l => l.StartsWith("label " + name + ": "))?.Substring(name.Length + 8);
-	}
-
-	/// <summary>From the main menu into the first round of the hospital, through its intro, until the start cube is shot.</summary>
-	static Host ToRound(string save = null, Action before = null)
-	{
-		Host host = Play.ToMainMenu(save);
-		UnityEngine.Random.seed = 6;
-		before?.Invoke();
-		Data.currentLevelId = 0;
-		Data.roundIdToKeep = 0;
-		Run(host, "load [LEVEL]-Hospital", "tap", "wait 1", "tap", "wait 3.5", "aim CubeToStart", "fire");
-		return host;
-	}
-
 	/// <summary>Kills each mob (by the head when it can) as it comes within 10 units, until the round is over.</summary>
 	static void ClearRound(Host host)
 	{
-		for (int i = 0; i < 360 && !RoundOver(); i++)
+		for (int i = 0; i < 360 && !Play.RoundOver(); i++)
 		{
 			foreach (AI ai in ((AI[])UnityEngine.Object.FindObjectsOfType(typeof(AI))).Where(ai => !ai.getMobStatus().isDead && Vector3.Distance(ai.transform.position, Levels.PlayerPosition) < 10))
 			{
@@ -46,13 +28,13 @@ public class ResultsTests
 			}
 			host.Execute("wait 0.5");
 		}
-		Assert.True(RoundOver());
+		Assert.True(Play.RoundOver());
 	}
 
 	[Fact]
 	public void EscapePausesWithTheObjectivesItsButtonsAskFirstAndEscapeResumes()
 	{
-		Host host = ToRound();
+		Host host = Play.ToRound();
 		Assert.DoesNotContain("Flag-", Host.Show());
 		string screen = Run(host, "key Escape", "show");
 		Assert.Equal(0f, Time.timeScale);
@@ -89,10 +71,10 @@ public class ResultsTests
 	[Fact]
 	public void TheShopOrTheCreditsFromThePauseRunInTime()
 	{
-		Host host = ToRound();
+		Host host = Play.ToRound();
 		Run(host, "key Escape", "click Pause-Shop", "wait 1");
 		Assert.Equal(("Inventory", 1f), (Application.loadedLevelName, Time.timeScale));
-		host = ToRound();
+		host = Play.ToRound();
 		Run(host, "key Escape", "click Pause-Options", "click Credits", "wait 8", "tap", "wait 1");
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
@@ -100,7 +82,7 @@ public class ResultsTests
 	[Fact]
 	public void WhenMobsKillThePlayerTheGameOverScreenComesAndRetryRestartsTheRound()
 	{
-		Host host = ToRound(before: () => Data.getPlayerDataManager().playerData.currentGold = 400);
+		Host host = Play.ToRound(before: () => Data.getPlayerDataManager().playerData.currentGold = 400);
 		StatusInfo status = Player.getCurrentStatusInfo();
 		status.health = 5;
 		for (int i = 0; i < 240 && !status.isDead; i++) host.Execute("wait 0.5");
@@ -135,13 +117,13 @@ public class ResultsTests
 	public void ClearingRoundOneRollsTheResultsSavesThemAndOpensRoundTwoForGood()
 	{
 		string save = Play.FreshSave();
-		Host host = ToRound(save);
+		Host host = Play.ToRound(save: save);
 		Player.setHurt(null, false, true);
 		ClearRound(host);
 		int score = Data.getScoreManager().getCurrentScore(), gold = Data.getScoreManager().getGoldEarned();
 		Assert.True(score >= 12 * 35 && gold > 0);
-		Assert.Null(Label(host.Execute("show"), "Score-Points"));
-		string rolling = Label(Run(host, "wait 4", "show"), "Score-Points");
+		Assert.Null(Play.Label(host.Execute("show"), "Score-Points"));
+		string rolling = Play.Label(Run(host, "wait 4", "show"), "Score-Points");
 		Assert.InRange(int.Parse(rolling.Split(' ')[0]), 1, score - 1);
 		string screen = Run(host, "wait 7", "show");
 		Assert.Contains("label Score-Title: Round 1-1 cleared!", screen);
@@ -169,7 +151,7 @@ public class ResultsTests
 	[Fact]
 	public void BelowTheBestScoreTheResultsShowItAndNextRoundStartsRoundTwoWithoutTheIntro()
 	{
-		Host host = ToRound(before: () => Data.getPlayerDataForLevel(0).levelRoundScores[0] = 5000);
+		Host host = Play.ToRound(before: () => Data.getPlayerDataForLevel(0).levelRoundScores[0] = 5000);
 		ClearRound(host);
 		string screen = Run(host, "wait 11", "show");
 		Assert.Contains("label Score-Best: Best score / 5000 pts", screen);
@@ -236,7 +218,7 @@ public class ResultsTests
 	[Fact]
 	public void ThePlayerDiesOnceAndLaterHitsChangeNothing()
 	{
-		Host host = ToRound();
+		Host host = Play.ToRound();
 		int deaths = 0;
 		Player.characterKilled += () => deaths++;
 		StatusInfo status = Player.getCurrentStatusInfo();

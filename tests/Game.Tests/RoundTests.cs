@@ -10,27 +10,15 @@ public class RoundTests
 	static DataManager Data { get { return DataManager.GetInstance(); } }
 	static PlayerStatusManager Player { get { return UnityEngine.Object.FindObjectOfType<PlayerStatusManager>(); } }
 
-	/// <summary>Enters the level's round from the main menu (after setting up the game) and plays up to the shot start cube.</summary>
+	/// <summary>Enters the level's round with the round's design changed and the given equipment.</summary>
 	static Host ToRound(int level = 0, int round = 0, Action<GDValues> design = null, WeaponType light = WeaponType.NONE, ArmorType armor = ArmorType.NONE)
 	{
-		Host host = Play.ToMainMenu();
-		UnityEngine.Random.seed = 6;
-		design?.Invoke(Data.getConfigManager().staticValues[level].roundValues[round]);
-		Data.equipNewWeapon(light, WeaponType.NONE);
-		Data.equipNewArmor(armor);
-		Data.currentLevelId = level;
-		Data.roundIdToKeep = round;
-		host.Execute("load " + Boot.LevelScenes[level]);
-		host.Execute("tap");
-		host.Execute("wait 1");
-		host.Execute("tap");
-		host.Execute("wait 1.5");
-		if (UnityEngine.Object.FindObjectOfType<TutoManager>().IsDisplayed())
-			host.Execute("tap");
-		host.Execute("wait 2");
-		host.Execute("aim CubeToStart");
-		host.Execute("fire");
-		return host;
+		return Play.ToRound(level, round, before: () =>
+		{
+			design?.Invoke(Data.getConfigManager().staticValues[level].roundValues[round]);
+			Data.equipNewWeapon(light, WeaponType.NONE);
+			Data.equipNewArmor(armor);
+		});
 	}
 
 	/// <summary>Turns the player to the box, as `aim` does for a name, and fires.</summary>
@@ -74,11 +62,10 @@ public class RoundTests
 		}
 	}
 
-	static bool RoundOver() { return UnityEngine.Object.FindObjectOfType<ScoreGUIManager>() != null; }
 
 	static string Label(Host host, string name)
 	{
-		return host.Execute("show").Split('\n').FirstOrDefault(l => l.StartsWith("label " + name + ": "))?.Substring(name.Length + 8);
+		return Play.Label(host.Execute("show"), name);
 	}
 
 	[Fact]
@@ -89,7 +76,7 @@ public class RoundTests
 		Assert.NotEmpty(WaitForMobs(host, 3));
 		for (int i = 0; i < 40 && Label(host, "Label-Health") == "100/100"; i++) host.Execute("wait 1");
 		Assert.NotEqual("100/100", Label(host, "Label-Health"));
-		for (int i = 0; i < 500 && !RoundOver(); i++)
+		for (int i = 0; i < 500 && !Play.RoundOver(); i++)
 		{
 			if (Label(host, "Label-Ammo").StartsWith("0/"))
 			{
@@ -100,7 +87,7 @@ public class RoundTests
 			if (head == null) host.Execute("wait 1");
 			else Shoot(host, head);
 		}
-		Assert.True(RoundOver());
+		Assert.True(Play.RoundOver());
 		Assert.True(Data.getScoreManager().getCurrentScore() >= 12 * 10);
 		Assert.Equal(Data.getScoreManager().getCurrentScore(), Data.getPlayerDataForLevel(0).levelRoundScores[0]);
 		Assert.Empty(Engine.Errors);
@@ -227,8 +214,8 @@ public class RoundTests
 		KillUntil(host, nurseCame);
 		KillUntil(host, () => nurseCame() && nurses.All(n => n == null));
 		Assert.Equal("100/100", Label(host, "Label-Health"));
-		KillUntil(host, () => nurseCame() && RoundOver());
-		Assert.True(RoundOver());
+		KillUntil(host, () => nurseCame() && Play.RoundOver());
+		Assert.True(Play.RoundOver());
 		Assert.Single(nurses);
 		Assert.Empty(Engine.Errors);
 	}
@@ -245,7 +232,7 @@ public class RoundTests
 		Assert.IsType<AISoldierZombie>(boss);
 		KillUntil(host, RoundOver);
 		Assert.True(boss.getMobStatus().isDead);
-		Assert.True(RoundOver());
+		Assert.True(Play.RoundOver());
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -262,10 +249,10 @@ public class RoundTests
 		}
 		AI last = Near(host, 3);
 		host.Execute("wait 5");
-		Assert.False(RoundOver());
+		Assert.False(Play.RoundOver());
 		last.DamageFromGrenade(1000);
 		host.Execute("wait 2");
-		Assert.True(RoundOver());
+		Assert.True(Play.RoundOver());
 	}
 
 	[Fact]

@@ -38,4 +38,34 @@ public static class Play
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		return host;
 	}
+
+	/// <summary>From the main menu into a level's round (once before has set the game up), through its
+	/// intro, mission screen and any tutorial, until the start cube is shot.</summary>
+	public static Host ToRound(int level = 0, int round = 0, string save = null, Action before = null)
+	{
+		Host host = ToMainMenu(save);
+		UnityEngine.Random.seed = 6;
+		before?.Invoke();
+		DataManager.GetInstance().currentLevelId = level;
+		DataManager.GetInstance().roundIdToKeep = round;
+		foreach (string command in new[] { "load " + global::Boot.LevelScenes[level], "tap", "wait 1", "tap", "wait 1.5" })
+			host.Execute(command);
+		if (UnityEngine.Object.FindObjectOfType<TutoManager>().IsDisplayed())
+			host.Execute("tap");
+		host.Execute("wait 2");
+		host.Execute("aim CubeToStart");
+		host.Execute("fire");
+		return host;
+	}
+
+	/// <summary>Whether the round's results screen is up.</summary>
+	public static bool RoundOver() { return UnityEngine.Object.FindObjectOfType<ScoreGUIManager>() != null; }
+
+	/// <summary>The text of the label named name in what `show` printed; null when it is not there.</summary>
+	public static string Label(string screen, string name)
+	{
+		foreach (string line in screen.Split('\n'))
+			if (line.StartsWith("label " + name + ": ")) return line.Substring(name.Length + 8);
+		return null;
+	}
 }

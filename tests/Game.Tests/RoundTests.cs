@@ -230,7 +230,7 @@ public class RoundTests
 		Assert.All(lanes, l => Assert.True(l.getCurrentLaneWavesInfo().currentDeadBodies >= 8));
 		AI boss = Living().Single(ai => ai.mobType == MobType.BOSS);
 		Assert.IsType<AISoldierZombie>(boss);
-		KillUntil(host, RoundOver);
+		KillUntil(host, Play.RoundOver);
 		Assert.True(boss.getMobStatus().isDead);
 		Assert.True(Play.RoundOver());
 		Assert.Empty(Engine.Errors);

@@ -105,10 +105,13 @@ public class Host
 
 	string Aim(string name)
 	{
-		GameObject target = Active().FirstOrDefault(g => g.name == name) ?? Active().FirstOrDefault(g => g.name == name + "(Clone)");
 		Camera camera = Camera.main;
-		if (target == null) return "nothing named '" + name + "' on screen";
 		if (camera == null) return "there is no camera to aim with";
+		// Of the objects with that name, one that a shot can hit comes first, then the nearest.
+		GameObject target = Active().Where(g => g.name == name || g.name == name + "(Clone)")
+			.OrderByDescending(g => g.GetComponent<Collider>() != null && g.GetComponent<Collider>().enabled)
+			.ThenBy(g => (g.transform.position - camera.transform.position).sqrMagnitude).FirstOrDefault();
+		if (target == null) return "nothing named '" + name + "' on screen";
 		Collider box = target.GetComponent<Collider>();
 		camera.transform.LookAt(box != null ? box.bounds.center : target.transform.position);
 		// The FPS camera sets its rotation from its own look angles each frame: they turn too.

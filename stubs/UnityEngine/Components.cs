@@ -28,19 +28,15 @@ namespace UnityEngine
 		public void Stop() { startedAt = -1f; }
 		public void Pause() { startedAt = -1f; }
 		public bool isPlaying { get { return startedAt >= 0 && (loop || Time.time - startedAt < duration); } }
-		public bool isReadyToPlay { get { return true; } }
 	}
 	public class Material : Object
 	{
 		public Color color = Color.white;
 		public Texture mainTexture;
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
 		[NonSerialized] Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public Material() { }
 		public Material(Material source) { color = source.color; mainTexture = source.mainTexture; }
 		public void SetColor(string property, Color c) { (colors ??= new Dictionary<string, Color>())[property] = c; if (property == "_Color") color = c; }
-		public Color GetColor(string property) { return colors != null && colors.TryGetValue(property, out Color c) ? c : property == "_Color" ? color : Color.white; }
-		public bool HasProperty(string property) { return true; }
 	}
 	public class AudioClip : Object
 	{
@@ -54,9 +50,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material[] sharedMaterials = { new Material() };
 		public Material material { get { return sharedMaterials.Length > 0 ? sharedMaterials[0] : null; } set { sharedMaterials = new[] { value }; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
-		public bool castShadows, receiveShadows;
 		/// <summary>No camera draws here: a renderer is seen when it is on and its object is active.</summary>
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
@@ -74,7 +68,6 @@ namespace UnityEngine
 		bool playing;
 		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = clip != null; time = 0; }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
 		public void PlayOneShot(AudioClip c) { }
@@ -95,8 +88,6 @@ namespace UnityEngine
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
 	public class AnimationClip : Object
 	{
@@ -114,11 +105,7 @@ namespace UnityEngine
 		public int layer;
 		public bool enabled;
 		public WrapMode wrapMode;
-		public AnimationBlendMode blendMode;
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return length > 0 ? time / length : 1f; } set { time = value * length; } }
-		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
 	}
 
 	/// <summary>Legacy animation: named clips with lengths whose states advance with game time.</summary>
@@ -127,7 +114,6 @@ namespace UnityEngine
 		public AnimationClip[] clips = new AnimationClip[0];
 		public AnimationClip clip;
 		public WrapMode wrapMode;
-		public bool playAutomatically = true;
 		[NonSerialized] Dictionary<string, AnimationState> states;
 
 		Dictionary<string, AnimationState> States
@@ -144,13 +130,11 @@ namespace UnityEngine
 		}
 		public AnimationState this[string name] { get { return States.TryGetValue(name, out AnimationState s) ? s : null; } }
 		public IEnumerator GetEnumerator() { return States.Values.ToList().GetEnumerator(); }
-		public int GetClipCount() { return States.Count; }
 		public AnimationClip GetClip(string name) { return this[name]?.clip; }
 		public void AddClip(AnimationClip c, string name)
 		{
 			States[name] = new AnimationState { clip = c, name = name, wrapMode = c.wrapMode };
 		}
-		public void RemoveClip(string name) { States.Remove(name); }
 		public bool isPlaying { get { return States.Values.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
@@ -172,14 +156,8 @@ namespace UnityEngine
 		public void Blend(string name) { Blend(name, 1f, 0.3f); }
 		public void Blend(string name, float targetWeight) { Blend(name, targetWeight, 0.3f); }
 		public void Blend(string name, float targetWeight, float fadeLength) { AnimationState s = this[name]; if (s != null) { s.enabled = true; s.weight = targetWeight; } }
-		public AnimationState PlayQueued(string name) { Play(name); return this[name]; }
-		public AnimationState PlayQueued(string name, QueueMode mode) { Play(name); return this[name]; }
-		public AnimationState CrossFadeQueued(string name) { Play(name); return this[name]; }
-		public AnimationState CrossFadeQueued(string name, float fade, QueueMode mode) { Play(name); return this[name]; }
 		public void Stop() { foreach (AnimationState s in States.Values) { s.enabled = false; s.time = 0; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
-		public void Rewind() { foreach (AnimationState s in States.Values) s.time = 0; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0; }
 		public void Sample() { }
 
 		void IEngineUpdate.EngineUpdate(float dt)
@@ -202,12 +180,9 @@ namespace UnityEngine
 		public float fieldOfView = 60f, depth, nearClipPlane = 0.3f, farClipPlane = 1000f;
 		public int cullingMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public Color backgroundColor = Color.black;
 		public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
 		public static Camera main { get { return Engine.FindObjects(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.enabled && c.tag == "MainCamera"); } }
 		public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, transform.forward); }
-		public Ray ViewportPointToRay(Vector3 p) { return new Ray(transform.position, transform.forward); }
-		public Vector3 WorldToScreenPoint(Vector3 p) { return new Vector3(Screen.width / 2f, Screen.height / 2f, (p - transform.position).magnitude); }
 	}
 
 	public class Collider : Component
@@ -221,11 +196,6 @@ namespace UnityEngine
 		public Rigidbody attachedRigidbody { get { for (Transform t = transform; t != null; t = t.parent) { Rigidbody r = t.GetComponent<Rigidbody>(); if (r != null) return r; } return null; } }
 	}
 	public class BoxCollider : Collider { }
-	public class SphereCollider : Collider
-	{
-		public float radius = 0.5f;
-		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.one * radius * 2f * transform.lossyScale.x); } }
-	}
 	public class CapsuleCollider : Collider
 	{
 		public float radius = 0.5f, height = 2f;
@@ -238,7 +208,6 @@ namespace UnityEngine
 		public Vector3 velocity { get; private set; }
 		public bool isGrounded { get { return true; } }
 		public CollisionFlags Move(Vector3 motion) { transform.position += motion; velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero; return CollisionFlags.None; }
-		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime); return true; }
 	}
 	public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
@@ -251,7 +220,6 @@ namespace UnityEngine
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
@@ -260,7 +228,6 @@ namespace UnityEngine
 			else if (mode == ForceMode.Acceleration) velocity += f * Time.deltaTime;
 			else velocity += f / mass * Time.deltaTime;
 		}
-		public void Sleep() { velocity = Vector3.zero; }
 		void IEngineUpdate.EngineUpdate(float dt)
 		{
 			if (isKinematic || dt <= 0) return;
@@ -275,12 +242,10 @@ namespace UnityEngine
 		public float duration = 1f, startDelay;
 		float startedAt = -1f;
 		public bool isPlaying { get { return startedAt >= 0 && (loop || Time.time - startedAt < duration); } }
-		public bool isStopped { get { return !isPlaying; } }
 		public void Play() { startedAt = Time.time; }
 		public void Play(bool withChildren) { Play(); }
 		public void Stop() { startedAt = -1f; }
 		public void Clear() { }
-		public void Emit(int count) { }
 	}
 
 	public class GUITexture : Behaviour
@@ -315,15 +280,11 @@ namespace UnityEngine
 		public int value;
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
-		public static int NameToLayer(string name) { return -1; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 }

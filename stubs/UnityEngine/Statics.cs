@@ -15,8 +15,6 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
-		public static float fixedDeltaTime { get { return Engine.FrameStep; } }
-		public static int frameCount { get; private set; }
 		public static float timeScale = 1f;
 		internal static void Advance(float step)
 		{
@@ -24,9 +22,8 @@ namespace UnityEngine
 			deltaTime = step * timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += step;
-			frameCount++;
 		}
-		internal static void Reset() { time = 0; deltaTime = 0; realtimeSinceStartup = 0; frameCount = 0; timeScale = 1f; }
+		internal static void Reset() { time = 0; deltaTime = 0; realtimeSinceStartup = 0; timeScale = 1f; }
 	}
 
 	public static class Input
@@ -43,14 +40,10 @@ namespace UnityEngine
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButton(int button) { return held.Contains(KeyCode.Mouse0 + button); }
 		public static bool anyKeyDown { get { return down.Count > 0; } }
-		public static bool anyKey { get { return held.Count > 0; } }
 		public static float GetAxisRaw(string name) { return axes.TryGetValue(name, out float v) ? v : 0f; }
-		public static float GetAxis(string name) { return GetAxisRaw(name); }
 		internal static Event CurrentEvent()
 		{
 			foreach (KeyCode k in up) return new Event { type = k >= KeyCode.Mouse0 ? EventType.MouseUp : EventType.KeyUp, keyCode = k };
@@ -81,11 +74,8 @@ namespace UnityEngine
 		public static int height = 768;
 		public static bool lockCursor;
 		public static int sleepTimeout;
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
 	}
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
+	public static class SleepTimeout { public const int NeverSleep = -1; }
 
 	public static class Application
 	{
@@ -93,7 +83,6 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; } = -1;
 		public static bool isPlaying { get { return true; } }
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
-		public static RuntimePlatform platform = RuntimePlatform.Android;
 		static string dataPath;
 		/// <summary>Where PlayerPrefs and saves live: GAME_SAVE_DIR, else a folder in the user's local data.</summary>
 		public static string persistentDataPath
@@ -107,7 +96,6 @@ namespace UnityEngine
 		public static void Quit() { Engine.QuitRequested = true; Engine.Report("[quit]"); }
 	}
 	public enum SystemLanguage { English, French, German, Spanish, Italian, Unknown }
-	public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android, WindowsPlayer, OSXPlayer, LinuxPlayer }
 
 	public static class Resources
 	{
@@ -130,7 +118,6 @@ namespace UnityEngine
 	{
 		public readonly string text;
 		public TextAsset(string text) { this.text = text; }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(text); } }
 	}
 
 	public static class PlayerPrefs
@@ -176,7 +163,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Application.persistentDataPath);
@@ -188,23 +174,18 @@ namespace UnityEngine
 	{
 		/// <summary>Where log lines go; nowhere unless the host sets it.</summary>
 		public static Action<string> Output;
-		public static bool isDebugBuild { get { return false; } }
 		public static void Log(object message) { Output?.Invoke(message?.ToString()); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Output?.Invoke("warning: " + message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Output?.Invoke("error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 
 	public static class SystemInfo
 	{
 		/// <summary>Host: whether the device has a gyroscope.</summary>
 		public static bool supportsGyroscope = true;
-		public static string deviceModel = "console";
-		public static string deviceUniqueIdentifier = "console-device";
 	}
 
 	public static class QualitySettings

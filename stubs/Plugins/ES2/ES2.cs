@@ -120,7 +120,6 @@ public static class ES2
 public class ES2Settings
 {
 	public bool encrypt = false;
-	public string encryptionPassword = string.Empty;
 	public string pcDataPath = string.Empty;
 	public ES2.SaveLocation saveLocation = ES2.SaveLocation.File;
 }

@@ -25,8 +25,6 @@ public class UIImageButton : MonoBehaviour
 {
 	public UISprite target;
 	public string normalSprite;
-	public string hoverSprite;
-	public string pressedSprite;
 }
 
 public class UIButtonSound : MonoBehaviour

@@ -26,8 +26,6 @@ public abstract class UITweener : MonoBehaviour
 
 	/// <summary>Where the tween is, from 0 (from) to 1 (to).</summary>
 	public float factor { get { return factorValue; } }
-	/// <summary>1 when playing forward, -1 when playing in reverse.</summary>
-	public float playDirection { get { return direction; } }
 
 	void Update()
 	{

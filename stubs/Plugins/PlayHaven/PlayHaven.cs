@@ -13,8 +13,6 @@ namespace PlayHaven
 
 	public class Error
 	{
-		public int code;
-		public string description;
 	}
 }
 

@@ -22,8 +22,6 @@ public static class Sensor
 		return true;
 	}
 
-	public static void Deactivate(Type type) { active.Remove(type); }
-	public static bool IsActive(Type type) { return active.Contains(type); }
 
 	/// <summary>The sensor's last values; zero unless it is on and the host gave some.</summary>
 	public static Vector3 GetValues(Type type)

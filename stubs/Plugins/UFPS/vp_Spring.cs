@@ -32,7 +32,6 @@ public class vp_Spring
 		RestState = State;
 	}
 
-	public Vector3 Velocity { get { return velocity; } }
 
 	/// <summary>One step: the pull towards rest is added to the velocity, damped, and moves the state.</summary>
 	public void FixedUpdate()

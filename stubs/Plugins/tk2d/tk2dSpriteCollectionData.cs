@@ -3,6 +3,4 @@
 using UnityEngine;
 
 public class tk2dSpriteCollectionData : MonoBehaviour
-{
-	public string spriteCollectionName = string.Empty;
-}
+{}

@@ -3,4 +3,5 @@
 using UnityEngine;
 
 public class tk2dSpriteCollectionData : MonoBehaviour
-{}
+{
+}

@@ -81,12 +81,7 @@ public static class Menus
 			g.levelButtons = Boot.LevelScenes.Select((scene, i) => LevelButton(levels, root, i, scene)).ToArray();
 			g.waveButtons = Enumerable.Range(0, Boot.RoundsPerLevel).Select(i => RoundButton(rounds, root, i)).ToArray();
 			g.arrows = new[] { Sprite(levels, "Arrow-Left", "[TEX]-[GUI]-ArrowLeft"), Sprite(levels, "Arrow-Right", "[TEX]-[GUI]-ArrowRight") };
-			g.scorePanel = Obj("ScorePanel", root).Add<ScorePanelGUI>(p =>
-			{
-				p.globalScorelabel = Label(p.gameObject, "Points");
-				p.globalStarslabel = Label(p.gameObject, "Stars");
-				p.globalGoldlabel = Label(p.gameObject, "Gold");
-			});
+			g.scorePanel = ScorePanel(root);
 			g.soundWaveOk = Clip("wave-ok");
 			g.levelPicker = levels;
 			g.roundPicker = rounds;
@@ -146,13 +141,31 @@ public static class Menus
 		Text(screen, "AchievementsTitle", "[ACHIEVEMENTS]");
 		GameObject grid = Obj("Grid", screen);
 		grid.Add<UIGrid>();
+		AchievementList(screen, grid, "AchievementsDone");
+	}
+
+	/// <summary>The player's points, stars and gold, as the level picker and the shop show them.</summary>
+	public static ScorePanelGUI ScorePanel(GameObject parent)
+	{
+		return Obj("ScorePanel", parent).Add<ScorePanelGUI>(p =>
+		{
+			p.globalScorelabel = Label(p.gameObject, "Points");
+			p.globalStarslabel = Label(p.gameObject, "Stars");
+			p.globalGoldlabel = Label(p.gameObject, "Gold");
+		});
+	}
+
+	/// <summary>The list of a screen (level picker, shop): an entry under parent for each achievement of the
+	/// AchievementManager, and the share done in the label of that name.</summary>
+	public static void AchievementList(GameObject screen, GameObject parent, string percentageLabel)
+	{
 		int count = AchievementManager.GetInstance().achievementsStaticData.Length;
 		screen.Add<AchievementManagerGUI>(a =>
 		{
-			a.achievementPercentageLabel = Label(screen, "AchievementsDone");
+			a.achievementPercentageLabel = Label(screen, percentageLabel);
 			a.achievementList = Enumerable.Range(1, count).Select(i =>
 			{
-				GameObject e = Obj("Achievement-" + i, grid);
+				GameObject e = Obj("Achievement-" + i, parent);
 				Sprite(e, "Achievement-" + i + "-Icon", "[TEX]-[GUI]-AchievementIconLocked");
 				return e.Add<AchievementElement>(x => { x.title = Label(e, "Achievement-" + i + "-Title"); x.subTitle = Label(e, "Achievement-" + i + "-Legend"); });
 			}).ToArray();

@@ -182,13 +182,7 @@ public static class ShopScenes
 		shop.buyButton = Button(root, "Buy", root, "Buy", "[TEX]-[GUI]-BuyButton");
 		shop.confirmBox = ConfirmBox(root, root, false);
 
-		GameObject score = Obj("ScorePanel", root);
-		shop.scorePanel = score.Add<ScorePanelGUI>(s =>
-		{
-			s.globalScorelabel = Label(score, "Score");
-			s.globalStarslabel = Label(score, "Stars");
-			s.globalGoldlabel = Label(score, "Gold");
-		});
+		shop.scorePanel = Menus.ScorePanel(root);
 		GameObject avatar = Sprite(root, "Avatar", "[TEX]-[GUI]-Avatar").gameObject;
 		shop.avatarTween = avatar.Add<NGUITweenAnimation>(t => { t.tweenType = NGUITweenAnimationType.ANCHOR; t.anchor = avatar.Add<UIAnchor>(); t.time = 0.5f; t.startAutomatically = false; t.anchorFrom = new Vector2(-1, 0); t.anchorTo = Vector2.zero; });
 		Button(root, "Achievements", root, "displayAchievements", "[TEX]-[GUI]-Achievements");
@@ -197,16 +191,7 @@ public static class ShopScenes
 
 		// The achievements panel: one entry per achievement, slid in by displayAchievements and out by back.
 		GameObject panel = Obj("AchievementsPanel", root);
-		int count = DataManager.GetInstance().achievementManager.achievementsStaticData.Length;
-		panel.Add<AchievementManagerGUI>(a =>
-		{
-			a.achievementPercentageLabel = Label(panel, "AchievementsPercentage");
-			a.achievementList = Enumerable.Range(1, count).Select(i =>
-			{
-				GameObject entry = Sprite(panel, "Achievement-" + i, "[TEX]-[GUI]-AchievementIconLocked").gameObject;
-				return entry.Add<AchievementElement>(e => { e.title = Label(entry, "Achievement-" + i + "-Title"); e.subTitle = Label(entry, "Achievement-" + i + "-Text"); });
-			}).ToArray();
-		});
+		Menus.AchievementList(panel, panel, "AchievementsPercentage");
 		shop.achievementsScreen = panel;
 		shop.achievementsScreenTween = panel.Add<NGUITweenAnimation>(t => { t.tweenType = NGUITweenAnimationType.ANCHOR; t.anchor = panel.Add<UIAnchor>(); t.time = 0.5f; t.startAutomatically = false; t.anchorFrom = new Vector2(0, -1); t.anchorTo = new Vector2(0, -0.035f); });
 		Button(panel, "Back", root, "back", "[TEX]-[GUI]-Back");

@@ -210,7 +210,7 @@ public class ShopTests
 		host.Execute("wait 3");
 		screen = host.Execute("show");
 		Assert.Contains("label AchievementsPercentage: 0%", screen);
-		Assert.Contains("label Achievement-8-Text: [868686]Score 10000 points[-]", screen);
+		Assert.Contains("label Achievement-8-Legend: [868686]Score 10000 points[-]", screen);
 		Assert.DoesNotContain("MoneyName", screen);
 		Assert.DoesNotContain("Buy-Sprite", screen);
 		host.Execute("click Back");

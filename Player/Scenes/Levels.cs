@@ -172,7 +172,7 @@ public static class Levels
 			start.position = train.transform.position = At(-40, 0, 16);
 			stop.position = At(-6, 0, 16);
 			end.position = At(40, 0, 16);
-			Animation doors = Obj("Train-Doors", train).Add<Animation>(a => a.clips = new[] { Anim("MetroDoors_open", 1.5f, WrapMode.ClampForever) });
+			Animation doors = Obj("Train-Doors", train).Add<Animation>(a => { a.clips = new[] { Anim("MetroDoors_open", 1.5f, WrapMode.ClampForever) }; a.clip = a.clips[0]; });
 			LaneController metro = Lane("Lane-Metro", 3, round, Path(At(-6, 0, 15), At(-4, 0, 9), At(-1.5f, 0, 4), At(-0.4f, 0, 1.2f), At(0, 0, 0)));
 			metro.isRandomLane = true;
 			metro.throwingForbidden = true;
@@ -187,14 +187,14 @@ public static class Levels
 		boss.bossWaveIndex = 2;
 		lanes.Add(boss);
 
-		// The nurse comes in through a door on the right.
+		// The nurse comes in through a door on the right; the trigger that closes it stands on her path past it.
 		GameObject door = Obj("NurseDoor");
 		door.transform.position = At(8, 0, 6);
 		LaneController nurse = Lane("Lane-Nurse", 5, round, Path(At(8, 0, 6), At(5, 0, 4), At(2, 0, 2), At(0.5f, 0, 1.2f), At(0, 0, 0)));
 		nurse.isNurseLane = true;
 		nurse.staticNurses = round.staticNurses;
 		nurse.doorEvent = door.Add<TweenRotation>(t => { t.enabled = false; t.to = new Vector3(0, 90, 0); t.duration = 0.8f; });
-		nurse.nurseTriggerObject = Obj("NurseDoorTrigger", door).Add<NurseDoorPositionTrigger>();
+		nurse.nurseTriggerObject = Obj("NurseDoorTrigger").Add<NurseDoorPositionTrigger>();
 		nurse.nurseTriggerObject.transform.position = At(5, 0, 4);
 
 		round.lanes = lanes.ToArray();

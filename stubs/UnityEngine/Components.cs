@@ -147,7 +147,9 @@ namespace UnityEngine
 			if (s == null) return false;
 			foreach (AnimationState o in States.Values)
 				if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) o.enabled = false;
-			s.enabled = true; s.time = 0; s.weight = 1f;
+			// A clip already playing is not rewound (the time a caller set stays, as when it plays backwards).
+			if (!s.enabled) s.time = 0;
+			s.enabled = true; s.weight = 1f;
 			return true;
 		}
 		public void CrossFade(string name) { Play(name); }
@@ -169,7 +171,7 @@ namespace UnityEngine
 				s.time += dt * s.speed;
 				WrapMode mode = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
 				if (s.time >= s.length && (mode == WrapMode.Default || mode == WrapMode.Once)) { s.enabled = false; s.time = 0; }
-				else if (mode == WrapMode.ClampForever && s.time > s.length) s.time = s.length;
+				else if (mode == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0f, s.length);
 			}
 		}
 	}

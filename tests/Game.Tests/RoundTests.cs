@@ -170,6 +170,17 @@ public class RoundTests
 	}
 
 	[Fact]
+	public void AShotStillHitsOnceTheHurtHasShakenTheCamera()
+	{
+		Host host = ToRound();
+		Player.setHurt(WaitForMobs(host, 1)[0], false, false);
+		host.Execute("wait 1.5");
+		host.Execute("aim Head");
+		host.Execute("fire");
+		Assert.Equal("35 pts", Label(host, "Label-Score"));
+	}
+
+	[Fact]
 	public void ArmourTakesTheClawsButNotBitesNorThrownObjects()
 	{
 		Host host = ToRound(armor: ArmorType.SAND);
@@ -212,12 +223,28 @@ public class RoundTests
 		System.Collections.Generic.HashSet<AI> nurses = new System.Collections.Generic.HashSet<AI>();
 		Func<bool> nurseCame = () => { nurses.UnionWith(Living().Where(ai => ai.mobType == MobType.NURSE)); return nurses.Count > 0; };
 		KillUntil(host, nurseCame);
+		AI nurse = nurses.Single();
+		KillUntil(host, () => nurse == null || Vector3.Distance(nurse.transform.position, Levels.PlayerPosition) < 3);
+		Assert.NotNull(nurse);
+		Assert.Equal(0f, GameObject.Find("NurseDoor").transform.localEulerAngles.y, 2);
 		KillUntil(host, () => nurseCame() && nurses.All(n => n == null));
 		Assert.Equal("100/100", Label(host, "Label-Health"));
 		KillUntil(host, () => nurseCame() && Play.RoundOver());
 		Assert.True(Play.RoundOver());
 		Assert.Single(nurses);
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void TheMetroTrainOpensItsDoorsAtItsStopAndClosesThemBeforeItLeaves()
+	{
+		Host host = ToRound(2);
+		Transform train = GameObject.Find("Train").transform;
+		AnimationState doors = GameObject.Find("Train-Doors").animation["MetroDoors_open"];
+		bool opened = false;
+		KillUntil(host, () => { opened |= doors.time >= doors.length; return train.position.x > -5.9f; });
+		Assert.True(opened);
+		Assert.Equal(0f, doors.time);
 	}
 
 	[Fact]

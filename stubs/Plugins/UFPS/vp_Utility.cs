@@ -1,14 +1,14 @@
-// Stand-in for UFPS's small helpers: vp_SmoothRandom (smooth noise that drifts over scaled time, used
-// for shakes) and vp_Layer (sets an object's layer).
+// Stand-in for UFPS's small helpers: vp_SmoothRandom (a smooth tremble over scaled time, used for
+// shakes) and vp_Layer (sets an object's layer).
 using UnityEngine;
 
 public static class vp_SmoothRandom
 {
-	/// <summary>A vector whose parts drift smoothly between 0 and 1; speed is how fast.</summary>
+	/// <summary>A vector whose parts tremble smoothly between 0 and 1, about eight times a second at a speed of 1.</summary>
 	public static Vector3 GetVector3(float speed)
 	{
-		float t = Time.time * speed;
-		return new Vector3(Noise(t, 0), Noise(t, 1), Noise(t, 2));
+		float t = Time.time * speed * 50f;
+		return new Vector3(Wave(t, 0), Wave(t, 1), Wave(t, 2));
 	}
 
 	/// <summary>As GetVector3, but each part between -1 and 1, centred on 0.</summary>
@@ -18,25 +18,11 @@ public static class vp_SmoothRandom
 		return new Vector3(v.x * 2f - 1f, v.y * 2f - 1f, v.z * 2f - 1f);
 	}
 
-	// Value noise: random heights at whole numbers, joined by smooth steps.
-	static float Noise(float t, int channel)
+	// Two sine waves whose rates share no period: the tremble never repeats, and it never drifts
+	// to one side, so forces added from it each frame cancel out instead of adding up.
+	static float Wave(float t, int channel)
 	{
-		int i = Mathf.FloorToInt(t);
-		float f = t - i;
-		f = f * f * (3f - 2f * f);
-		float a = Hash(i, channel), b = Hash(i + 1, channel);
-		return a + (b - a) * f;
-	}
-
-	static float Hash(int i, int channel)
-	{
-		unchecked
-		{
-			uint h = (uint)i * 374761393u + (uint)channel * 668265263u;
-			h = (h ^ (h >> 13)) * 1274126177u;
-			h ^= h >> 16;
-			return (h & 0xFFFFFF) / (float)0xFFFFFF;
-		}
+		return 0.5f + 0.25f * (Mathf.Sin(t + channel * 2.1f) + Mathf.Sin(t * 1.618f + channel * 4.2f));
 	}
 }
 

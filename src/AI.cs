@@ -64,9 +64,6 @@ public abstract class AI : MonoBehaviour
 	private GameObject dangerSign;
 	private bool projectileThrown;
 	private bool breakingOffBite;
-	private float clawClipTime, biteClipTime, throwClipTime, walkClipTime;
-	private string walkClipName;
-	private static readonly string[] walkClips = { "walk", "walk01", "walk02", "walk03", "Idle-Scream" };
 
 	public AIStatus getMobStatus()
 	{
@@ -227,50 +224,33 @@ public abstract class AI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stands in for the clips' animation events: the claw hurts the player (armour absorbs it), the
-	/// bite hurts him past his armour, and the throw launches the projectile, each when its clip
-	/// passes its middle; each loop of the walk (or scream) clip ends with AIAnimation.walkEnd.
+	/// Sent by the claw clip's event as the claw strikes: the player is hurt, his armour absorbing it,
+	/// unless the attack was stopped meanwhile.
 	/// </summary>
-	private void Update()
+	private void clawHits()
 	{
-		if (animPool == null || playerStatusManager == null || mobStatus.isDead)
-			return;
-		walkLoopEnds();
-		if (clipPassesMiddle("Attack-Claw", ref clawClipTime) && mobStatus.isAttackingAtMelee && !mobStatus.pauseAttacking && !mobStatus.isHurt && !isPushedBack)
+		if (playerStatusManager != null && !mobStatus.isDead && mobStatus.isAttackingAtMelee && !mobStatus.pauseAttacking && !mobStatus.isHurt && !isPushedBack)
 			playerStatusManager.setHurt(this, false, false);
-		if (clipPassesMiddle("Grab-Bite", ref biteClipTime) && mobStatus.isGrabingPlayer)
+	}
+
+	/// <summary>
+	/// Sent by the bite clip's event as the teeth close: the player is hurt past his armour.
+	/// </summary>
+	private void biteHits()
+	{
+		if (playerStatusManager != null && !mobStatus.isDead && mobStatus.isGrabingPlayer)
 			playerStatusManager.setHurt(this, false, true);
-		if (clipPassesMiddle("Attack-Throw", ref throwClipTime) && isThrowing && aiFxController != null)
-		{
-			projectileThrown = true;
-			aiFxController.AIThrowsProjectile();
-		}
 	}
 
-	private void walkLoopEnds()
+	/// <summary>
+	/// Sent by the throw clip's event as the object leaves the hand: the projectile is launched.
+	/// </summary>
+	private void throwLaunches()
 	{
-		foreach (string clipName in walkClips)
-		{
-			AnimationState state = animPool[clipName];
-			if (state == null || !state.enabled || state.length <= 0f)
-				continue;
-			bool loopEnds = clipName == walkClipName && (int)(state.time / state.length) > (int)(walkClipTime / state.length);
-			walkClipName = clipName;
-			walkClipTime = state.time;
-			if (loopEnds)
-				aiAnim.walkEnd(0);
+		if (mobStatus.isDead || !isThrowing || aiFxController == null)
 			return;
-		}
-		walkClipName = null;
-	}
-
-	private bool clipPassesMiddle(string clipName, ref float lastTime)
-	{
-		AnimationState state = animPool[clipName];
-		float time = state != null && state.enabled ? state.time : 0f;
-		bool passes = state != null && lastTime < state.length * 0.5f && time >= state.length * 0.5f;
-		lastTime = time;
-		return passes;
+		projectileThrown = true;
+		aiFxController.AIThrowsProjectile();
 	}
 
 	/// <summary>

@@ -25,10 +25,11 @@ public class vp_FPSPlayer : MonoBehaviour
 	public bool usedSecondCharger;
 
 	/// <summary>
-	/// The camera's first weapons (by id, from 1) that the player owns at the start; the others are
-	/// owned once a crate gives them.
+	/// The type of each of the camera's weapons, by id from 1, NONE for the starting pistol. At the
+	/// start the player owns the pistol and the light and heavy weapons equipped in the inventory;
+	/// the others once a crate gives them.
 	/// </summary>
-	public int nbStartingWeapons = 1;
+	public WeaponType[] weaponTypes = new WeaponType[0];
 	/// <summary>
 	/// Seconds a reload lasts when the weapon has no "Reload" clip.
 	/// </summary>
@@ -52,8 +53,6 @@ public class vp_FPSPlayer : MonoBehaviour
 	void Awake()
 	{
 		m_Camera = GetComponentInChildren<vp_FPSCamera>();
-		for (int id = 1; id <= nbStartingWeapons; id++)
-			ownedWeapons.Add(id);
 	}
 
 	void OnEnable()
@@ -69,6 +68,13 @@ public class vp_FPSPlayer : MonoBehaviour
 	void Start()
 	{
 		LockCursor = true;
+		DataManager data = DataManager.GetInstance();
+		for (int id = 1; id <= weaponTypes.Length; id++)
+		{
+			WeaponType type = weaponTypes[id - 1];
+			if (type == WeaponType.NONE || type == data.getCurrentLightWeaponType() || type == data.getCurrentHeavyWeaponType())
+				ownedWeapons.Add(id);
+		}
 	}
 
 	void Update()

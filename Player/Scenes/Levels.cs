@@ -1,5 +1,5 @@
-// Scene builder for the three levels of the level data: the avatar (camera with the weapons of the
-// equipped slots, crosshair, gyroscope), the round manager with its lanes, paths and mobs, the touch
+// Scene builder for the three levels of the level data: the avatar (camera with the pistol and the
+// shop's weapons, crosshair, gyroscope), the round manager with its lanes, paths and mobs, the touch
 // controls, the tutorials, the intro sequence, and the prefabs the round instantiates (HUD, loot,
 // mission, shoot-to-start, cube, pause, game over and score screens, FX placeholders).
 using System;
@@ -88,25 +88,16 @@ public static class Levels
 		public int ammo, chargers;
 	}
 
-	/// <summary>The starting pistol, the equipped light and heavy weapons, then the other weapons a crate can give.</summary>
+	/// <summary>The starting pistol, then every shop weapon in the order of WeaponType.</summary>
 	static List<Gun> Guns()
 	{
-		DataManager data = DataManager.GetInstance();
 		List<Gun> guns = new List<Gun> { new Gun { type = WeaponType.NONE, name = "Pistol", icon = "[TEX]-[GUI]-PISTOL", damage = 3, fireRate = 0.3f, ammo = 12, chargers = 1 } };
-		WeaponType[] order = new[] { data.getCurrentLightWeaponType(), data.getCurrentHeavyWeaponType() }
-			.Concat(Enum.GetValues(typeof(WeaponType)).Cast<WeaponType>()).Where(t => t != WeaponType.NONE).Distinct().ToArray();
-		foreach (WeaponType type in order)
+		foreach (WeaponType type in Enum.GetValues(typeof(WeaponType)).Cast<WeaponType>().Where(t => t != WeaponType.NONE))
 		{
-			WeaponShopInfo shop = data.getConfigManager().getWeaponInfo(type);
+			WeaponShopInfo shop = DataManager.GetInstance().getConfigManager().getWeaponInfo(type);
 			guns.Add(new Gun { type = type, name = type.ToString(), icon = shop.iconName, damage = shop.damage, fireRate = 1.5f / shop.speed, ammo = shop.nbRoundAmmo, chargers = shop.nbRound });
 		}
 		return guns;
-	}
-
-	static int OwnedGuns()
-	{
-		DataManager data = DataManager.GetInstance();
-		return 1 + new[] { data.getCurrentLightWeaponType(), data.getCurrentHeavyWeaponType() }.Where(t => t != WeaponType.NONE).Distinct().Count();
 	}
 
 	static GameObject Avatar(List<Gun> guns)
@@ -125,7 +116,7 @@ public static class Levels
 		});
 		player.Add<vp_FPSPlayer>(p =>
 		{
-			p.nbStartingWeapons = OwnedGuns();
+			p.weaponTypes = guns.Select(g => g.type).ToArray();
 			p.grenadeWeaponId = guns.FindIndex(g => g.type == WeaponType.GRENADE) + 1;
 		});
 		player.Add<vp_FPSCrosshair>(c =>
@@ -134,7 +125,6 @@ public static class Levels
 			c.crosshairTextures = guns.Select(g => (Texture)Texture("crosshair-" + g.name)).ToArray();
 			c.crosshairWidthRatio = guns.Select(g => g.type == WeaponType.SHOTGUN || g.type == WeaponType.GRENADE ? 0.08f : 0.05f).ToArray();
 		});
-		player.Add<AnimEventsController>(e => { e.isMob = false; e.avatarSoundFxController = fx; });
 
 		GameObject cam = Obj("FPSCamera", player);
 		cam.tag = "MainCamera";
@@ -146,7 +136,8 @@ public static class Levels
 		{
 			Gun gun = guns[i];
 			GameObject weapon = Obj((i + 1) + "-" + gun.name, Obj("WeaponHolder-" + (i + 1), cam));
-			weapon.Add<Animation>(a => a.clips = new[] { Anim("Idle", 1f, WrapMode.Loop), Anim("Fire", 0.15f), Anim("Reload", 1.2f), Anim("Grabbed", 0.5f) });
+			weapon.Add<Animation>(a => a.clips = new[] { Anim("Idle", 1f, WrapMode.Loop), Anim("Fire", 0.15f), Anim("Reload", 1.2f, WrapMode.Default, Mark(0f, "playSound", "RELOAD")), Anim("Grabbed", 0.5f, WrapMode.Default, Mark(0f, "playSound", "HURT")) });
+			weapon.Add<AnimEventsController>(e => { e.isMob = false; e.avatarSoundFxController = fx; });
 			weapon.Add<vp_FPSWeapon>();
 			weapon.Add<vp_FPSShooter>(s => { s.ProjectileDamage = gun.damage; s.ProjectileFiringRate = gun.fireRate; s.AmmoCount = s.AmmoMaxCount = gun.ammo; });
 		}
@@ -340,28 +331,41 @@ public static class Levels
 		});
 	}
 
+	/// <summary>
+	/// The mob's clips with their events: sounds as the walks, attacks, hurts and deaths start;
+	/// AIAnimation.walkEnd as a walk or scream loop ends; the claw and bite hits and the throw's
+	/// launch halfway through their clips.
+	/// </summary>
 	static AnimationClip[] MobClips(bool nurse, bool mecano, bool helmet)
 	{
+		AnimationClip Sounding(string name, float length, string sound, params AnimationEvent[] more) { return Anim(name, length, WrapMode.Default, more.Prepend(Mark(0f, "playSound", sound)).ToArray()); }
+		AnimationClip Walk(string name, float length) { return Sounding(name, length, "WALK", Mark(length, "walkEnd")); }
 		if (nurse)
-			return new[] { Anim("walk", 1f), Anim("dead", 1.2f), Anim("kiss", 1.5f), Anim("fearStart", 0.5f), Anim("fearLoop", 1f), Anim("fearStop", 0.5f) };
+			return new[] { Walk("walk", 1f), Sounding("dead", 1.2f, "DEATH"), Anim("kiss", 1.5f), Anim("fearStart", 0.5f), Anim("fearLoop", 1f), Anim("fearStop", 0.5f) };
 		List<AnimationClip> clips = new List<AnimationClip>
 		{
-			Anim("walk", 1f), Anim("Idle-Scream", 2f), Anim("Dead01", 1.2f), Anim("Dead02", 1.4f), Anim("Dead-Head", 1f),
-			Anim("Attack-Claw", 0.8f), Anim("Idle", 1f), Anim("Idle-Debile", 1.2f),
-			Anim("Grab-Start", 0.5f), Anim("Grab-Loop", 0.8f), Anim("Grab-Bite", 0.6f), Anim("Grab-End", 0.6f),
+			Walk("walk", 1f), Anim("Idle-Scream", 2f, WrapMode.Default, Mark(2f, "walkEnd")), Sounding("Dead01", 1.2f, "DEATH"), Sounding("Dead02", 1.4f, "DEATH"), Sounding("Dead-Head", 1f, "DEATH"),
+			Sounding("Attack-Claw", 0.8f, "ATTACK", Mark(0.4f, "clawHits")), Anim("Idle", 1f), Anim("Idle-Debile", 1.2f),
+			Anim("Grab-Start", 0.5f), Anim("Grab-Loop", 0.8f), Sounding("Grab-Bite", 0.6f, "ATTACK", Mark(0.3f, "biteHits")), Anim("Grab-End", 0.6f),
 		};
 		if (mecano)
-			clips.Add(Anim("Hurt-Body", 0.6f));
+			clips.Add(Sounding("Hurt-Body", 0.6f, "HURT"));
 		else
-			clips.AddRange(new[] { Anim("walk01", 1f), Anim("walk02", 1.1f), Anim("walk03", 0.9f), Anim("Hurt-Body01", 0.6f), Anim("Hurt-Body02", 0.7f), Anim("Hurt-Larm", 0.8f), Anim("Hurt-Rarm", 0.8f), Anim("Attack-Throw", 1.2f) });
+			clips.AddRange(new[] { Walk("walk01", 1f), Walk("walk02", 1.1f), Walk("walk03", 0.9f), Sounding("Hurt-Body01", 0.6f, "HURT"), Sounding("Hurt-Body02", 0.7f, "HURT"), Sounding("Hurt-Larm", 0.8f, "HURT"), Sounding("Hurt-Rarm", 0.8f, "HURT"), Sounding("Attack-Throw", 1.2f, "ATTACK", Mark(0.6f, "throwLaunches")) });
 		if (helmet)
-			clips.Add(Anim("Hurt-Head", 0.7f));
+			clips.Add(Sounding("Hurt-Head", 0.7f, "HURT"));
 		return clips.ToArray();
 	}
 
-	static AnimationClip Anim(string name, float length, WrapMode wrap = WrapMode.Default)
+	static AnimationClip Anim(string name, float length, WrapMode wrap = WrapMode.Default, params AnimationEvent[] events)
 	{
-		return new AnimationClip(name, length) { wrapMode = wrap };
+		return new AnimationClip(name, length) { wrapMode = wrap, events = events };
+	}
+
+	/// <summary>An animation event: at that time of its clip, the function is sent to the clip's object, with the text if there is one.</summary>
+	static AnimationEvent Mark(float time, string function, string text = null)
+	{
+		return new AnimationEvent { time = time, functionName = function, stringParameter = text };
 	}
 
 	static ClipAudio Sound(string id) { return new ClipAudio { clipId = id, clip = Clip(id.ToLowerInvariant(), 0.5f) }; }

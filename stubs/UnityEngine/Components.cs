@@ -1,5 +1,5 @@
 // Stand-in for Unity's built-in components and assets: renderers, materials, textures, movies, audio,
-// animation (clips with lengths that play over time), cameras, colliders with bounds, rigidbodies,
+// animation (clips with lengths and events that play over time), cameras, colliders with bounds, rigidbodies,
 // particles and the legacy GUITexture/GUIText. No rendering and no sound output.
 using System;
 using System.Collections;
@@ -89,10 +89,19 @@ namespace UnityEngine
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
+	/// <summary>A point of a clip at which its Animation sends functionName to its object, with the string parameter if set, else the int.</summary>
+	public class AnimationEvent
+	{
+		public float time;
+		public string functionName, stringParameter;
+		public int intParameter;
+	}
+
 	public class AnimationClip : Object
 	{
 		public float length;
 		public WrapMode wrapMode;
+		public AnimationEvent[] events = new AnimationEvent[0];
 		public AnimationClip() { }
 		public AnimationClip(string name, float length) { this.name = name; this.length = length; }
 	}
@@ -108,7 +117,7 @@ namespace UnityEngine
 		public float length { get { return clip.length; } }
 	}
 
-	/// <summary>Legacy animation: named clips with lengths whose states advance with game time.</summary>
+	/// <summary>Legacy animation: named clips with lengths whose states advance with game time and send their events.</summary>
 	public class Animation : Behaviour, IEngineUpdate, IEnumerable
 	{
 		public AnimationClip[] clips = new AnimationClip[0];
@@ -168,11 +177,27 @@ namespace UnityEngine
 			foreach (AnimationState s in States.Values)
 			{
 				if (!s.enabled) continue;
+				float from = s.time;
 				s.time += dt * s.speed;
 				WrapMode mode = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
+				SendEvents(s, from, s.time, mode == WrapMode.Loop);
 				if (s.time >= s.length && (mode == WrapMode.Default || mode == WrapMode.Once)) { s.enabled = false; s.time = 0; }
 				else if (mode == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0f, s.length);
 			}
+		}
+
+		// The events the state's time passed going forward, from included: a looping clip's on each
+		// loop (its time keeps growing), another clip's once, those at its end when it gets there.
+		void SendEvents(AnimationState s, float from, float to, bool loops)
+		{
+			if (to <= from || s.length <= 0f) return;
+			for (int loop = loops ? (int)(from / s.length) : 0; loop <= (loops ? (int)(to / s.length) : 0); loop++)
+				foreach (AnimationEvent e in s.clip.events)
+				{
+					float at = loop * s.length + e.time;
+					if (at >= from && (at < (loops ? to : Math.Min(to, s.length)) || (!loops && at >= s.length && from < s.length && to >= s.length)))
+						SendMessage(e.functionName, e.stringParameter ?? (object)e.intParameter);
+				}
 		}
 	}
 

@@ -11,12 +11,12 @@ public class RoundTests
 	static PlayerStatusManager Player { get { return UnityEngine.Object.FindObjectOfType<PlayerStatusManager>(); } }
 
 	/// <summary>Enters the level's round with the round's design changed and the given equipment.</summary>
-	static Host ToRound(int level = 0, int round = 0, Action<GDValues> design = null, WeaponType light = WeaponType.NONE, ArmorType armor = ArmorType.NONE)
+	static Host ToRound(int level = 0, int round = 0, Action<GDValues> design = null, WeaponType light = WeaponType.NONE, ArmorType armor = ArmorType.NONE, WeaponType heavy = WeaponType.NONE)
 	{
 		return Play.ToRound(level, round, before: () =>
 		{
 			design?.Invoke(Data.getConfigManager().staticValues[level].roundValues[round]);
-			Data.equipNewWeapon(light, WeaponType.NONE);
+			Data.equipNewWeapon(light, heavy);
 			Data.equipNewArmor(armor);
 		});
 	}
@@ -96,7 +96,7 @@ public class RoundTests
 	[Fact]
 	public void TheHudFollowsHealthArmourAmmoScoreAndTheWeapon()
 	{
-		Host host = ToRound(design: gd => gd.probaAtkZombieThrower = 0, light: WeaponType.SHOTGUN, armor: ArmorType.SAND);
+		Host host = ToRound(design: gd => gd.probaAtkZombieThrower = 0, light: WeaponType.SHOTGUN, armor: ArmorType.SAND, heavy: WeaponType.GRENADE);
 		host.Execute("wait 3");
 		string screen = host.Execute("show");
 		foreach (string line in new[] { "label Label-Health: 100/100", "label Label-Armor: 25/25", "label Label-Ammo: 12/12", "label Label-Score: 0 pts", "sprite Weapon-1: [TEX]-[GUI]-PISTOL", "gui texture: crosshair-Pistol", "gui label: 30.00 FPS" })
@@ -106,6 +106,7 @@ public class RoundTests
 		host.Execute("reload");
 		host.Execute("wait 1.3");
 		Assert.Equal("12/12", Label(host, "Label-Ammo"));
+		Assert.Equal("reload", GameObject.FindWithTag("Player").audio.clip.name);
 
 		host.Execute("key E");
 		host.Execute("wait 1");
@@ -130,7 +131,41 @@ public class RoundTests
 		host.Execute("wait 0.1");
 		Assert.Contains("gui texture: [TEX]-[FX]-AcidOnScreen", host.Execute("show"));
 		Assert.Equal("91/100", Label(host, "Label-Health"));
+
+		host.Execute("key E");
+		host.Execute("wait 1");
+		Assert.Contains("sprite Weapon-4: [TEX]-[GUI]-GRENADE", host.Execute("show"));
+		host.Execute("key E");
+		host.Execute("wait 1");
+		Assert.Contains("sprite Weapon-1: [TEX]-[GUI]-PISTOL", host.Execute("show"));
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void AWalkLoopsEndCanTurnItIntoAScreamAndTheStepsSound()
+	{
+		Host host = ToRound(design: gd => gd.probaAtkZombieThrower = 0);
+		bool stepped = false;
+		for (int i = 0; i < 300 && !Living().Any(ai => ai.animation.IsPlaying("Idle-Scream")); i++)
+		{
+			stepped |= Living().Any(ai => ai.audio.isPlaying && ai.audio.clip.name == "walk");
+			host.Execute("wait 0.1");
+		}
+		Assert.Contains(Living(), ai => ai.animation.IsPlaying("Idle-Scream"));
+		Assert.True(stepped);
+	}
+
+	[Fact]
+	public void AThrowersObjectLeavesHisHandAndReachesThePlayer()
+	{
+		Host host = ToRound(design: gd => gd.probaAtkZombieThrower = 1);
+		string screen = string.Empty;
+		for (int i = 0; i < 300 && !screen.Contains("AcidOnScreen"); i++)
+		{
+			host.Execute("wait 0.1");
+			screen = host.Execute("show");
+		}
+		Assert.Contains("gui texture: [TEX]-[FX]-AcidOnScreen", screen);
 	}
 
 	[Fact]

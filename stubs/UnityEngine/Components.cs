@@ -1,6 +1,6 @@
 // Stand-in for Unity's built-in components and assets: renderers, materials, textures, movies, audio,
-// animation (clips with lengths and events that play over time), cameras, colliders with bounds, rigidbodies,
-// particles and the legacy GUITexture/GUIText. No rendering and no sound output.
+// animation (clips with lengths and events that play over time), cameras, colliders with bounds,
+// rigidbodies, particles and the legacy GUITexture/GUIText. No rendering and no sound output.
 using System;
 using System.Collections;
 using System.Collections.Generic;

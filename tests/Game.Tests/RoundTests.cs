@@ -216,6 +216,24 @@ public class RoundTests
 	}
 
 	[Fact]
+	public void AGrabbedPlayerShootsTheZombieOffHimAfterABite()
+	{
+		Host host = ToRound(design: gd => gd.probaAtkZombieThrower = 0);
+		foreach (AI ai in WaitForMobs(host, 3)) ai.grabProbability = 1;
+		AI biter = null;
+		for (int i = 0; i < 120 && biter == null; i++)
+		{
+			host.Execute("wait 0.5");
+			biter = Living().FirstOrDefault(ai => ai.getMobStatus().isGrabingPlayer);
+		}
+		float health = Player.getCurrentStatusInfo().health;
+		for (int i = 0; i < 40 && Player.getCurrentStatusInfo().health == health; i++) host.Execute("wait 0.1");
+		host.Execute("wait 0.5");
+		Shoot(host, Box(biter, MobInformation.DamageBoxType.TORSO));
+		Assert.False(Player.isPlayerGrabbed());
+	}
+
+	[Fact]
 	public void ArmourTakesTheClawsButNotBitesNorThrownObjects()
 	{
 		Host host = ToRound(armor: ArmorType.SAND);

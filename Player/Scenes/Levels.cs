@@ -91,10 +91,11 @@ public static class Levels
 	/// <summary>The starting pistol, then every shop weapon in the order of WeaponType.</summary>
 	static List<Gun> Guns()
 	{
+		GameDesignConfigManager config = DataManager.GetInstance().getConfigManager();
 		List<Gun> guns = new List<Gun> { new Gun { type = WeaponType.NONE, name = "Pistol", icon = "[TEX]-[GUI]-PISTOL", damage = 3, fireRate = 0.3f, ammo = 12, chargers = 1 } };
 		foreach (WeaponType type in Enum.GetValues(typeof(WeaponType)).Cast<WeaponType>().Where(t => t != WeaponType.NONE))
 		{
-			WeaponShopInfo shop = DataManager.GetInstance().getConfigManager().getWeaponInfo(type);
+			WeaponShopInfo shop = config.getWeaponInfo(type);
 			guns.Add(new Gun { type = type, name = type.ToString(), icon = shop.iconName, damage = shop.damage, fireRate = 1.5f / shop.speed, ammo = shop.nbRoundAmmo, chargers = shop.nbRound });
 		}
 		return guns;

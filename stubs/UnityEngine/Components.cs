@@ -187,15 +187,19 @@ namespace UnityEngine
 		}
 
 		// The events the state's time passed going forward, from included: a looping clip's on each
-		// loop (its time keeps growing), another clip's once, those at its end when it gets there.
+		// loop (its time keeps growing); another clip's once, up to its end, and the one at its end
+		// in the step that gets there.
 		void SendEvents(AnimationState s, float from, float to, bool loops)
 		{
 			if (to <= from || s.length <= 0f) return;
-			for (int loop = loops ? (int)(from / s.length) : 0; loop <= (loops ? (int)(to / s.length) : 0); loop++)
+			int firstLoop = loops ? (int)(from / s.length) : 0, lastLoop = loops ? (int)(to / s.length) : 0;
+			float end = loops ? to : Math.Min(to, s.length);
+			bool reachesEnd = !loops && from < s.length && to >= s.length;
+			for (int loop = firstLoop; loop <= lastLoop; loop++)
 				foreach (AnimationEvent e in s.clip.events)
 				{
 					float at = loop * s.length + e.time;
-					if (at >= from && (at < (loops ? to : Math.Min(to, s.length)) || (!loops && at >= s.length && from < s.length && to >= s.length)))
+					if (at >= from && (at < end || (reachesEnd && at >= s.length)))
 						SendMessage(e.functionName, e.stringParameter ?? (object)e.intParameter);
 				}
 		}

@@ -278,7 +278,7 @@ public class RoundTests
 		KillUntil(host, nurseCame);
 		AI nurse = nurses.Single();
 		KillUntil(host, () => nurse == null || Vector3.Distance(nurse.transform.position, Levels.PlayerPosition) < 3);
-		Assert.NotNull(nurse);
+		Assert.True(nurse != null);
 		Assert.Equal(0f, GameObject.Find("NurseDoor").transform.localEulerAngles.y, 2);
 		KillUntil(host, () => nurseCame() && nurses.All(n => n == null));
 		Assert.Equal("100/100", Label(host, "Label-Health"));

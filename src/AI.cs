@@ -63,7 +63,6 @@ public abstract class AI : MonoBehaviour
 	private Animation animPool;
 	private GameObject dangerSign;
 	private bool projectileThrown;
-	private bool breakingOffBite;
 
 	public AIStatus getMobStatus()
 	{
@@ -328,9 +327,7 @@ public abstract class AI : MonoBehaviour
 		aiAnim.StopCoroutine("zombieBites");
 		if (playerStatusManager.isPlayerGrabbed())
 		{
-			breakingOffBite = true;
 			playerStatusManager.setGrabbed(false, transform, playerCamera());
-			breakingOffBite = false;
 		}
 		if (pushedAway)
 			yield return StartCoroutine("playPushBack");
@@ -342,7 +339,7 @@ public abstract class AI : MonoBehaviour
 	/// </summary>
 	private IEnumerator playPushBack()
 	{
-		if (breakingOffBite || isPushedBack || mobStatus.isDead || mobStatus.isHurt || !mobStatus.isAttackingAtMelee || !hasClips("Grab-End"))
+		if (isPushedBack || mobStatus.isDead || mobStatus.isHurt || !mobStatus.isAttackingAtMelee || !hasClips("Grab-End"))
 			yield break;
 		isPushedBack = true;
 		mobStatus.isAttackingAtMelee = false;

@@ -298,10 +298,10 @@ public class AIAnimation : MonoBehaviour {
 			animPool["Idle"].wrapMode = WrapMode.Loop;
 			animPool["Idle-Scream"].wrapMode = WrapMode.Loop;
 			animPool["Idle-Debile"].wrapMode = WrapMode.Loop;
-			animPool["Grab-Loop"].wrapMode = WrapMode.Loop;
+			if(animPool["Grab-Loop"] != null)
+				animPool["Grab-Loop"].wrapMode = WrapMode.Loop;
 		}
-		else{
-			// Nurse only; this indexer is read even when "fearLoop" was absent above.
+		else if(animPool["fearLoop"] != null){
 			animPool["fearLoop"].wrapMode = WrapMode.Loop;
 		}
 		

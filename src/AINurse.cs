@@ -231,7 +231,12 @@ public class AINurse : AI {
 			if(!mobStatus.isAttackingAtMelee) {
 				throwsOver(oldSpeed); 
 				mobStatus.isHurt = false; 
-				mobMotor.speedRecovery(); 
+				if(isFrightened) {
+					mobMotor.speed = 0f;
+					aiAnim.StartCoroutine("frightenedState", NurseState.FRIGHTENED);
+				} else {
+					mobMotor.speedRecovery(); 
+				}
 			} else { 
 				mobStatus.pauseAttacking = false; 
 				mobStatus.isHurt = false;

@@ -21,17 +21,12 @@ public class LaneWavesInformation {
 			currentDeadBodies = 0;
 		}
 		
-		// Both branches read gdValuesForTest, so it must be non-null.
+		// Without the round's design values the lane keeps its own.
 		if(roundInfo.gdValuesForTest != null)
 		{
 			waveTotalNumber = roundInfo.gdValuesForTest.nbWavesPerRound;
 			nbMobPerWave = roundInfo.gdValuesForTest.nbZombiePerWave;
 		}
-		else
-		{
-			waveTotalNumber = roundInfo.gdValuesForTest.nbWavesPerRound;
-			nbMobPerWave = roundInfo.gdValuesForTest.nbZombiePerWave;
-		}	
 		
 		// Starts at -1, so the first Init yields wave 0.
 		currentWaveIndex++;

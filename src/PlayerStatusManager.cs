@@ -105,7 +105,6 @@ public class PlayerStatusManager : MonoBehaviour
         statusInfo.isGrabbed = b;
 
         // Releasing a grab stops the biting zombie's bite and plays a push-back on every other AI.
-        // The comparison is between an AI and a Transform.
         if (!b)
         {
             sensorManager.addSensorData(new SensorData(SensorType.MOB_KB, 1));
@@ -113,7 +112,7 @@ public class PlayerStatusManager : MonoBehaviour
             AI[] otherAIs = FindObjectsOfType(typeof(AI)) as AI[];
             foreach (AI tmp in otherAIs)
             {
-                if (tmp != ai)
+                if (tmp.transform != ai)
                 {
                     tmp.GetComponent<AI>().StartCoroutine("playPushBack");
                 }
@@ -148,7 +147,7 @@ public class PlayerStatusManager : MonoBehaviour
             bool playerReloading = fps_player.IsReloading();
             // A zombie sender deals its own zombieDamage. Hits with no sender or no AI, such as
             // projectiles, deal a fixed 8.
-            bool canBeHurt = updateHealthPoints((info.sender != null && info.sender.GetComponent<AI>() != null) ? -info.sender.GetComponent<AI>().zombieDamage : -8, info.isProjectile, info.isBite, playerReloading);
+            bool canBeHurt = !statusInfo.isHurt && updateHealthPoints((info.sender != null && info.sender.GetComponent<AI>() != null) ? -info.sender.GetComponent<AI>().zombieDamage : -8, info.isProjectile, info.isBite, playerReloading);
 
             // While reloading, the hit changes nothing and fires no events.
             if (playerReloading)
@@ -184,6 +183,7 @@ public class PlayerStatusManager : MonoBehaviour
             }
         }
 
+        StopCoroutine("WaitForHurtDuration");
         StartCoroutine("WaitForHurtDuration");
     }
 

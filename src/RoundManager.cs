@@ -137,15 +137,16 @@ public class RoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Polled every 10 s as a fallback. When no lane has living mobs, the round ends, even if lane
-    /// states were never set to CLEARED.
+    /// Polled every 10 s as a fallback. When no lane has living mobs or mobs still to send (a lane
+    /// between two waves or in a wave), the round ends, even if lane states were never set to CLEARED.
     /// </summary>
     void checkForAvailableZombies()
     {
         bool roundCompleteCondition = true;
         foreach (LaneController lc in lanes)
         {
-            if (lc.getLivingMobs().Count > 0)
+            LaneState state = (LaneState)lanesState[lc];
+            if (lc.getLivingMobs().Count > 0 || state == LaneState.PAUSED || (state == LaneState.STARTED && !lc.isBossLane))
             {
                 roundCompleteCondition = false;
                 break;
@@ -176,8 +177,8 @@ public class RoundManager : MonoBehaviour
         {
             if (dataManager.roundIdToKeep != -1)
             {
-                // Dereferences configManager, including when the find returned null.
-                configManager.gdValues.roundId = dataManager.roundIdToKeep;
+                if (configManager != null)
+                    configManager.gdValues.roundId = dataManager.roundIdToKeep;
                 StartCoroutine("launchNewRound", dataManager.roundIdToKeep);
             }
             else
@@ -303,9 +304,11 @@ public class RoundManager : MonoBehaviour
     {
         // The counters move up before the nurse and boss checks, which therefore see the wave
         // being launched.
-        laneWavesStates[lane]++;
         if (!lane.isBossLane)
+        {
+            laneWavesStates[lane]++;
             laneWavesStatesForBoss[lane]++;
+        }
 
         bool canSendNurse = allLanesReachedNurseWave(lane);
         if (canSendNurse)
@@ -315,10 +318,10 @@ public class RoundManager : MonoBehaviour
 
         bool canSendBoss = oneLaneReachedBossWave(lane);
 
-        // This branch reads a field through the reference it has just tested as null.
+        // Without the round's design values the waves are spaced by the round information's own delay.
         if (roundInformation.gdValuesForTest == null)
         {
-            yield return new WaitForSeconds(roundInformation.gdValuesForTest.delayBetweenWaves);
+            yield return new WaitForSeconds(roundInformation.timeBetweenRounds);
         }
         else
         {
@@ -568,7 +571,7 @@ public class RoundManager : MonoBehaviour
     {
         // Starts the no-mobs fallback check. RoundComplete's alreadyComplete guard keeps this from
         // ending the round twice.
-        this.InvokeRepeating("checkForAvailableZombies", Time.time, 10.0f);
+        this.InvokeRepeating("checkForAvailableZombies", 10.0f, 10.0f);
         // Removing the handler before adding it keeps RoundOver subscribed exactly once, however
         // many times this runs.
         roundComplete -= new RoundCompleteHandleEvent(RoundOver); //Purify the list

@@ -94,7 +94,7 @@ public class VideoVisualizer : MonoBehaviour {
 			videosToPlay = (MovieTexture[])videos;
 		}
 
-		// totalLength accumulates and is never reset, so each call adds the clip durations again.
+		totalLength = 0;
 		lengths = new float[videosToPlay.Length];
 		for(int w = 0; w < videosToPlay.Length; w++)
 		{
@@ -114,7 +114,7 @@ public class VideoVisualizer : MonoBehaviour {
 	void Update()
 	{
 		// Switch video between to given movies
-		if(videoCanBeSkipped && controllerTimer != -1 && Time.time - controllerTimer >= currentDuration && !switched
+		if(videoCanBeSkipped && controllerTimer != -1 && Time.time - controllerTimer >= currentDuration
 		    || skip)
 		{
 			if(currentMovieTexture != null)
@@ -124,8 +124,7 @@ public class VideoVisualizer : MonoBehaviour {
 			}
 			
 			skip = false;
-			// switched is set after the first advance and never cleared, so this branch runs only
-			// once. Later clips end through the total-length check below.
+			// switched is set after the first advance; each clip is then timed from its own start.
 			switched = true;
 			
 			// On the last clip, the timer is cleared before the scene loads so neither branch
@@ -144,6 +143,7 @@ public class VideoVisualizer : MonoBehaviour {
 				currentMovieTexture = videosToPlay[currentIndex];
 				currentAudioClip = audioClipsToPlay[currentIndex];
 				StartCoroutine("initCurrentVideo");
+				controllerTimer = Time.time;
 			}
 		}
 		else if (videoCanBeSkipped && switched && 

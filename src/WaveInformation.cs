@@ -33,9 +33,8 @@ public class WaveInformation {
 			mobPopInterval = info.gdValuesForTest.zombiePopInterval;
 		}
 		
-		// waveIndex counts from 0, so it never equals waveTotalNumber on the last wave, and the
-		// bonus is added only one index past it.
-		int addBonusMobNb = (laneInfo.waveTotalNumber == waveIndex) ? laneInfo.mobBonusForLastWave : 0;
+		// waveIndex counts from 0, so the last wave is waveTotalNumber - 1.
+		int addBonusMobNb = (laneInfo.waveTotalNumber == waveIndex + 1) ? laneInfo.mobBonusForLastWave : 0;
 		nbTotalMobToSpawn = laneInfo.nbMobPerWave + addBonusMobNb;
 		currentNbMobSpawned = 0;
 	}

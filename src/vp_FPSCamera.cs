@@ -304,7 +304,7 @@ public class vp_FPSCamera : vp_Component {
         {
             UpdateMouseLook();
         }
-        else if (gyroController.waitForRoundStart)
+        else if (gyroController != null && gyroController.waitForRoundStart)
         {
             firstUpdate = true;
         }
@@ -536,7 +536,6 @@ public class vp_FPSCamera : vp_Component {
 
         bool isPadEnabled = dataManager.isPadEnabled();
         bool useJoystick = false;
-        isPadEnabled = false;
     
 
         if (!isCameraDisabled && dataManager.isPadEnabled())
@@ -548,6 +547,10 @@ public class vp_FPSCamera : vp_Component {
         {
             m_MouseMove.x = Input.GetAxisRaw("Joystick X");
             m_MouseMove.y = Input.GetAxisRaw("Joystick Y");
+        }
+        else
+        {
+            m_MouseMove = Vector2.zero;
         }
         // Inspector values are clamped every frame: steps to 1..20 and weight to 0..1.
         this.MouseSmoothSteps = Mathf.Clamp(this.MouseSmoothSteps, 1, 20);
@@ -835,7 +838,8 @@ public class vp_FPSCamera : vp_Component {
 	public void DoStomp(float force)
 	{
 		AddForce2(new Vector3(0, -1, 0)*force);
-		CurrentWeapon.AddForce(Vector3.zero, new Vector3(-0.25f, 0, 0)*force);	
+		if(this.CurrentWeapon != null)
+			CurrentWeapon.AddForce(Vector3.zero, new Vector3(-0.25f, 0, 0)*force);	
 	}
 	
 	public override void Refresh()
@@ -1064,10 +1068,11 @@ public class vp_FPSCamera : vp_Component {
 				}
 			}
 		}
-		// if we got this far then it's ok to deactivate
+		// if we got this far then it's ok to deactivate, unless it holds the current weapon again
 		foreach(Renderer renderer in t.GetComponentsInChildren<Renderer>())
 			renderer.enabled = true;
-		t.gameObject.SetActiveRecursively(false);
+		if(this.CurrentWeapon == null || this.CurrentWeapon.transform.parent.gameObject != t.gameObject)
+			t.gameObject.SetActiveRecursively(false);
 	}
 	
 	public void SetWeaponLayer(int layer)

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +11,29 @@ public class BootTests
 		string screen = host.Execute("show");
 		Assert.Contains("label Play-Label: Play", screen);
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void EachIntroClipPlaysItsWholeLengthInTurnAfterATapSkipsOne()
+	{
+		Host host = Play.Boot();
+		UnityEngine.Object.Destroy(GameObject.Find("IntroVideos"));
+		new GameObject("Videos").Add<VideoVisualizer>(v =>
+		{
+			v.standAloneComponent = true;
+			v.sceneToLoad = "MainMenu";
+			v.videosToPlay = new[] { "one", "two", "three", "four" }.Select(name => new MovieTexture { name = name, duration = 2f }).ToArray();
+			v.audioClipsToPlay = new[] { new AudioClip("one", 2f), new AudioClip("two", 2f), new AudioClip("three", 2f), new AudioClip("four", 2f) };
+		});
+		host.Execute("wait 0.5");
+		host.Execute("tap");
+		Assert.Contains("gui texture: two", host.Execute("show"));
+		host.Execute("wait 2.5");
+		Assert.Contains("gui texture: three", host.Execute("show"));
+		host.Execute("wait 2");
+		Assert.Contains("gui texture: four", host.Execute("show"));
+		host.Execute("wait 2");
+		Assert.Equal("MainMenu", Application.loadedLevelName);
 	}
 }
 

@@ -234,4 +234,23 @@ public class ResultsTests
 		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(GameOverGUIManager)));
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void HitsInsideTheHurtWindowHurtNothingAndEachRestartsIt()
+	{
+		Host host = Play.ToRound();
+		StatusInfo status = Player.getCurrentStatusInfo();
+		status.health = 10;
+		Player.setHurt(null, false, true);
+		Player.setHurt(null, false, true);
+		Assert.Equal(2f, status.health);
+		Run(host, "wait 0.2");
+		Player.setHurt(null, false, true);
+		Run(host, "wait 0.2");
+		Player.setHurt(null, false, true);
+		Assert.Equal(2f, status.health);
+		Run(host, "wait 0.4");
+		Player.setHurt(null, false, true);
+		Assert.Equal((true, 0f), (status.isDead, status.health));
+	}
 }

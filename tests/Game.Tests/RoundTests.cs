@@ -336,6 +336,21 @@ public class RoundTests
 	}
 
 	[Fact]
+	public void TheNoMobsCheckLeavesTheRoundOnWhileLanesHaveWavesToSend()
+	{
+		Host host = ToRound();
+		RoundManager round = UnityEngine.Object.FindObjectOfType<RoundManager>();
+		int deaths = 0;
+		for (int i = 0; i < 240 && !Play.RoundOver(); i++)
+		{
+			foreach (AI ai in Living()) { ai.DamageFromGrenade(1000); deaths++; }
+			round.SendMessage("checkForAvailableZombies");
+			host.Execute("wait 0.5");
+		}
+		Assert.Equal(12, deaths);
+	}
+
+	[Fact]
 	public void ACrateGivesItsWeaponOrArmour()
 	{
 		Host host = ToRound(armor: ArmorType.SAND);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 [System.Serializable]
 public class GDValues {
@@ -172,13 +173,13 @@ public class GDValues {
 				val = new float[arraySplit.Length];
 
 				for (int a = 0; a < arraySplit.Length; a++) {
-					if (arraySplit [a] != "" && arraySplit [a] != string.Empty && float.TryParse (arraySplit [a], out output)) {
+					if (arraySplit [a] != "" && arraySplit [a] != string.Empty && float.TryParse (arraySplit [a], NumberStyles.Float, CultureInfo.InvariantCulture, out output)) {
 						val [a] = output; 
 					}
 				}
 			} else {
 				val = new float[1];
-				if (float.TryParse (probaSpecialZombiePop [w], out output)) {
+				if (float.TryParse (probaSpecialZombiePop [w], NumberStyles.Float, CultureInfo.InvariantCulture, out output)) {
 					val [0] = output; 
 				} 
 			}

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Keeps a single instance across scene loads, holds the round and wave values for each round,
@@ -72,7 +73,7 @@ public class GameDesignConfigManager : MonoBehaviour {
 	private bool fillGdValues(){
 		bool inputFailure = false;
 		float tmpFloat = 0.0f;
-		if(float.TryParse(currentDelayBetweenWavesInput,out tmpFloat)){
+		if(float.TryParse(currentDelayBetweenWavesInput, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
 			gdValues.delayBetweenWaves = tmpFloat;
 		}else{
 			inputFailure = true;
@@ -94,12 +95,12 @@ public class GameDesignConfigManager : MonoBehaviour {
 		}else{
 			inputFailure = true;
 		}
-		if(float.TryParse(currentZombiePopIntervalInput,out tmpFloat)){
+		if(float.TryParse(currentZombiePopIntervalInput, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
 			gdValues.zombiePopInterval = tmpFloat;
 		}else{
 			inputFailure = true;
 		}
-		if(float.TryParse(currentZombieSpeedInput,out tmpFloat)){
+		if(float.TryParse(currentZombieSpeedInput, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
 			gdValues.zombieSpeed = tmpFloat;
 		}else{
 			inputFailure = true;
@@ -109,7 +110,7 @@ public class GameDesignConfigManager : MonoBehaviour {
 		}else{
 			inputFailure = true;
 		}
-		if(float.TryParse(currentZombieprobaAtkThrowerInput,out tmpFloat)){
+		if(float.TryParse(currentZombieprobaAtkThrowerInput, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
 			gdValues.probaAtkZombieThrower = tmpFloat;
 		}else{
 			inputFailure = true;
@@ -131,7 +132,7 @@ public class GameDesignConfigManager : MonoBehaviour {
 			string[] probasTextInput = currentZombieWeaponDropInput.Split('-');
 			gdValues.probaWeaponDrop = new float[probasTextInput.Length];
 			for(int i = 0; i < probasTextInput.Length; i++) {
-				if(probasTextInput[i] != string.Empty && probasTextInput[i] != string.Empty && float.TryParse(probasTextInput[i],out tmpFloat)){
+				if(probasTextInput[i] != string.Empty && probasTextInput[i] != string.Empty && float.TryParse(probasTextInput[i], NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
 					gdValues.probaWeaponDrop[i] = tmpFloat;
 				}else if(probasTextInput[i] != string.Empty && probasTextInput[i] != string.Empty){
 					inputFailure = true;
@@ -139,7 +140,7 @@ public class GameDesignConfigManager : MonoBehaviour {
 			}
 		}else {
 			gdValues.probaWeaponDrop = new float[1];
-			if(float.TryParse(currentZombieWeaponDropInput,out tmpFloat)){
+			if(float.TryParse(currentZombieWeaponDropInput, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
 				gdValues.probaWeaponDrop[0] = tmpFloat;
 			}else{
 				inputFailure = true;
@@ -266,13 +267,12 @@ public class GameDesignConfigManager : MonoBehaviour {
 		
 		GUI.Label(new Rect(0,550,200,50),"Nb cycles min d'anim de wait (int - nb)");
 		currentZombieMinAttackWaitInput = GUI.TextField(new Rect(210,550,200,20), currentZombieMinAttackWaitInput);
-		// These integer fields also allow '.', so a value such as "2.5" fails int.TryParse and
-		// blocks the save.
-		currentZombieMinAttackWaitInput = System.Text.RegularExpressions.Regex.Replace(currentZombieMinAttackWaitInput, @"[^0-9.]", "");
+		// These integer fields keep digits only as well, so a '.' typed into them is dropped.
+		currentZombieMinAttackWaitInput = System.Text.RegularExpressions.Regex.Replace(currentZombieMinAttackWaitInput, @"[^0-9]", "");
 
 		GUI.Label(new Rect(0,600,200,50),"Nb cycles max d'anim de wait (int - nb)");
 		currentZombieMaxAttackWaitInput = GUI.TextField(new Rect(210,600,200,20), currentZombieMaxAttackWaitInput);
-		currentZombieMaxAttackWaitInput = System.Text.RegularExpressions.Regex.Replace(currentZombieMaxAttackWaitInput, @"[^0-9.]", "");
+		currentZombieMaxAttackWaitInput = System.Text.RegularExpressions.Regex.Replace(currentZombieMaxAttackWaitInput, @"[^0-9]", "");
 
 		GUI.Label(new Rect(0,650,200,50),"Proba range attack (float) [0-1]");
 		currentZombieprobaAtkThrowerInput = GUI.TextField(new Rect(210,650,200,20), currentZombieprobaAtkThrowerInput);
@@ -338,17 +338,17 @@ public class GameDesignConfigManager : MonoBehaviour {
 	/// <summary>
 	/// Uses the saved file when there is one; otherwise it takes the inspector values for the
 	/// current level, and it leaves gdValues unchanged when roundId is past the end of that list.
-	/// The designer's fields are filled with the values taken.
+	/// With the designer on, its fields and wave inputs are always filled from the resulting gdValues.
 	/// </summary>
 	public GDValues loadRound(int roundId){
 		// The path is built from gdValues.roundId, not from the roundId parameter, so callers
 		// change gdValues.roundId first.
 		bool fromFile = loadFromStaticData == false && ES2.Exists(DataManager.es2Settings.pcDataPath+"/"+"Level-" + currentLevelId+"/"+"GD-Test-Round-"+gdValues.roundId+".txt");
-		if(fromFile || staticValues[currentLevelId].roundValues.Length > roundId){
+		if(loadFromStaticData == false || staticValues[currentLevelId].roundValues.Length > roundId){
 			Debug.Log(gdValues.roundId);
 			if(fromFile) {
 				gdValues = GDValues.load(DataManager.es2Settings.pcDataPath+"/"+"Level-" + currentLevelId+"/"+"GD-Test-Round-"+gdValues.roundId+".txt", gdValues.roundId);
-			} else {
+			} else if(staticValues[currentLevelId].roundValues.Length > roundId) {
 				// changeRound moved the id of the round it left, so the designed round takes its own id back.
 				gdValues = staticValues[currentLevelId].roundValues[roundId];
 				gdValues.roundId = roundId;
@@ -356,12 +356,12 @@ public class GameDesignConfigManager : MonoBehaviour {
 			
 			currentNbWavesInput = string.Empty + gdValues.nbWavesPerRound;
 			currentNbZombiePerWaveInput = string.Empty + gdValues.nbZombiePerWave;
-			currentDelayBetweenWavesInput = string.Empty + gdValues.delayBetweenWaves;
-			currentZombiePopIntervalInput = string.Empty + gdValues.zombiePopInterval;
-			currentZombieSpeedInput = string.Empty + gdValues.zombieSpeed;
+			currentDelayBetweenWavesInput = gdValues.delayBetweenWaves.ToString(CultureInfo.InvariantCulture);
+			currentZombiePopIntervalInput = gdValues.zombiePopInterval.ToString(CultureInfo.InvariantCulture);
+			currentZombieSpeedInput = gdValues.zombieSpeed.ToString(CultureInfo.InvariantCulture);
 			currentZombieHpInput = string.Empty + gdValues.zombieHp;
 			currentZombieDamageInput = string.Empty + gdValues.zombieDamage;
-			currentZombieprobaAtkThrowerInput = string.Empty + gdValues.probaAtkZombieThrower;
+			currentZombieprobaAtkThrowerInput = gdValues.probaAtkZombieThrower.ToString(CultureInfo.InvariantCulture);
 			currentZombieMinAttackWaitInput = string.Empty + gdValues.minAttackCycles;
 			currentZombieMaxAttackWaitInput = string.Empty + gdValues.maxAttackCycles;
 			currentZombieWeaponDropInput = string.Empty;
@@ -371,7 +371,7 @@ public class GameDesignConfigManager : MonoBehaviour {
 				if(i >=1) {
 					currentZombieWeaponDropInput += "-";
 				}
-				currentZombieWeaponDropInput += (string.Empty + gdValues.probaWeaponDrop[i]);
+				currentZombieWeaponDropInput += gdValues.probaWeaponDrop[i].ToString(CultureInfo.InvariantCulture);
 			}
 			// Sizes the wave inputs to the current wave count; slots past the saved data become
 			// empty or "0", and extra saved entries are dropped.

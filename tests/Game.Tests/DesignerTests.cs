@@ -68,8 +68,8 @@ public class DesignerTests
 	public void AFieldThatDoesNotParseBlocksTheSaveAndTheStartButTheOthersAreTaken()
 	{
 		Host host = Play.Boot(null, true);
-		// Integer fields keep digits only; the attack cycle fields also keep '.', which int parsing refuses.
-		Assert.Contains("gui field 2: 4\n", Run(host, "type 2 a4b", "type 8 2.5", "show"));
+		// Integer fields keep digits only; a float field with two points does not parse.
+		Assert.Contains("gui field 2: 4\n", Run(host, "type 2 a4b", "type 3 1..5", "show"));
 		string output = Run(host, "press Save Round", "press Start Round", "key Return");
 		Assert.DoesNotContain("[scene]", output);
 		Assert.False(ES2.Exists(RoundFile(0)));
@@ -78,6 +78,30 @@ public class DesignerTests
 		Assert.True(Config.gdValues.valuesSet);
 		// Without a player Escape is left to the scene.
 		host.Execute("key Escape");
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void UnderACommaCultureFractionalValuesKeepTheirPointInTheFieldsTheSaveAndTheWaves()
+	{
+		Host host = Play.Boot(null, true);
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+		string screen = Run(host, "press >", "press <", "show");
+		Assert.Contains("gui field 3: 2.5\ngui label: Delai entre chaque pop de zombie (float)\ngui field 4: 3\n", screen);
+		Assert.Contains("gui field 11: 0.05-0.05\n", screen);
+		Run(host, "type 5 0.75", "press Save Round");
+		Assert.Equal((2.5f, 0.75f), (ES2.Load<float>(RoundFile(0) + "?tag=delayBetweenWaves"), ES2.Load<float>(RoundFile(0) + "?tag=zombieSpeed")));
+		Run(host, "press Conf Waves", "type 1 0.5-0.25", "press Save Waves");
+		Assert.Equal(new[] { 0.5f, 0.25f }, Config.gdValues.getSpecialZombieDrop()[0]);
+	}
+
+	[Fact]
+	public void ConfWavesWithAFieldThatDoesNotParseDrawsTheWavesOfARoundWithoutFileOrDesign()
+	{
+		Host host = Play.Boot(null, true);
+		Run(host, Enumerable.Repeat("press >", global::Boot.RoundsPerLevel).ToArray());
+		string screen = Run(host, "type 1 7", "type 3 x", "press Conf Waves", "show");
+		Assert.Equal(7, screen.Split('\n').Count(l => l == "gui label: Nurse ?"));
 		Assert.Empty(Engine.Errors);
 	}
 

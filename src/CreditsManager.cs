@@ -101,10 +101,11 @@ public class CreditsManager : MonoBehaviour {
 		} else if(!clicked && dataManager.displayCommercialWithCredits) {
 			clicked = true;
 			splash.resetEvents();
-			// When the advert is on for a premium player, no request is made and no menu change
-			// follows.
+			// A premium player gets no advert and goes straight back to the menu.
 			if(!dataManager.PremiumVersion) {
 				playHavenContentRequester.Request();
+			} else {
+				goToMainMenu();
 			}
 		}
 	}

@@ -50,6 +50,7 @@ public class HudSystem : MonoBehaviour {
 	private Vector3 scoreLabelOriginalScale;
 	private Vector3 hpLabelOriginalScale;
 	private Vector3 armorLabelOriginalScale;
+	private Vector3 heartOriginalScale;
 
 	GameObject permaBlood;
 	
@@ -144,17 +145,16 @@ public class HudSystem : MonoBehaviour {
 			
 				healthPointsLabel.color = Color.Lerp(colorHpFull,colorHpEmpty,1-val);
 				
-				// The tween starts from the current scale, so a new pulse during an unfinished one
-				// grows from the already enlarged size; the completion handlers reset the label
-				// tweens to the saved original scale.
-				heartTween.from = heartTween.transform.localScale;
-				heartTween.to = heartTween.transform.localScale * 1.5f;
+				// The tweens start from the saved original scales, so a new pulse during an
+				// unfinished one goes on from where it is and comes back to the original size.
+				heartTween.from = heartOriginalScale;
+				heartTween.to = heartOriginalScale * 1.5f;
 				
 				heartTween.enabled = true;
 				heartTween.Play(true);
 				
-				hpTweenScale.from = hpTweenScale.transform.localScale;
-				hpTweenScale.to = hpTweenScale.transform.localScale * 1.2f;
+				hpTweenScale.from = hpLabelOriginalScale;
+				hpTweenScale.to = hpLabelOriginalScale * 1.2f;
 				hpTweenScale.enabled = true;
 				hpTweenScale.Play(true);
 				
@@ -264,6 +264,7 @@ public class HudSystem : MonoBehaviour {
 		{
 			weapons[i].texture.gameObject.SetActiveRecursively(false);
 		}
+		currentWeapon = weapons[0].texture.gameObject;
 	
 		// Weapon cycling through the key is ignored until this 1.5 second delay has passed.
 		StartCoroutine("WaitForInit");
@@ -283,6 +284,7 @@ public class HudSystem : MonoBehaviour {
 		scoreLabelOriginalScale = scoreLabel.transform.localScale;
 		hpLabelOriginalScale = healthPointsLabel.transform.localScale;
 		armorLabelOriginalScale = armorPointsLabel.transform.localScale;
+		heartOriginalScale = heartTween.transform.localScale;
 	}
 	
 	public void OnNewAmmoStatusInfo(StatusInfo info)

@@ -195,6 +195,7 @@ public class InventoryGUIManager : MonoBehaviour
 			equipedWeapons[1].enabled  = true;
 		}
 		else {
+			currentHeavyWeaponInfo = null;
 			equipedWeapons[1].enabled = false;
 		}
 		
@@ -205,6 +206,7 @@ public class InventoryGUIManager : MonoBehaviour
 			equipedWeapons[0].enabled  = true;
 		}
 		else {
+			currentLightWeaponInfo = null;
 			equipedWeapons[0].enabled = false;
 		}
 	}
@@ -416,7 +418,6 @@ public class InventoryGUIManager : MonoBehaviour
 	
 	private void SelectItem(GameObject go)
 	{
-		currentSelectedObject = go;
 		
 		
 		// A drag in progress blocks selection so releasing a scroll does not also pick an item.
@@ -425,12 +426,14 @@ public class InventoryGUIManager : MonoBehaviour
 			{
 				case ShopGUIState.GUNS:
 					if(canSelectWeapons) {
+						currentSelectedObject = go;
 						selectWeapon(go);
 					}
 				break;
 				
 				case ShopGUIState.ARMORS:
 					if(canSelectArmors) {
+						currentSelectedObject = go;
 						selectArmor(go);
 					}
 				break;

@@ -104,9 +104,9 @@ public class NGUITweenAnimation : MonoBehaviour {
 				iTween.ValueTo(gameObject,tweenIn);
 				
 				gameObject.transform.localScale=new Vector3(
-					transform.localScale.x*stretchFrom.x,
-					transform.localScale.y*stretchFrom.y,
-					transform.localScale.z*stretchFrom.z);
+					transform.localScale.x*stretchTo.x,
+					transform.localScale.y*stretchTo.y,
+					transform.localScale.z*stretchTo.z);
 			}
 		}
 	}

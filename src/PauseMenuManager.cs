@@ -56,11 +56,12 @@ public class PauseMenuManager : MonoBehaviour {
 	void checkNewObjectivesCleared(){
 		for(int i=0;i<staticSenserInformation.Length;i++)
 		{
-			// Objectives completed this run but not yet saved gain a star; objectives with neither
-			// get a failed star.
+			// Objectives completed this run but not yet saved gain a star in place of the failed
+			// star init gave them; objectives with neither get a failed star.
 			if(sensorManager.isObjectiveCompletedInCurrentData(staticSenserInformation[i].id) && !sensorManager.isObjectiveCompletedInSaveData(staticSenserInformation[i].id))
 			{
 				this.stars[i].gameObject.active=true;
+				failedStars[i].gameObject.active=false;
 			}
 			else if(!sensorManager.isObjectiveCompletedInCurrentData(staticSenserInformation[i].id) && !sensorManager.isObjectiveCompletedInSaveData(staticSenserInformation[i].id))
 			{

@@ -156,6 +156,13 @@ public class SettingsManager : MonoBehaviour {
 	
 	private void selectButton(GameObject sender,ButtonMessageParameters parameters)
 	{	
+		// While the two-second quality lock is running, a quality press returns here before the
+		// highlight or help text changes, so the previously selected button keeps its
+		// highlight.
+		if(parameters.intParam==1 && !canBeActivated)
+		{
+			return;
+		}
 		
 		if(currentSelectedButton!=null)
 		{	
@@ -183,14 +190,6 @@ public class SettingsManager : MonoBehaviour {
 				modeButton.GetComponentInChildren<UISprite>().spriteName=dataManager.isPadEnabled() ? "[TEX]-[GUI]-TouchMode" : "[TEX]-[GUI]-GyroscopeMode";
 				break;
 			case 1:
-				// While the two-second quality lock is running, a press returns here before the
-				// highlight or help text changes, so the previously selected button keeps its
-				// highlight.
-				if(!canBeActivated)
-				{
-					return;
-				}
-			
 				changeQuality();
 				// NONE matches no branch here, so its sprite and suffix stay unchanged. In
 				// Enables, NONE shows the SD sprite.

@@ -297,4 +297,20 @@ public class MenuTests
 		Assert.Equal("MainMenu", Application.loadedLevelName);
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void PremiumCreditsAfterTheLastLevelSkipTheAdAndReturnToTheMainMenu()
+	{
+		Host host = Play.ToMainMenu();
+		Data.PremiumVersion = true;
+		Data.currentLevelId = 2;
+		Data.roundIdToKeep = Boot.RoundsPerLevel - 1;
+		Data.SetNextRound();
+		Run(host, "wait 8");
+		Assert.Equal("Credits", Application.loadedLevelName);
+		string output = Run(host, "tap", "wait 1");
+		Assert.DoesNotContain("[ad] request credits", output);
+		Assert.Equal("MainMenu", Application.loadedLevelName);
+		Assert.Empty(Engine.Errors);
+	}
 }

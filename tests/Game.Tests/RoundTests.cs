@@ -131,6 +131,14 @@ public class RoundTests
 		host.Execute("wait 0.1");
 		Assert.Contains("gui texture: [TEX]-[FX]-AcidOnScreen", host.Execute("show"));
 		Assert.Equal("91/100", Label(host, "Label-Health"));
+		// A hit while the heart still beats: it grows no further and comes back to its size.
+		Transform heart = GameObject.Find("Heart").transform, health = GameObject.Find("Label-Health").transform;
+		Player.SendMessage("DamageByProjectile", 8f);
+		float heartMost = 0, healthMost = 0;
+		for (int i = 0; i < 10; i++, host.Execute("wait 0.05"))
+			(heartMost, healthMost) = (Mathf.Max(heartMost, heart.localScale.x), Mathf.Max(healthMost, health.localScale.x));
+		Assert.True(heartMost < 1.51f && healthMost < 1.21f);
+		Assert.Equal((Vector3.one, Vector3.one), (heart.localScale, health.localScale));
 
 		host.Execute("key E");
 		host.Execute("wait 1");

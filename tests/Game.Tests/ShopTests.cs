@@ -56,6 +56,23 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ATapReleasedFromADragKeepsTheSelectedItemForTheBuyButton()
+	{
+		Host host = Inventory(1000);
+		host.Execute("click Weapon-SHOTGUN");
+		UIDraggablePanel list = Object.FindObjectOfType<InventoryGUIManager>().draggablePanelWeapon;
+		list.onDragBegin();
+		host.Execute("click Weapon-UZI");
+		list.onDragFinished();
+		Assert.Contains("label WeaponName: Shotgun", host.Execute("show"));
+		host.Execute("click BuyOrEquip");
+		host.Execute("click Yes");
+		Assert.True(Data.getWeaponStatus(WeaponType.SHOTGUN).bought);
+		Assert.False(Data.getWeaponStatus(WeaponType.UZI).bought);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void TooDearBuysNothingAndOpensTheCoinPacksWhichAddNoGold()
 	{
 		Host host = Inventory(100);

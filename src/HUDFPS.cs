@@ -23,9 +23,9 @@ public class HUDFPS :  MonoBehaviour
 	void Update()
 	{
 		timeleft -= Time.unscaledDeltaTime;
-		// Adds the instantaneous frame rate in real time, so a paused game (timeScale 0) still
-		// counts its frames.
-		accum += 1 / Time.unscaledDeltaTime;
+		// Adds the instantaneous frame rate scaled by timeScale, so a paused game (timeScale 0)
+		// pulls the average towards 0.
+		accum += Time.timeScale / Time.unscaledDeltaTime;
 		++frames;
 		
 		// Interval ended - update GUI text and start new interval

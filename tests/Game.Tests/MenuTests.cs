@@ -284,33 +284,21 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void CreditsAfterTheLastLevelShowTheAdAndItsDismissalReturnsToTheMainMenu()
+	public void CreditsAfterTheLastLevelShowTheAdUnlessPremiumAndReturnToTheMainMenu()
 	{
-		Host host = Play.ToMainMenu();
-		Data.currentLevelId = 2;
-		Data.roundIdToKeep = Boot.RoundsPerLevel - 1;
-		Data.SetNextRound();
-		Run(host, "wait 8");
-		Assert.Equal("Credits", Application.loadedLevelName);
-		string output = Run(host, "tap", "wait 1");
-		Assert.Contains("[ad] request credits", output);
-		Assert.Equal("MainMenu", Application.loadedLevelName);
-		Assert.Empty(Engine.Errors);
-	}
-
-	[Fact]
-	public void PremiumCreditsAfterTheLastLevelSkipTheAdAndReturnToTheMainMenu()
-	{
-		Host host = Play.ToMainMenu();
-		Data.PremiumVersion = true;
-		Data.currentLevelId = 2;
-		Data.roundIdToKeep = Boot.RoundsPerLevel - 1;
-		Data.SetNextRound();
-		Run(host, "wait 8");
-		Assert.Equal("Credits", Application.loadedLevelName);
-		string output = Run(host, "tap", "wait 1");
-		Assert.DoesNotContain("[ad] request credits", output);
-		Assert.Equal("MainMenu", Application.loadedLevelName);
-		Assert.Empty(Engine.Errors);
+		foreach (bool premium in new[] { false, true })
+		{
+			Host host = Play.ToMainMenu();
+			Data.PremiumVersion = premium;
+			Data.currentLevelId = 2;
+			Data.roundIdToKeep = Boot.RoundsPerLevel - 1;
+			Data.SetNextRound();
+			Run(host, "wait 8");
+			Assert.Equal("Credits", Application.loadedLevelName);
+			string output = Run(host, "tap", "wait 1");
+			Assert.Equal(!premium, output.Contains("[ad] request credits"));
+			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Empty(Engine.Errors);
+		}
 	}
 }

@@ -136,15 +136,12 @@ public class DataManager : MonoBehaviour
             playerDataManager = GetComponent<PlayerDataManager>();
             // The splash screen is created only if none exists yet, and it is told to load the
             // scene that is open now; else the one there is used.
-            if (FindObjectOfType(typeof(SplashScreen)) == null)
+            splashScreen = FindObjectOfType(typeof(SplashScreen)) as SplashScreen;
+            if (splashScreen == null)
             {
                 GameObject splash = (GameObject)Instantiate(splashScreenPrefab, Vector3.zero, Quaternion.identity);
                 splashScreen = splash.GetComponent<SplashScreen>();
                 splashScreen.levelToLoad = Application.loadedLevelName;
-            }
-            else
-            {
-                splashScreen = FindObjectOfType(typeof(SplashScreen)) as SplashScreen;
             }
             scoreManager = GetComponent<ScoreManager>();
             // Must run last because it needs the config manager for equipment and the localization

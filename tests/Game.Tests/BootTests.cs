@@ -18,12 +18,13 @@ public class BootTests
 	{
 		Host host = Play.Boot();
 		UnityEngine.Object.Destroy(GameObject.Find("IntroVideos"));
+		string[] clips = { "one", "two", "three", "four" };
 		new GameObject("Videos").Add<VideoVisualizer>(v =>
 		{
 			v.standAloneComponent = true;
 			v.sceneToLoad = "MainMenu";
-			v.videosToPlay = new[] { "one", "two", "three", "four" }.Select(name => new MovieTexture { name = name, duration = 2f }).ToArray();
-			v.audioClipsToPlay = new[] { new AudioClip("one", 2f), new AudioClip("two", 2f), new AudioClip("three", 2f), new AudioClip("four", 2f) };
+			v.videosToPlay = clips.Select(name => new MovieTexture { name = name, duration = 2f }).ToArray();
+			v.audioClipsToPlay = clips.Select(name => new AudioClip(name, 2f)).ToArray();
 		});
 		host.Execute("wait 0.5");
 		host.Execute("tap");

@@ -135,8 +135,8 @@ public class PlayerStatusManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Damage reaches health only when no hurt window is already open. The window is restarted on
-    /// every call, even when the player is dead or reloading.
+    /// Damage reaches health only when no hurt window is already open. A hit that hurts opens the
+    /// window for hurtDuration; hits inside it neither hurt nor hold it open.
     /// </summary>
     public void OnCharacterDamaged(HurtInfo info)
     {
@@ -158,6 +158,8 @@ public class PlayerStatusManager : MonoBehaviour
             if (canBeHurt && !statusInfo.isHurt)
             {
                 statusInfo.isHurt = canBeHurt;
+                StopCoroutine("WaitForHurtDuration");
+                StartCoroutine("WaitForHurtDuration");
 
                 //Death check
                 if (statusInfo.health <= 0)
@@ -182,9 +184,6 @@ public class PlayerStatusManager : MonoBehaviour
                     characterDamaged(info);
             }
         }
-
-        StopCoroutine("WaitForHurtDuration");
-        StartCoroutine("WaitForHurtDuration");
     }
 
     IEnumerator DisplayGameOverScreen()

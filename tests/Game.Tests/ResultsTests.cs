@@ -236,7 +236,7 @@ public class ResultsTests
 	}
 
 	[Fact]
-	public void HitsInsideTheHurtWindowHurtNothingAndEachRestartsIt()
+	public void HitsInsideTheHurtWindowHurtNothingAndTheFirstHitAfterItHurts()
 	{
 		Host host = Play.ToRound();
 		StatusInfo status = Player.getCurrentStatusInfo();
@@ -246,10 +246,8 @@ public class ResultsTests
 		Assert.Equal(2f, status.health);
 		Run(host, "wait 0.2");
 		Player.setHurt(null, false, true);
-		Run(host, "wait 0.2");
-		Player.setHurt(null, false, true);
 		Assert.Equal(2f, status.health);
-		Run(host, "wait 0.4");
+		Run(host, "wait 0.2");
 		Player.setHurt(null, false, true);
 		Assert.Equal((true, 0f), (status.isDead, status.health));
 	}

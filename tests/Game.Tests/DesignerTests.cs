@@ -1,5 +1,5 @@
-// The round designer GUI (job 15) through the start with --designer, then the rules under it: a field
-// that does not parse, the weapon drop list, a round from its saved file or from the designed values.
+// The round designer GUI through the start with --designer, then the rules under it: a field that
+// does not parse, the weapon drop list, a round from its saved file or from the designed values.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,6 +1,5 @@
-// The pause menu (job 11), the game over screen (job 12) and the round results (job 13) through the
-// level scene as the start builds it, then the rules under them: a round's result saved, the next
-// round, the first death.
+// The pause menu, the game over screen and the round results through the level scene as the start
+// builds it, then the rules under them: a round's result saved, the next round, the first death.
 using System;
 using System.Linq;
 using UnityEngine;

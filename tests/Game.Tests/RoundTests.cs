@@ -1,4 +1,4 @@
-// A round played from the start (job 9) and its HUD (job 10), then the rules under them: hits,
+// A round played from the start and its HUD, then the rules under them: hits,
 // helmets, armour, reloads, nurses, bosses, lanes and loot.
 using System;
 using System.Linq;

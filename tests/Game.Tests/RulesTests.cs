@@ -1,4 +1,4 @@
-// Rules the jobs rest on that need no scene: wave counts, the designer's round values in saves,
+// Rules that need no scene: wave counts, the designer's round values in saves,
 // the player's level sums, the language table and the score's gold.
 using System.Collections.Generic;
 using UnityEngine;

@@ -16,7 +16,7 @@ public class AIMotor : MonoBehaviour
 	public float waypointRadius = 1.5f;
 	private float pathOverRadius = 1.44f;
 	private float pathToThrowRadius = 8f;
-	Transform avatar;
+	Transform mobTransform;
 	bool init;
 
 	bool pathOver;
@@ -46,7 +46,7 @@ public class AIMotor : MonoBehaviour
 	/// </summary>
 	public void Init (IEnumerable<Vector3> path, MobInformation info, int nodeCount, Transform player)
 	{
-		avatar = transform;
+		mobTransform = transform;
 		playerTransform = player;
 		
 		currentIndex = 0;
@@ -58,12 +58,12 @@ public class AIMotor : MonoBehaviour
 		randomFactor = UnityEngine.Random.Range(-0.2f, 0.2f);
 		
 		
-		int counterVectors = 0;
+		int nodeIndex = 0;
 		foreach(Vector3 vector in path){
 			
-			newPath[counterVectors] = randomizePosition(vector);
+			newPath[nodeIndex] = randomizePosition(vector);
 			
-			counterVectors++;
+			nodeIndex++;
 		}
 
 		currentPathPoint = newPath[currentIndex];
@@ -96,7 +96,7 @@ public class AIMotor : MonoBehaviour
 	}
 
 	void MyUpdate(){
-		avatar.LookAt(avatar.position + currentMovementOffset);
+		mobTransform.LookAt(mobTransform.position + currentMovementOffset);
 	}
 
 
@@ -105,18 +105,18 @@ public class AIMotor : MonoBehaviour
 		if(!init || pathOver)
 			return;
 				
-		targetHeading = nextPathPoint - avatar.position;
+		targetHeading = nextPathPoint - mobTransform.position;
 		// Heading eases toward the next node; damping 10 at 60 fps moves about a sixth of the way
 		// each frame.
 		currentHeading = Vector3.Lerp(currentHeading, targetHeading, damping * Time.deltaTime);
 		currentMovementOffset = currentHeading * Time.deltaTime * speed;
 		
 		float distFromPlayer = Vector3.Distance(playerTransform.position, transform.position);
-		myRigidbody.MovePosition(avatar.position + currentMovementOffset);
+		myRigidbody.MovePosition(mobTransform.position + currentMovementOffset);
 		
 		
 		if(currentIndex+1 < newPath.Length) {
-			if(Vector3.Distance(avatar.position, currentPathPoint) <= waypointRadius)
+			if(Vector3.Distance(mobTransform.position, currentPathPoint) <= waypointRadius)
 			{
 				currentIndex ++;
 				currentPathPoint = newPath[currentIndex];

@@ -29,18 +29,18 @@ public class AchievementManagerGUI : MonoBehaviour
 			}
 		}
 		// The percentage is computed even when the lengths do not match.
-		float num = 0f;
-		int num2 = 0;
+		float doneFraction = 0f;
+		int doneCount = 0;
 		for (int j = 0; j < this.achievementManager.achievementsStaticData.Length; j++)
 		{
 			if (this.achievementManager.achievementsStaticData[j].achievementDone)
 			{
-				num2++;
+				doneCount++;
 			}
 		}
 		// Example: 3 of 8 done gives 0.375, shown as 38%.
-		num = (float)num2 / (float)this.achievementManager.achievementsStaticData.Length;
-		this.achievementPercentageLabel.text = Mathf.RoundToInt(num * 100f) + "%";
+		doneFraction = (float)doneCount / (float)this.achievementManager.achievementsStaticData.Length;
+		this.achievementPercentageLabel.text = Mathf.RoundToInt(doneFraction * 100f) + "%";
 	}
 
 	private void Start()

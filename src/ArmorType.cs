@@ -1,6 +1,6 @@
 /// <summary>
 /// 0 is "no armour", read under three names; the shop armours are numbered from 1, so shop entry
-/// i holds type i + 1 (see DataManager.loadEquipementStatus).
+/// i holds type i + 1 (see DataManager.loadEquipmentStatus).
 /// </summary>
 public enum ArmorType
 {

@@ -116,14 +116,14 @@ public class AvatarManager : MonoBehaviour
         currentAvatar.transform.position = avatarInfo.position;
         FxAvatarController fxAvatarController = currentAvatar.GetComponent< FxAvatarController>();
         fxAvatarController.Init();
-        PlayerStatusManager manager2 = currentAvatar.GetComponent<PlayerStatusManager>();
+        PlayerStatusManager playerStatusManager = currentAvatar.GetComponent<PlayerStatusManager>();
         HudSystem hud = GameObject.FindObjectOfType(typeof(HudSystem)) as HudSystem;
         // Each handler is removed before being added, so calling this again does not duplicate HUD
         // updates.
-        manager2.newStatusInfo -= hud.OnNewStatus;
-        manager2.newStatusInfo += hud.OnNewStatus;
-        manager2.respawn -= OnReadyForRespawn;
-        manager2.respawn += OnReadyForRespawn;
+        playerStatusManager.newStatusInfo -= hud.OnNewStatus;
+        playerStatusManager.newStatusInfo += hud.OnNewStatus;
+        playerStatusManager.respawn -= OnReadyForRespawn;
+        playerStatusManager.respawn += OnReadyForRespawn;
         vp_FPSPlayer fpController = currentAvatar.GetComponent<vp_FPSPlayer>();
         fpController.newAmmoStatusInfo -= hud.OnNewAmmoStatusInfo;
         fpController.newAmmoStatusInfo += hud.OnNewAmmoStatusInfo;

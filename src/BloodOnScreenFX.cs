@@ -25,8 +25,8 @@ public class BloodOnScreenFX : MonoBehaviour {
         if (this.bloodOnScreenTimer != -1.0){
             // Alpha swings between 0 and 0.5 over time since Start, so the overlay never goes
             // fully opaque; the fixed 0.5 ignores pingPongDuration.
-            float num = Mathf.PingPong(Time.time - this.diffTimer, 0.5f);
-            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, num);
+            float alpha = Mathf.PingPong(Time.time - this.diffTimer, 0.5f);
+            GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
             GUI.DrawTexture(new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height), (Texture) this.bloodOnScreenTexture);
         }
     }

@@ -11,10 +11,10 @@ public class CutSceneViewer : MonoBehaviour
 	public float fadeStartDuration = 2.5f;
 	private Texture currentPictureToDisplay;
 	private string currentTextToDisplay;
-	private int currentCutSceneIndex = -1;
-	private int currentCutSceneTextIndex;
+	private int currentPictureIndex = -1;
+	private int currentCaptionIndex;
 	private float newAlpha = 1f;
-	private float currentCutSceneTextDuration;
+	private float currentCaptionEndTime;
 	private CutSceneDisplayType currentDisplayType;
 	public Texture blackPixel;
 	private float currentRatio = 1f;
@@ -43,18 +43,18 @@ public class CutSceneViewer : MonoBehaviour
 	/// </summary>
 	private void getNextPictureInfo()
 	{
-		// currentCutSceneIndex starts at -1, so the first call shows picture 0.
-		if (this.cutScene.cutScenes.Length > this.currentCutSceneIndex + 1)
+		// currentPictureIndex starts at -1, so the first call shows picture 0.
+		if (this.cutScene.cutScenes.Length > this.currentPictureIndex + 1)
 		{
-			this.currentCutSceneIndex++;
-			this.currentCutSceneTextIndex = 0;
-			this.translationDuration = this.cutScene.cutScenes[this.currentCutSceneIndex].displayDuration;
-			this.currentPictureToDisplay = this.cutScene.cutScenes[this.currentCutSceneIndex].picture;
-			this.currentTextToDisplay = ((this.cutScene.cutScenes[this.currentCutSceneIndex].texts.Length <= 0) ? string.Empty : this.localizationManager.GetText(this.cutScene.cutScenes[this.currentCutSceneIndex].texts[this.currentCutSceneTextIndex]));
+			this.currentPictureIndex++;
+			this.currentCaptionIndex = 0;
+			this.translationDuration = this.cutScene.cutScenes[this.currentPictureIndex].displayDuration;
+			this.currentPictureToDisplay = this.cutScene.cutScenes[this.currentPictureIndex].picture;
+			this.currentTextToDisplay = ((this.cutScene.cutScenes[this.currentPictureIndex].texts.Length <= 0) ? string.Empty : this.localizationManager.GetText(this.cutScene.cutScenes[this.currentPictureIndex].texts[this.currentCaptionIndex]));
 			// The first caption's duration is measured from the start of the pan.
-			this.currentCutSceneTextDuration = ((this.cutScene.cutScenes[this.currentCutSceneIndex].texts.Length <= 0) ? 0f : this.cutScene.cutScenes[this.currentCutSceneIndex].textsDuration[this.currentCutSceneTextIndex]);
-			this.currentRatio = this.cutScene.cutScenes[this.currentCutSceneIndex].pictureRatio;
-			this.currentDisplayType = this.cutScene.cutScenes[this.currentCutSceneIndex].displayType;
+			this.currentCaptionEndTime = ((this.cutScene.cutScenes[this.currentPictureIndex].texts.Length <= 0) ? 0f : this.cutScene.cutScenes[this.currentPictureIndex].textsDuration[this.currentCaptionIndex]);
+			this.currentRatio = this.cutScene.cutScenes[this.currentPictureIndex].pictureRatio;
+			this.currentDisplayType = this.cutScene.cutScenes[this.currentPictureIndex].displayType;
 			if (this.currentDisplayType == CutSceneDisplayType.HORIZONTAL)
 			{
 				// Picture is 80% of screen height tall, width scaled by pictureRatio, panned from
@@ -118,13 +118,13 @@ public class CutSceneViewer : MonoBehaviour
 			}
 			// Captions change once the pan passes their end time; the last caption stays until the
 			// picture ends.
-			if (Time.time >= this.translationTimer + this.currentCutSceneTextDuration && this.cutScene.cutScenes[this.currentCutSceneIndex].texts.Length > this.currentCutSceneTextIndex + 1)
+			if (Time.time >= this.translationTimer + this.currentCaptionEndTime && this.cutScene.cutScenes[this.currentPictureIndex].texts.Length > this.currentCaptionIndex + 1)
 			{
-				this.currentCutSceneTextIndex++;
+				this.currentCaptionIndex++;
 				// The inner assignment runs first, so the sum is only the new caption's duration
 				// added to itself, not added to the previous end time.
-				this.currentCutSceneTextDuration += (this.currentCutSceneTextDuration = this.cutScene.cutScenes[this.currentCutSceneIndex].textsDuration[this.currentCutSceneTextIndex]);
-				this.currentTextToDisplay = this.localizationManager.GetText(this.cutScene.cutScenes[this.currentCutSceneIndex].texts[this.currentCutSceneTextIndex]);
+				this.currentCaptionEndTime += (this.currentCaptionEndTime = this.cutScene.cutScenes[this.currentPictureIndex].textsDuration[this.currentCaptionIndex]);
+				this.currentTextToDisplay = this.localizationManager.GetText(this.cutScene.cutScenes[this.currentPictureIndex].texts[this.currentCaptionIndex]);
 			}
 		}
 		else if (this.translationTimer != -1f && Time.time - this.translationTimer >= this.translationDuration)

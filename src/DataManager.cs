@@ -322,7 +322,7 @@ public class DataManager : MonoBehaviour
         localizationManager.setCurrentLanguage(lang);
         // Equipment status must be built before loadMyStuff marks equipped items, because that
         // step loops over these arrays.
-        loadEquipementStatus();
+        loadEquipmentStatus();
         loadMyStuff();
     }
 
@@ -558,7 +558,7 @@ public class DataManager : MonoBehaviour
     }
 
 
-    private void loadEquipementStatus()
+    private void loadEquipmentStatus()
     {
         weaponStatus = new ShopWeaponStatus[configManager.weaponShopStaticInfo.Length];
         armorStatus = new ShopArmorStatus[configManager.barrierShopStaticInfo.Length];

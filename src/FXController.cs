@@ -83,13 +83,13 @@ public class FXController : MonoBehaviour {
 		if(isOnLowDevice==false){
 			if(fxInfo.blobShadowName!=string.Empty){
 				GameObject blobShadowPrefab = Resources.Load("Prefab/FX/"+fxInfo.blobShadowName) as GameObject;
-				GameObject blobShado = (GameObject)Instantiate(blobShadowPrefab,fxInfo.blobShadowLocalPosition,Quaternion.identity);
+				GameObject blobShadow = (GameObject)Instantiate(blobShadowPrefab,fxInfo.blobShadowLocalPosition,Quaternion.identity);
 
-				if(blobShado!=null){
-					blobShado.transform.parent = transform;
-					blobShado.transform.localPosition = fxInfo.blobShadowLocalPosition;
+				if(blobShadow!=null){
+					blobShadow.transform.parent = transform;
+					blobShadow.transform.localPosition = fxInfo.blobShadowLocalPosition;
 					// Turns the shadow 90 degrees about X so that it lies flat on the ground.
-					blobShado.transform.Rotate(90,0,0);
+					blobShadow.transform.Rotate(90,0,0);
 				}
 			}
 		}
@@ -169,9 +169,9 @@ public class FXController : MonoBehaviour {
 	public void AIDeath(AIDeathInfo deathInfo){
 		if(deathInfo.decapit){
 			if(decapitFxPrefabs!=null&&decapitFxPrefabs.Length>0){
-				GameObject decapitPrefab = (GameObject)Instantiate(decapitFxPrefabs[UnityEngine.Random.Range(0,decapitFxPrefabs.Length)],Vector3.zero,Quaternion.identity);
-				decapitPrefab.transform.parent = neckBone;
-				decapitPrefab.transform.localPosition = Vector3.zero;
+				GameObject decapitFx = (GameObject)Instantiate(decapitFxPrefabs[UnityEngine.Random.Range(0,decapitFxPrefabs.Length)],Vector3.zero,Quaternion.identity);
+				decapitFx.transform.parent = neckBone;
+				decapitFx.transform.localPosition = Vector3.zero;
 			}
 		}else{
 			if(deathFxPrefabs!=null&&deathFxPrefabs.Length>0){
@@ -226,10 +226,10 @@ public class FXController : MonoBehaviour {
 		}
 		
 		if(prefabs!=null&&prefabs.Length>0){
-			GameObject decapitPrefab = (GameObject)Instantiate(prefabs[UnityEngine.Random.Range(0,prefabs.Length)],Vector3.zero,Quaternion.identity);
+			GameObject decapitFx = (GameObject)Instantiate(prefabs[UnityEngine.Random.Range(0,prefabs.Length)],Vector3.zero,Quaternion.identity);
 			// Parents the effect to the arm bone so that it follows the limb during animation.
-			decapitPrefab.transform.parent = armBone;
-			decapitPrefab.transform.localPosition = Vector3.zero;
+			decapitFx.transform.parent = armBone;
+			decapitFx.transform.localPosition = Vector3.zero;
 		}
 	}
 }

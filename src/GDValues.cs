@@ -155,7 +155,7 @@ public class GDValues {
 	/// </summary>
 	public Dictionary<int, float[]> getSpecialZombieDrop()
 	{
-		Dictionary<int, float[]> dico = new Dictionary<int, float[]> ();
+		Dictionary<int, float[]> probasByWave = new Dictionary<int, float[]> ();
 
 		float output;
 		// With no data, every wave gets "0", and this array is stored on the instance.
@@ -184,9 +184,9 @@ public class GDValues {
 				} 
 			}
 
-			dico.Add(w, val);
+			probasByWave.Add(w, val);
 		}
 
-		return dico;
+		return probasByWave;
 	}
 }

@@ -72,56 +72,56 @@ public class GameDesignConfigManager : MonoBehaviour {
 	/// </summary>
 	private bool fillGdValues(){
 		bool inputFailure = false;
-		float tmpFloat = 0.0f;
-		if(float.TryParse(currentDelayBetweenWavesInput, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
-			gdValues.delayBetweenWaves = tmpFloat;
+		float parsedFloat = 0.0f;
+		if(float.TryParse(currentDelayBetweenWavesInput, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedFloat)){
+			gdValues.delayBetweenWaves = parsedFloat;
 		}else{
 			inputFailure = true;
 		}
 		
-		int tmpInt = 0;
-		if(int.TryParse(currentNbWavesInput,out tmpInt)){
-			gdValues.nbWavesPerRound = tmpInt;
+		int parsedInt = 0;
+		if(int.TryParse(currentNbWavesInput,out parsedInt)){
+			gdValues.nbWavesPerRound = parsedInt;
 		}else{
 			inputFailure = true;
 		}
-		if(int.TryParse(currentNbZombiePerWaveInput,out tmpInt)){
-			gdValues.nbZombiePerWave = tmpInt;
+		if(int.TryParse(currentNbZombiePerWaveInput,out parsedInt)){
+			gdValues.nbZombiePerWave = parsedInt;
 		}else{
 			inputFailure = true;
 		}
-		if(int.TryParse(currentZombieHpInput,out tmpInt)){
-			gdValues.zombieHp = tmpInt;
+		if(int.TryParse(currentZombieHpInput,out parsedInt)){
+			gdValues.zombieHp = parsedInt;
 		}else{
 			inputFailure = true;
 		}
-		if(float.TryParse(currentZombiePopIntervalInput, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
-			gdValues.zombiePopInterval = tmpFloat;
+		if(float.TryParse(currentZombiePopIntervalInput, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedFloat)){
+			gdValues.zombiePopInterval = parsedFloat;
 		}else{
 			inputFailure = true;
 		}
-		if(float.TryParse(currentZombieSpeedInput, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
-			gdValues.zombieSpeed = tmpFloat;
+		if(float.TryParse(currentZombieSpeedInput, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedFloat)){
+			gdValues.zombieSpeed = parsedFloat;
 		}else{
 			inputFailure = true;
 		}
-		if(int.TryParse(currentZombieDamageInput,out tmpInt)){
-			gdValues.zombieDamage = tmpInt;
+		if(int.TryParse(currentZombieDamageInput,out parsedInt)){
+			gdValues.zombieDamage = parsedInt;
 		}else{
 			inputFailure = true;
 		}
-		if(float.TryParse(currentZombieprobaAtkThrowerInput, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
-			gdValues.probaAtkZombieThrower = tmpFloat;
+		if(float.TryParse(currentZombieprobaAtkThrowerInput, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedFloat)){
+			gdValues.probaAtkZombieThrower = parsedFloat;
 		}else{
 			inputFailure = true;
 		}
-		if(int.TryParse(currentZombieMinAttackWaitInput,out tmpInt)){
-			gdValues.minAttackCycles = tmpInt;
+		if(int.TryParse(currentZombieMinAttackWaitInput,out parsedInt)){
+			gdValues.minAttackCycles = parsedInt;
 		}else{
 			inputFailure = true;
 		}
-		if(int.TryParse(currentZombieMaxAttackWaitInput,out tmpInt)){
-			gdValues.maxAttackCycles = tmpInt;
+		if(int.TryParse(currentZombieMaxAttackWaitInput,out parsedInt)){
+			gdValues.maxAttackCycles = parsedInt;
 		}else{
 			inputFailure = true;
 		}
@@ -132,16 +132,16 @@ public class GameDesignConfigManager : MonoBehaviour {
 			string[] probasTextInput = currentZombieWeaponDropInput.Split('-');
 			gdValues.probaWeaponDrop = new float[probasTextInput.Length];
 			for(int i = 0; i < probasTextInput.Length; i++) {
-				if(probasTextInput[i] != string.Empty && probasTextInput[i] != string.Empty && float.TryParse(probasTextInput[i], NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
-					gdValues.probaWeaponDrop[i] = tmpFloat;
+				if(probasTextInput[i] != string.Empty && probasTextInput[i] != string.Empty && float.TryParse(probasTextInput[i], NumberStyles.Float, CultureInfo.InvariantCulture, out parsedFloat)){
+					gdValues.probaWeaponDrop[i] = parsedFloat;
 				}else if(probasTextInput[i] != string.Empty && probasTextInput[i] != string.Empty){
 					inputFailure = true;
 				}
 			}
 		}else {
 			gdValues.probaWeaponDrop = new float[1];
-			if(float.TryParse(currentZombieWeaponDropInput, NumberStyles.Float, CultureInfo.InvariantCulture, out tmpFloat)){
-				gdValues.probaWeaponDrop[0] = tmpFloat;
+			if(float.TryParse(currentZombieWeaponDropInput, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedFloat)){
+				gdValues.probaWeaponDrop[0] = parsedFloat;
 			}else{
 				inputFailure = true;
 			}
@@ -159,12 +159,12 @@ public class GameDesignConfigManager : MonoBehaviour {
 			gdValues.probaSpecialZombiePop[i] = currentSpecialZombieProbaInput[i].probaInputs;
 		}
 		
-		int tmpInt = 0;
+		int parsedInt = 0;
 		gdValues.nursesWavePop = new int[gdValues.nbWavesPerRound];
 		for(int i = 0; i < gdValues.nbWavesPerRound; i++){
 			// A nurse field that is empty or does not parse becomes 0.
-			if(int.TryParse(nursesWavePopInput[i],out tmpInt)){
-				gdValues.nursesWavePop[i] = tmpInt;
+			if(int.TryParse(nursesWavePopInput[i],out parsedInt)){
+				gdValues.nursesWavePop[i] = parsedInt;
 			}else{
 				gdValues.nursesWavePop[i] = 0;
 			}

@@ -29,8 +29,8 @@ public class GameOverGUIManager : MonoBehaviour {
 		gameOverTitle.text = localizationManager.GetText(gameOverTitle.text);
 		
 		// Joystick and buttons are disabled so gameplay input stops behind the overlay.
-		EasyJoystick ej = FindObjectOfType(typeof(EasyJoystick)) as EasyJoystick;
-		ej.enable = false;
+		EasyJoystick joystick = FindObjectOfType(typeof(EasyJoystick)) as EasyJoystick;
+		joystick.enable = false;
 		EasyButton[] items = FindObjectsOfType(typeof(EasyButton)) as EasyButton[];
 		foreach(EasyButton item in items)
         {
@@ -42,26 +42,26 @@ public class GameOverGUIManager : MonoBehaviour {
 		// An item counts when its price is at most current gold and it is not yet bought; e.g. 500
 		// gold counts items priced 500 but not 501.
 		int playerGold = dataManager.getPlayerDataManager().playerData.currentGold;
-		int nbUnlockedItems = 0;
+		int nbAffordableItems = 0;
 		WeaponShopInfo[] weaponInfos = dataManager.getConfigManager().weaponShopStaticInfo;
 		ArmorShopInfo[] armorInfos = dataManager.getConfigManager().barrierShopStaticInfo;
 		for (int i = 0; i < weaponInfos.Length; i++) {
 			if (weaponInfos[i].price <= playerGold && !(dataManager.getWeaponStatus(weaponInfos[i].weaponType).bought )) {
-				nbUnlockedItems ++;
+				nbAffordableItems ++;
 			} 
 		}
 		
 		
 		for (int i = 0; i < armorInfos.Length; i++) {
 			if (armorInfos[i].price <= playerGold && !(dataManager.getArmorStatus(armorInfos[i].armorType).bought)) {
-				nbUnlockedItems ++;
+				nbAffordableItems ++;
 			}
 		}
 		newStuffToBuy.enabled = true;
-		newStuffToBuy.text = "" + nbUnlockedItems;
+		newStuffToBuy.text = "" + nbAffordableItems;
 		
 		// The scale tween only pulses the counter when there is at least one affordable item.
-		if (nbUnlockedItems > 0) newStuffScale.enabled = true;
+		if (nbAffordableItems > 0) newStuffScale.enabled = true;
 		else newStuffScale.enabled = false;
 	}
 	

@@ -61,7 +61,7 @@ public class HudSystem : MonoBehaviour {
 		if(currentStatusInfo == null)
 		{
 			currentStatusInfo = new StatusInfo(info);
-			initAllJauges();
+			initAllGauges();
 			
 			fpsCamera = Camera.main.GetComponent<vp_FPSCamera>();
 			return;
@@ -80,9 +80,9 @@ public class HudSystem : MonoBehaviour {
 			
 			// These flags read the stored status before it is replaced below, so they describe the
 			// change from the previous status.
-			bool bodyHurt = !info.hurtByProjectile && info.armorPoints < currentStatusInfo.armorPoints;
-			bool healhUp = info.armorPoints > currentStatusInfo.armorPoints;
-			bool healthChange = info.armorPoints == currentStatusInfo.armorPoints;
+			bool armorHurt = !info.hurtByProjectile && info.armorPoints < currentStatusInfo.armorPoints;
+			bool armorUp = info.armorPoints > currentStatusInfo.armorPoints;
+			bool armorUnchanged = info.armorPoints == currentStatusInfo.armorPoints;
 			if(!info.isDead)
 			{
 				if(info.hurtByProjectile){
@@ -134,7 +134,7 @@ public class HudSystem : MonoBehaviour {
 			
 			// The health display only updates when armor is unchanged and health dropped or
 			// healing is flagged.
-			if(!bodyHurt && !healhUp && healthChange && saveCurrDamage)
+			if(!armorHurt && !armorUp && armorUnchanged && saveCurrDamage)
 			{
 			
 			
@@ -158,9 +158,9 @@ public class HudSystem : MonoBehaviour {
 				hpTweenScale.enabled = true;
 				hpTweenScale.Play(true);
 				
-			}else if(!healthChange)
+			}else if(!armorUnchanged)
 			{
-			if(bodyHurt || healhUp)
+			if(armorHurt || armorUp)
 			{
 				armorPointsLabel.text = currentStatusInfo.armorPoints+"/"+currentStatusInfo.maxArmorPoints;
 				// Same integer-division note as the health ratio applies to armor.
@@ -294,7 +294,7 @@ public class HudSystem : MonoBehaviour {
 		ammoLabel.text = currentStatusInfo.currentAmmo+"/"+currentStatusInfo.maxCurrentAmmo;
 	}
 	
-	void initAllJauges()
+	void initAllGauges()
 	{
 		healthPointsLabel.text = currentStatusInfo.health+"/"+currentStatusInfo.currentMaxHealth;
 		

@@ -22,10 +22,10 @@ public class InAppManager : MonoBehaviour {
 		moneyManager = FindObjectOfType(typeof(MoneyManager)) as MoneyManager;
 		
 		
-		MoneyShopInfo androidInfo = configManager.findInAppInfo(identifier);
+		MoneyShopInfo productInfo = configManager.findInAppInfo(identifier);
 		// canMakePayments is never set to true in this class, so this branch returns unless it is
 		// set elsewhere.
-		if ( androidInfo == null || canMakePayments == false){
+		if ( productInfo == null || canMakePayments == false){
 			Debug.Log("return");
 			return ;
 		}

@@ -312,9 +312,9 @@ public class InventoryGUIManager : MonoBehaviour
 		if(selectedWeaponInfo != null) 
 		{
 			weaponName.text = localizationManager.GetText(selectedWeaponInfo.localizationIdentifier);
-			refreshCaracs(currentDamage, selectedWeaponInfo.damage);
-			refreshCaracs(currentAccuracy, selectedWeaponInfo.accuracy);
-			refreshCaracs(currentSpeed, selectedWeaponInfo.speed);
+			refreshStatCounters(currentDamage, selectedWeaponInfo.damage);
+			refreshStatCounters(currentAccuracy, selectedWeaponInfo.accuracy);
+			refreshStatCounters(currentSpeed, selectedWeaponInfo.speed);
 			
 			// Ammo reads as rounds times rounds-per-ammo, e.g. nbRound 3 and nbRoundAmmo 10 give
 			// "3 X 10".
@@ -357,24 +357,24 @@ public class InventoryGUIManager : MonoBehaviour
 	/// give icons 5, 5, 2; 5 points give 5 then hidden, hidden. Points beyond 5 per sprite are not
 	/// shown.
 	/// </summary>
-	private void refreshCaracs(UISprite[] currentSprites, int nbPoints)
+	private void refreshStatCounters(UISprite[] currentSprites, int nbPoints)
 	{
-		int nbPointsScan = nbPoints;
+		int pointsLeft = nbPoints;
 		for(int i = 0; i < currentSprites.Length; i++) {
 			int iconId = 1;
-			if(nbPointsScan - 5 == 0) {
+			if(pointsLeft - 5 == 0) {
 				iconId = 5;
-				nbPointsScan = 0;
+				pointsLeft = 0;
 			}
-			else if(nbPointsScan - 5 > 0) {
-				nbPointsScan -= 5;
+			else if(pointsLeft - 5 > 0) {
+				pointsLeft -= 5;
 				iconId = 5;
 			}
-			else if(nbPointsScan - 5 < 0) {
+			else if(pointsLeft - 5 < 0) {
 				// A remainder of 0 or less yields iconId 0 or negative and the sprite is hidden;
-				// nbPointsScan stays negative for the remaining sprites.
-				iconId = nbPointsScan;
-				nbPointsScan -= 5;
+				// pointsLeft stays negative for the remaining sprites.
+				iconId = pointsLeft;
+				pointsLeft -= 5;
 			}
 			
 			if(iconId > 0)

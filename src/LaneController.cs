@@ -122,12 +122,12 @@ public class LaneController : MonoBehaviour {
 				
 				
 				float drop = -1 ;
-				Dictionary <int , float[]> dicDrop = new Dictionary<int,float[]>() ;
+				Dictionary <int , float[]> specialZombieWeightsByWave = new Dictionary<int,float[]>() ;
 				if (roundInfo.gdValuesForTest != null)
-					dicDrop = roundInfo.gdValuesForTest.getSpecialZombieDrop() ;
+					specialZombieWeightsByWave = roundInfo.gdValuesForTest.getSpecialZombieDrop() ;
 				
 				MobInformation staticMobForPopulation  = null;
-				if (dicDrop == null || dicDrop.Values.Count == 0)
+				if (specialZombieWeightsByWave == null || specialZombieWeightsByWave.Values.Count == 0)
 					staticMobForPopulation = staticMobs[0];
 				else 
 				{
@@ -136,12 +136,12 @@ public class LaneController : MonoBehaviour {
 					float sum = 0 ;
 					// Weighted pick of the mob type: with weights {0.7, 0.3} and drop 0.8, sum
 					// reaches 1.0 at k=1. If weights sum below drop, index 0 is kept.
-					if (i< dicDrop.Count) { // seul les X premieres vagues peuvent avoir un spawn different
-						float[] tabOfZFloat = dicDrop[i] ;
-						if (tabOfZFloat != null && tabOfZFloat.Length > 0)
+					if (i< specialZombieWeightsByWave.Count) { // seul les X premieres vagues peuvent avoir un spawn different
+						float[] mobTypeWeights = specialZombieWeightsByWave[i] ;
+						if (mobTypeWeights != null && mobTypeWeights.Length > 0)
 						{
-							for (int k = 0 ; k <tabOfZFloat.Length ; k++){
-								sum += tabOfZFloat[k] ;
+							for (int k = 0 ; k <mobTypeWeights.Length ; k++){
+								sum += mobTypeWeights[k] ;
 								if (drop < sum) {
 									indexToUse = k ;
 									break;
@@ -169,8 +169,8 @@ public class LaneController : MonoBehaviour {
 				
 				
 				if (changeAmbiantMaterial) {
-					foreach (Material mat1 in newMob.GetComponentInChildren<Renderer>().materials) {
-						mat1.SetColor("_Color",overridingMaterialAmbiantColor);
+					foreach (Material material in newMob.GetComponentInChildren<Renderer>().materials) {
+						material.SetColor("_Color",overridingMaterialAmbiantColor);
 					}
 				}
 				
@@ -215,8 +215,8 @@ public class LaneController : MonoBehaviour {
 					FXController newMobFxController = newMob.GetComponent<FXController>();
 					
 					if (changeAmbiantMaterial) {
-						foreach (Material mat1 in newMob.GetComponentInChildren<Renderer>().materials) {
-							mat1.SetColor("_Color",overridingMaterialAmbiantColor);
+						foreach (Material material in newMob.GetComponentInChildren<Renderer>().materials) {
+							material.SetColor("_Color",overridingMaterialAmbiantColor);
 						}
 					}
 					
@@ -237,25 +237,25 @@ public class LaneController : MonoBehaviour {
 			MobInformation bossToUse =	staticBosses[bossIndex] ; // bossId doit etre calé sur le roundId
 			MobInformation.ZombieBaseStaticInfo zombieInfo = bossToUse.getNewZombieInfo();
 			InterpolatePath path = paths[Random.Range(0,paths.Length)];
-			GameObject nBoss = (GameObject)Instantiate(zombieInfo.generatedPrefab, path.pathToInterpolate[0].position, Quaternion.identity);
+			GameObject newBoss = (GameObject)Instantiate(zombieInfo.generatedPrefab, path.pathToInterpolate[0].position, Quaternion.identity);
 	
-			AIAnimation newBossAnimationData = nBoss.GetComponent<AIAnimation>();
+			AIAnimation newBossAnimationData = newBoss.GetComponent<AIAnimation>();
 			newBossAnimationData.InitAnimation();
 			
-			AI newBossStaticData = nBoss.GetComponent<AISoldierZombie>() ;
+			AI newBossStaticData = newBoss.GetComponent<AISoldierZombie>() ;
 			newBossStaticData.staticInfo = zombieInfo;
-			FXController newBossFxController = nBoss.GetComponent<FXController>();		
-			MobFxController fxController = nBoss.GetComponent<MobFxController>();
+			FXController newBossFxController = newBoss.GetComponent<FXController>();		
+			MobFxController fxController = newBoss.GetComponent<MobFxController>();
 			fxController.Init();
 			
 			if (changeAmbiantMaterial) { 
-				foreach (Material mat1 in nBoss.GetComponentInChildren<Renderer>().materials) {
-					mat1.SetColor("_Color",overridingMaterialAmbiantColor);
+				foreach (Material material in newBoss.GetComponentInChildren<Renderer>().materials) {
+					material.SetColor("_Color",overridingMaterialAmbiantColor);
 				}
 			}
 			
-			nBoss.SetActiveRecursively(false);
-			availableBosses.AddLast(new AvailableMob(nBoss,bossToUse,path));
+			newBoss.SetActiveRecursively(false);
+			availableBosses.AddLast(new AvailableMob(newBoss,bossToUse,path));
 			
 		}
 	}
@@ -429,27 +429,27 @@ public class LaneController : MonoBehaviour {
 			return ;
 		}
 		
-		AvailableMob mob_ = availableNurses.First.Value;
+		AvailableMob pooledMob = availableNurses.First.Value;
 		
-		InterpolatePath mobPath =  mob_.mobPath ; 
+		InterpolatePath mobPath =  pooledMob.mobPath ; 
 		
 		if (nurseTriggerObject != null){
-			nurseTriggerObject.StartCoroutine("startDetection",mob_.mob.transform);
+			nurseTriggerObject.StartCoroutine("startDetection",pooledMob.mob.transform);
 		}
 		
 		
-		AI mob = mob_.mob.GetComponent<AINurse>();
+		AI mob = pooledMob.mob.GetComponent<AINurse>();
 		
-		mob_.mob.SetActiveRecursively(true);
+		pooledMob.mob.SetActiveRecursively(true);
 		
-		AIAnimation mobAnimation = mob_.mob.GetComponent<AIAnimation>();
+		AIAnimation mobAnimation = pooledMob.mob.GetComponent<AIAnimation>();
 		mobAnimation.isNurse = true ;
 		mobAnimation.InitAnimation();
 		
-		AIMotor mobMotor = mob_.mob.GetComponent<AIMotor>();
-		mobMotor.Init(mobPath.getModulePath(), mob_.mobInfo, mobPath.getNodeCount(), player.transform) ;
+		AIMotor mobMotor = pooledMob.mob.GetComponent<AIMotor>();
+		mobMotor.Init(mobPath.getModulePath(), pooledMob.mobInfo, mobPath.getNodeCount(), player.transform) ;
 		
-		FXController fxController=  mob_.mob.GetComponent<FXController>();
+		FXController fxController=  pooledMob.mob.GetComponent<FXController>();
 		fxController.Init(mob.staticInfo.fxInfo);
 		
 		// Motor and FX listen for the nurse's death; the lane's AIDeath is not subscribed, so
@@ -457,11 +457,11 @@ public class LaneController : MonoBehaviour {
 		mob.mobDeath += mobMotor.AIDeath; 
 		mob.mobDeath += fxController.AIDeath;
 	
-		mob.InitAI(mob_.mobInfo,roundManager.getRoundInformation(),scoreManager,this,player , lootManager);
+		mob.InitAI(pooledMob.mobInfo,roundManager.getRoundInformation(),scoreManager,this,player , lootManager);
 		
 		
-		MobFxController fxController2 = mob_.mob.GetComponent<MobFxController>();
-		fxController2.Init();
+		MobFxController mobFxController = pooledMob.mob.GetComponent<MobFxController>();
+		mobFxController.Init();
 		
 		availableNurses.RemoveFirst();
 	}
@@ -483,19 +483,19 @@ public class LaneController : MonoBehaviour {
 
 		waveInfo.currentNbMobSpawned++;
 		
-		AvailableMob mob_ = availableBosses.First.Value;
-		InterpolatePath mobPath =  mob_.mobPath ; 
+		AvailableMob pooledMob = availableBosses.First.Value;
+		InterpolatePath mobPath =  pooledMob.mobPath ; 
 		
-		AIAnimation mobAnimation = mob_.mob.GetComponent<AIAnimation>() ;
+		AIAnimation mobAnimation = pooledMob.mob.GetComponent<AIAnimation>() ;
 		
-		AI mob = mob_.mob.GetComponent<AISoldierZombie>();
+		AI mob = pooledMob.mob.GetComponent<AISoldierZombie>();
 		
-		mob_.mob.SetActiveRecursively(true); 
-		AIMotor mobMotor = mob_.mob.GetComponent<AIMotor>();
-		mobMotor.Init(mobPath.getModulePath(), mob_.mobInfo, mobPath.getNodeCount(), player.transform) ;
+		pooledMob.mob.SetActiveRecursively(true); 
+		AIMotor mobMotor = pooledMob.mob.GetComponent<AIMotor>();
+		mobMotor.Init(mobPath.getModulePath(), pooledMob.mobInfo, mobPath.getNodeCount(), player.transform) ;
 		
 		
-		FXController fxController = mob_.mob.GetComponent<FXController>();
+		FXController fxController = pooledMob.mob.GetComponent<FXController>();
 		fxController.Init(mob.staticInfo.fxInfo);
 		
 		mob.mobDeath += mobMotor.AIDeath; 
@@ -506,18 +506,18 @@ public class LaneController : MonoBehaviour {
 		mob.mobDeath += AIDeath; // gestion d'une seule vague pour les bosses 
 		
 		
-		mob.InitAI(mob_.mobInfo,roundManager.getRoundInformation(),scoreManager,this,player,lootManager);
+		mob.InitAI(pooledMob.mobInfo,roundManager.getRoundInformation(),scoreManager,this,player,lootManager);
 		mobAnimation.InitAnimation();
 		
-		livingMobs.Add(mob_.mob);
+		livingMobs.Add(pooledMob.mob);
 		
 		if ( waveInfo.currentNbMobSpawned == 1 ){ // on utilise current nb mob spawned car on a qu'un seul mob par wave 
 			roundManager.setLaneWaveComplete(this , laneWavesInfo.waveTotalNumber == waveInfo.waveIndex + 1  ,waveInfo.currentDeadBodies == 1) ;
 			pauseBetweenWaves = true ;
 		}
 		
-		MobFxController fxController2 = mob_.mob.GetComponent<MobFxController>();
-		fxController2.Init();
+		MobFxController mobFxController = pooledMob.mob.GetComponent<MobFxController>();
+		mobFxController.Init();
 		availableBosses.RemoveFirst();
 		
 	}
@@ -539,21 +539,21 @@ public class LaneController : MonoBehaviour {
 
 		waveInfo.currentNbMobSpawned++;
 		
-		AvailableMob mob_ = availableMobs.First.Value;
+		AvailableMob pooledMob = availableMobs.First.Value;
 		
-		mob_.mob.SetActiveRecursively(true);
+		pooledMob.mob.SetActiveRecursively(true);
 		
-		AIMotor mobMotor = mob_.mob.GetComponent<AIMotor>();
-		mobMotor.Init(mob_.mobPath.getModulePath(), mob_.mobInfo, mob_.mobPath.getNodeCount(), player.transform) ;
+		AIMotor mobMotor = pooledMob.mob.GetComponent<AIMotor>();
+		mobMotor.Init(pooledMob.mobPath.getModulePath(), pooledMob.mobInfo, pooledMob.mobPath.getNodeCount(), player.transform) ;
 		
-		AI mobStaticData = mob_.mob.GetComponent<AI>();
+		AI mobStaticData = pooledMob.mob.GetComponent<AI>();
 		
-		FXController fxController = mob_.mob.GetComponent<FXController>();
+		FXController fxController = pooledMob.mob.GetComponent<FXController>();
 		fxController.Init(mobStaticData.staticInfo.fxInfo);
 
-		mobStaticData.InitAI(mob_.mobInfo,roundManager.getRoundInformation(),scoreManager,this,player , lootManager);
+		mobStaticData.InitAI(pooledMob.mobInfo,roundManager.getRoundInformation(),scoreManager,this,player , lootManager);
 		
-		DamageBox[] damageBoxes = mob_.mob.GetComponentsInChildren<DamageBox>();
+		DamageBox[] damageBoxes = pooledMob.mob.GetComponentsInChildren<DamageBox>();
 		foreach(DamageBox box in damageBoxes){
 				box.setAI(mobStaticData);
 		}
@@ -564,10 +564,10 @@ public class LaneController : MonoBehaviour {
 		mobStaticData.mobDeath -= AIDeath; // gestion des vagues diverses
 		mobStaticData.mobDeath += AIDeath; // gestion des vagues diverses
 
-		AIAnimation mobAnimation = mob_.mob.GetComponent<AIAnimation>();
+		AIAnimation mobAnimation = pooledMob.mob.GetComponent<AIAnimation>();
 		mobAnimation.InitAnimation();
 		
-		livingMobs.Add(mob_.mob);
+		livingMobs.Add(pooledMob.mob);
 		
 		// After the last mob of the wave spawns, the lane pauses and reports the wave; random
 		// lanes also send the prop away.
@@ -580,8 +580,8 @@ public class LaneController : MonoBehaviour {
 			}
 		}
 		
-		MobFxController fxController2 = mob_.mob.GetComponent<MobFxController>();
-		fxController2.Init();
+		MobFxController mobFxController = pooledMob.mob.GetComponent<MobFxController>();
+		mobFxController.Init();
 		// Removed only after full setup, so the spawned object stays the pool head until then.
 		availableMobs.RemoveFirst();
 

@@ -180,18 +180,18 @@ public class LevelManagerGUI : MonoBehaviour {
 	}
 	
 	// fill button information
-	void fillLevelButtonInfo(LevelInformation info,LevelInformationButton leveButton,int intParam){
+	void fillLevelButtonInfo(LevelInformation info,LevelInformationButton levelButton,int intParam){
 		if(info==null)
 		{
 			Debug.LogWarning("Can't find level information for level "+intParam);
 			return;
 		}
-		leveButton.fillLevelButtonInfo(
+		levelButton.fillLevelButtonInfo(
 			info,
 			dataManager.getPlayerDataForLevel(info.levelId),
 			playerDataManager.hasAccessToLevel(info.levelId)
 		);
-		leveButton.activate();
+		levelButton.activate();
 	}
 	
 	// Event when a button gets pushed (the screen must change)

@@ -22,8 +22,8 @@ public class LocalizationManager : MonoBehaviour {
     {
         string filePath = "Languages/" + locFileName;
 		 
-		TextAsset tx_ = Resources.Load(filePath, typeof(TextAsset)) as TextAsset  ;
-		if (tx_ == null) return false;
+		TextAsset languageAsset = Resources.Load(filePath, typeof(TextAsset)) as TextAsset  ;
+		if (languageAsset == null) return false;
 
         if (textTable == null)
         {
@@ -32,7 +32,7 @@ public class LocalizationManager : MonoBehaviour {
 
         textTable.Clear();
 
-		StringReader reader = new StringReader(tx_.text);
+		StringReader reader = new StringReader(languageAsset.text);
 		
 		
 		while(true) {

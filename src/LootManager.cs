@@ -55,9 +55,9 @@ public class LootManager : MonoBehaviour {
 		
 		GameObject newGo = (GameObject)Instantiate(weaponCrate, new Vector3(position.x , position.y + 0.3f , position.z),Quaternion.identity);
 		newGo.transform.Rotate(270.0f, 0.0f, 0.0f);
-		LootWeapon gCrate = newGo.GetComponent<LootWeapon>();
-		if (gCrate != null){
-			gCrate.weaponType = weaponTypeToSpawn ;
+		LootWeapon lootWeapon = newGo.GetComponent<LootWeapon>();
+		if (lootWeapon != null){
+			lootWeapon.weaponType = weaponTypeToSpawn ;
 		}
 	}
 	
@@ -70,10 +70,10 @@ public class LootManager : MonoBehaviour {
 
 		// Only the first prop matching the type is applied; no match gives nothing, not even
 		// score.
-		foreach (LootableWeaponProps lootProp_ in lootProps){
-			if (lootProp_.type == weaponType) {
+		foreach (LootableWeaponProps lootProp in lootProps){
+			if (lootProp.type == weaponType) {
 				sensorManager.addSensorData(new SensorData(SensorType.WEAPON_LOOT,1));
-				statusManager.setNewLootWeapon(lootProp_);
+				statusManager.setNewLootWeapon(lootProp);
 				scoreManager.addScorePoints(ScoreType.CRATE_LOOT);
 				break ;
 			}

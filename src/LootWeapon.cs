@@ -13,7 +13,7 @@ public class LootWeapon : MonoBehaviour {
 
 	public bool isArmor;
 
-	private float destroyTimer = -1;
+	private float spawnTime = -1;
 
 	void Awake()
 	{
@@ -21,14 +21,14 @@ public class LootWeapon : MonoBehaviour {
 		Destroy(gameObject, 8);
 
 		// Time of spawn; -1 after the blink has started so it is set up only once.
-		destroyTimer = Time.time;
+		spawnTime = Time.time;
 	}
 
 	void Update()
 	{
-		if(destroyTimer != -1 && Time.time - destroyTimer >= 4)
+		if(spawnTime != -1 && Time.time - spawnTime >= 4)
 		{
-			destroyTimer = -1;
+			spawnTime = -1;
 
 			Hashtable colorToRedHash = new Hashtable();
 			colorToRedHash.Add("time", 0.1f);

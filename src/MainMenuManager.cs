@@ -129,16 +129,16 @@ public class MainMenuManager : MonoBehaviour {
 	void OnMotelTweenComplete(){
 		fwdMotel=!fwdMotel;
 		// jitter lights (hardcoded..)
-		bool bigChoice=Random.value>0.65f;
-		motelTweenColor.duration=bigChoice?Random.Range(0,5):Random.Range(0.05f,0.25f);
+		bool longFlicker=Random.value>0.65f;
+		motelTweenColor.duration=longFlicker?Random.Range(0,5):Random.Range(0.05f,0.25f);
 		// Play direction flips every cycle so the color goes back and forth.
 		motelTweenColor.Play(fwdMotel);
 	}
 	void OnShopTweenComplete(){
 		fwdShop=!fwdShop;
 		// jitter lights (hardcoded..)
-		bool bigChoice=Random.value>0.65f;
-		shopTweenColor.duration=bigChoice?Random.Range(0,5):Random.Range(0.05f,0.25f);
+		bool longFlicker=Random.value>0.65f;
+		shopTweenColor.duration=longFlicker?Random.Range(0,5):Random.Range(0.05f,0.25f);
 		shopTweenColor.Play(fwdShop);
 	}
 }

@@ -11,7 +11,7 @@ public class MissionScreenGUI : MonoBehaviour {
 	private LocalizationManager localizationManager;
 	private SensorManager sensorManager;
 	
-	private SensorInformation[] staticSenserInformation;
+	private SensorInformation[] staticSensorInformation;
 	
 	public UISprite[] stars;
 	public UISprite[] failedStars;
@@ -32,14 +32,14 @@ public class MissionScreenGUI : MonoBehaviour {
 		
 		missionTitle.text=localizationManager.GetText(missionTitle.text);
 		
-		staticSenserInformation=sensorManager.getStaticSensorData();
+		staticSensorInformation=sensorManager.getStaticSensorData();
 		// Assumes stars, failedStars and objectivesLabels have at least as many entries as there
 		// are objectives.
-		for(int i=0;i<staticSenserInformation.Length;i++)
+		for(int i=0;i<staticSensorInformation.Length;i++)
 		{
 			// show earned stars, or failed stars for objectives not completed
 			failedStars[i].gameObject.active=false;
-			if(!sensorManager.isObjectiveCompletedInSaveData(staticSenserInformation[i].id))
+			if(!sensorManager.isObjectiveCompletedInSaveData(staticSensorInformation[i].id))
 			{
 				stars[i].gameObject.active=false;
 				failedStars[i].gameObject.active=true;
@@ -50,10 +50,10 @@ public class MissionScreenGUI : MonoBehaviour {
 			}
 		}
 		// fill objective labels
-		for(int i=0;i<staticSenserInformation.Length;i++)
+		for(int i=0;i<staticSensorInformation.Length;i++)
 		{
 			objectivesLabels[i].text=
-				localizationManager.GetText("[SENSOR]"+staticSenserInformation[i].type.ToString(),""+staticSenserInformation[i].value
+				localizationManager.GetText("[SENSOR]"+staticSensorInformation[i].type.ToString(),""+staticSensorInformation[i].value
 			);
 		}
 		

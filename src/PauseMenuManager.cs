@@ -13,7 +13,7 @@ public class PauseMenuManager : MonoBehaviour {
 	
 	public UILabel levelText;
 	
-	private SensorInformation[] staticSenserInformation;
+	private SensorInformation[] staticSensorInformation;
 	
 	public UISprite[] stars;
 	public UISprite[] failedStars;
@@ -54,16 +54,16 @@ public class PauseMenuManager : MonoBehaviour {
 	}
 	
 	void checkNewObjectivesCleared(){
-		for(int i=0;i<staticSenserInformation.Length;i++)
+		for(int i=0;i<staticSensorInformation.Length;i++)
 		{
 			// Objectives completed this run but not yet saved gain a star in place of the failed
 			// star init gave them; objectives with neither get a failed star.
-			if(sensorManager.isObjectiveCompletedInCurrentData(staticSenserInformation[i].id) && !sensorManager.isObjectiveCompletedInSaveData(staticSenserInformation[i].id))
+			if(sensorManager.isObjectiveCompletedInCurrentData(staticSensorInformation[i].id) && !sensorManager.isObjectiveCompletedInSaveData(staticSensorInformation[i].id))
 			{
 				this.stars[i].gameObject.active=true;
 				failedStars[i].gameObject.active=false;
 			}
-			else if(!sensorManager.isObjectiveCompletedInCurrentData(staticSenserInformation[i].id) && !sensorManager.isObjectiveCompletedInSaveData(staticSenserInformation[i].id))
+			else if(!sensorManager.isObjectiveCompletedInCurrentData(staticSensorInformation[i].id) && !sensorManager.isObjectiveCompletedInSaveData(staticSensorInformation[i].id))
 			{
 				failedStars[i].gameObject.active=true;
 			}
@@ -71,12 +71,12 @@ public class PauseMenuManager : MonoBehaviour {
 	}
 
 	public void init(){
-		staticSenserInformation=sensorManager.getStaticSensorData();
-		for(int i=0;i<staticSenserInformation.Length;i++)
+		staticSensorInformation=sensorManager.getStaticSensorData();
+		for(int i=0;i<staticSensorInformation.Length;i++)
 		{
 			// show earned stars, or failed stars for objectives not completed
 			failedStars[i].gameObject.active=false;
-			if(!sensorManager.isObjectiveCompletedInSaveData(staticSenserInformation[i].id))
+			if(!sensorManager.isObjectiveCompletedInSaveData(staticSensorInformation[i].id))
 			{
 				this.stars[i].gameObject.active=false;
 				failedStars[i].gameObject.active=true;
@@ -87,10 +87,10 @@ public class PauseMenuManager : MonoBehaviour {
 			}
 		}
 		// fill objective labels
-		for(int i=0;i<staticSenserInformation.Length;i++)
+		for(int i=0;i<staticSensorInformation.Length;i++)
 		{
 			objectivesLabels[i].text=
-				localizationManager.GetText("[SENSOR]"+staticSenserInformation[i].type.ToString(),""+staticSenserInformation[i].value
+				localizationManager.GetText("[SENSOR]"+staticSensorInformation[i].type.ToString(),""+staticSensorInformation[i].value
 			);
 		}
 		checkNewObjectivesCleared();

@@ -63,7 +63,7 @@ public class PlayerDataManager : MonoBehaviour {
 	/// Keeps only the best result per round. Returns true only when currentScore beats the stored
 	/// score for that round; a tie returns false.
 	/// </summary>
-	public bool saveLevelData(int levelId, int waveId, int currentScore, SensorManager sensorManager, int starsSaved, int goldEarned){
+	public bool saveLevelData(int levelId, int waveId, int currentScore, SensorManager sensorManager, int starsSaved, int totalGold){
 		int nbStars = 0;
 		// Stars are the saved missions of this round that the sensor manager reports as completed
 		// in the current data. A null sensor manager gives zero stars.
@@ -135,7 +135,7 @@ public class PlayerDataManager : MonoBehaviour {
 		}
 
 		// Gold is added before save, so the "gold" tag receives the running total.
-		playerData.currentGold += goldEarned;
+		playerData.currentGold += totalGold;
 
 		// Totals are recomputed after the new best score or stars are written into the arrays.
 		refreshGlobalPoints ();
@@ -218,7 +218,7 @@ public class PlayerDataInformation {
 		ES2.Save(currentGold , fileName +"?tag=gold");
 	}
 
-	public void save(int levelId, int waveId, int scoreToSave, int nbStars, bool saveScore, bool saveNewStars, int goldEarned){
+	public void save(int levelId, int waveId, int scoreToSave, int nbStars, bool saveScore, bool saveNewStars, int totalGold){
 		string fileName = DataManager.es2Settings.pcDataPath + "/saves.txt";
 
 		if (saveScore) {
@@ -227,16 +227,16 @@ public class PlayerDataInformation {
 		if (saveNewStars) {
 			ES2.Save (nbStars, fileName + "?tag=stars" + levelId + "-" + waveId);
 		}
-		ES2.Save (goldEarned, fileName + "?tag=gold");
+		ES2.Save (totalGold, fileName + "?tag=gold");
 
 		// Each mission value is written only when it beats the stored one. The current results and
 		// the saved list are matched by position i, so both must share the configured mission
 		// order.
-		SensorManager sm_ = Object.FindObjectOfType(typeof(SensorManager)) as SensorManager;
-		if (sm_ != null) {
+		SensorManager sensorManager = Object.FindObjectOfType(typeof(SensorManager)) as SensorManager;
+		if (sensorManager != null) {
 			PlayerDataManager pdm = Object.FindObjectOfType(typeof(PlayerDataManager)) as PlayerDataManager;
 
-			SensorPlayerInformation[] resultSensor = sm_.getPlayerSensorDataResult ();
+			SensorPlayerInformation[] resultSensor = sensorManager.getPlayerSensorDataResult ();
 			SensorPlayerInformation[] listMemberSensorData = pdm.getCurrentSensorSavedData (levelId, waveId).playerSensor;
 			for (int i = 0; i < resultSensor.Length; i++) {
 				if(listMemberSensorData [i].value < resultSensor [i].value){
@@ -327,18 +327,18 @@ public class PlayerLevelInformation {
 	}
 
 	public int computeLevelScore(){
-		int resultat = 0;
+		int total = 0;
 		foreach(int levelScore in levelRoundScores){
-			resultat += levelScore;
+			total += levelScore;
 		}
-		return resultat;
+		return total;
 	}
 
 	public int computeNbStars(){
-		int resultat = 0;
+		int total = 0;
 		foreach(int levelScore in levelRoundStars){
-			resultat += levelScore;
+			total += levelScore;
 		}
-		return resultat;
+		return total;
 	}
 }

@@ -267,7 +267,7 @@ public class RoundManager : MonoBehaviour
         return allReached;
     }
 
-    private bool oneLaneReachedBossWave(LaneController lane)
+    private bool allLanesReachedBossWave(LaneController lane)
     {
         bool allLanesReached = true;
 
@@ -316,7 +316,7 @@ public class RoundManager : MonoBehaviour
             alreadyReachedWave.Add(lane.getCurrentLaneWavesInfo().currentWaveIndex);
         }
 
-        bool canSendBoss = oneLaneReachedBossWave(lane);
+        bool canSendBoss = allLanesReachedBossWave(lane);
 
         // Without the round's design values the waves are spaced by the round information's own delay.
         if (roundInformation.gdValuesForTest == null)

@@ -34,7 +34,7 @@ public class ScoreGUIManager : MonoBehaviour {
 
 	private SensorManager sensorManager;
 	private LocalizationManager localizationManager;
-	private SensorInformation[] staticSenserInformation;
+	private SensorInformation[] staticSensorInformation;
 	private MusicController musicController;
 	private bool clickedOnExitButton = false;
 
@@ -66,7 +66,7 @@ public class ScoreGUIManager : MonoBehaviour {
 		this.localizationManager = this.dataManager.getLocalizationManager ();
 		this.scoreManager = this.dataManager.getScoreManager ();
 		this.sensorManager = SensorManager.GetInstance ();
-		this.staticSenserInformation = sensorManager.getStaticSensorData ();
+		this.staticSensorInformation = sensorManager.getStaticSensorData ();
 		
 		//gui
 		highScore.active = false;
@@ -83,11 +83,11 @@ public class ScoreGUIManager : MonoBehaviour {
 		bestScoreNotReached.gameObject.active = false;
 
 		//attribute stars to the objectives.
-		for(int i=0; i<staticSenserInformation.Length;i++){
+		for(int i=0; i<staticSensorInformation.Length;i++){
 			failedStars [i].gameObject.active = false;
 			// Only objectives already saved start with a lit star; new ones light up later during
 			// the reveal.
-			if(!sensorManager.isObjectiveCompletedInSaveData(staticSenserInformation[i].id)){ 
+			if(!sensorManager.isObjectiveCompletedInSaveData(staticSensorInformation[i].id)){ 
 				stars[i].gameObject.active = false;
 			}
 			else{
@@ -96,8 +96,8 @@ public class ScoreGUIManager : MonoBehaviour {
 		}
 		
 		//put objectives in the gui :
-		for(int i=0;i<staticSenserInformation.Length;i++){
-			objectivesLabels[i].text = localizationManager.GetText("[SENSOR]"+staticSenserInformation[i].type, ""+staticSenserInformation[i].value);
+		for(int i=0;i<staticSensorInformation.Length;i++){
+			objectivesLabels[i].text = localizationManager.GetText("[SENSOR]"+staticSensorInformation[i].type, ""+staticSensorInformation[i].value);
 		}
 
 		//stop all the music
@@ -214,14 +214,14 @@ public class ScoreGUIManager : MonoBehaviour {
 		yield return StartCoroutine ("rollScore", scoreManager.getCurrentScore()); // roll the score and wait
 		yield return new WaitForSeconds (1);
 
-		for (int i=0; i<staticSenserInformation.Length; i++) {
+		for (int i=0; i<staticSensorInformation.Length; i++) {
 			// Objectives met this round but not yet saved get the animated star; already saved
 			// ones keep their star from Awake, and only those never met get a failed star.
-			if(sensorManager.isObjectiveCompletedInCurrentData(staticSenserInformation[i].id) && !sensorManager.isObjectiveCompletedInSaveData(staticSenserInformation[i].id)){ 
+			if(sensorManager.isObjectiveCompletedInCurrentData(staticSensorInformation[i].id) && !sensorManager.isObjectiveCompletedInSaveData(staticSensorInformation[i].id)){ 
 				this.stars[i].gameObject.active = true;
 				starsTween [i].play();
 			}
-			else if(!sensorManager.isObjectiveCompletedInCurrentData(staticSenserInformation[i].id) && !sensorManager.isObjectiveCompletedInSaveData(staticSenserInformation[i].id)){
+			else if(!sensorManager.isObjectiveCompletedInCurrentData(staticSensorInformation[i].id) && !sensorManager.isObjectiveCompletedInSaveData(staticSensorInformation[i].id)){
 				this.failedStars[i].gameObject.active = true;
 
 			}

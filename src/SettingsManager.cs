@@ -368,12 +368,12 @@ public class SettingsManager : MonoBehaviour {
 		
 		// Looked up after this screen is hidden. Its fakeButton is hidden only when a
 		// MissionScreenGUI exists.
-		MissionScreenGUI missionScreenGUi=(MissionScreenGUI)FindObjectOfType(typeof(MissionScreenGUI));
+		MissionScreenGUI missionScreenGUI=(MissionScreenGUI)FindObjectOfType(typeof(MissionScreenGUI));
 
 		//Hide Blocking MissionScreenGUI object is exists
-		if(missionScreenGUi!=null)
+		if(missionScreenGUI!=null)
 		{	
-			missionScreenGUi.fakeButton.SetActiveRecursively(false);	
+			missionScreenGUI.fakeButton.SetActiveRecursively(false);	
 		}
 	}
 /*END OF FUNCTIONAL SETTINGS*/

@@ -550,9 +550,9 @@ public class ShopGUIManager : MonoBehaviour
 			
 			// The three stat rows are only updated when info exists. Otherwise they keep the
 			// previous weapon's counters.
-			refreshCaracs(currentDamage,currentWeaponInfo.damage);
-			refreshCaracs(currentAccuracy,currentWeaponInfo.accuracy);
-			refreshCaracs(currentSpeed,currentWeaponInfo.speed);
+			refreshStatCounters(currentDamage,currentWeaponInfo.damage);
+			refreshStatCounters(currentAccuracy,currentWeaponInfo.accuracy);
+			refreshStatCounters(currentSpeed,currentWeaponInfo.speed);
 		}
 		else
 		{
@@ -564,34 +564,34 @@ public class ShopGUIManager : MonoBehaviour
 	// Fonction pour changer les caracs de sens
 	// Je pars du principe que tous les traits valent 5 points
 	// dans le max
-	private void refreshCaracs(UISprite[] currentSprites, int nbPoints)
+	private void refreshStatCounters(UISprite[] currentSprites, int nbPoints)
 	{
 		// Spreads nbPoints across the sprites, up to 5 per sprite, using sprites Counter01 to
 		// Counter05. For example, 12 points over 3 sprites gives 5, 5, 2. With 10 points the third
 		// sprite is hidden, and 0 hides all of them. Points beyond 5 times the sprite count are
 		// not shown, so 20 over 3 sprites gives 5, 5, 5.
-		int prevPoints = nbPoints;
+		int remainingPoints = nbPoints;
 		for (int i=0; i<currentSprites.Length; i++)
 		{
 
 			int nbCurrentPoints = 1;
-			if ((prevPoints-5)==0)
+			if ((remainingPoints-5)==0)
 			{
 				nbCurrentPoints = 5;
-				prevPoints = 0;
+				remainingPoints = 0;
 			}
-			else if ((prevPoints-5)>0)
+			else if ((remainingPoints-5)>0)
 			{
-				prevPoints-=5;
+				remainingPoints-=5;
 				nbCurrentPoints = 5;
 			}
-			else if ((prevPoints-5)<0)
+			else if ((remainingPoints-5)<0)
 			{
-				nbCurrentPoints = prevPoints;
-				prevPoints-=5;
+				nbCurrentPoints = remainingPoints;
+				remainingPoints-=5;
 			}
 				
-			// Once the points are used up, prevPoints goes to zero or below and the remaining
+			// Once the points are used up, remainingPoints goes to zero or below and the remaining
 			// sprites are hidden.
 			if (nbCurrentPoints>0)
 			{

@@ -61,11 +61,11 @@ public class WaveInformationButton : MonoBehaviour {
 		waveAlreadyDone = currentLevelInfo.levelRoundScores[waveId] > 0;
 		
 		// The new marker shows on the first unplayed wave whose previous wave is done.
-		bool previousWaveAlreadyDone = (waveId > 0)
+		bool isNewlyUnlocked = (waveId > 0)
 			&& currentLevelInfo.levelRoundScores[waveId-1] > 0
 				&& (currentLevelInfo.levelRoundScores[waveId] == 0);
 		
-		newSprite.enabled = previousWaveAlreadyDone;
+		newSprite.enabled = isNewlyUnlocked;
 		
 		if(waveId == 0)
 		{

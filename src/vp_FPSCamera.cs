@@ -238,8 +238,8 @@ public class vp_FPSCamera : vp_Component {
 		}
 		
 		// sort weapon prefabs alphabetically
-		System.Collections.IComparer c2 = new WeaponComparer();
-		this.m_Weapons.Sort(c2.Compare);
+		System.Collections.IComparer weaponComparer = new WeaponComparer();
+		this.m_Weapons.Sort(weaponComparer.Compare);
 		
 		// create FPS controller springs
 		m_PositionSpring = new vp_Spring(this.gameObject.transform, vp_Spring.TransformType.Position);
@@ -384,11 +384,11 @@ public class vp_FPSCamera : vp_Component {
 		// Head point sits PositionOffset.y above the controller origin. The cast runs from there
 		// outward past the camera by the controller radius.
 		Vector3 head = ((Component)Controller).transform.TransformPoint(0, PositionOffset.y, 0);
-		Vector3 outNormal = this.transform.position + (this.transform.position - head).normalized * Controller.radius;
+		Vector3 castEnd = this.transform.position + (this.transform.position - head).normalized * Controller.radius;
 		RaycastHit hit;
 		// Layers 29 and 30 are excluded so the player's own colliders never pull the camera in. On
 		// a solid hit, the camera is placed one radius short of the hit point.
-		if(Physics.Linecast(head, outNormal, out hit, ~((1 << 29) | (1 << 30))))
+		if(Physics.Linecast(head, castEnd, out hit, ~((1 << 29) | (1 << 30))))
 			if(!hit.collider.isTrigger)
 				this.transform.position = hit.point - (hit.point - head).normalized * Controller.radius;
 		// Never lets the camera sink below PositionGroundLimit in local space, even after
@@ -418,8 +418,8 @@ public class vp_FPSCamera : vp_Component {
 			m_PositionSpring.AddForce(new Vector3(0, -force, 0));
 			if(m_RotationSpring != null)
 			{
-			    float xqz = UnityEngine.Random.value > 0.5f ? (rotationForce*2) : -(rotationForce*2);
-				m_RotationSpring.AddForce(new Vector3(0, 0, xqz));
+			    float rollForce = UnityEngine.Random.value > 0.5f ? (rotationForce*2) : -(rotationForce*2);
+				m_RotationSpring.AddForce(new Vector3(0, 0, rollForce));
 			}
 		if(m_CurrentWeapon != null)
 			m_CurrentWeapon.ApplyFallImpact(force);
@@ -473,17 +473,17 @@ public class vp_FPSCamera : vp_Component {
       
     }
     public Vector2 padValues;
-    bool joystickRegistered = false;
+    bool touchHandlersRegistered = false;
 
     void OnEnable()
     {
-        if (!joystickRegistered)
+        if (!touchHandlersRegistered)
         {
             // Subscribes once; OnDisable and OnDestroy remove the handlers.
             EasyTouch.On_TouchDown += On_EasyTouchDrag;
             EasyTouch.On_TouchStart += On_EasyTouchDragStart;
             EasyTouch.On_TouchUp += On_EasyTouchDragEnd;
-            joystickRegistered = true;
+            touchHandlersRegistered = true;
         }
     }
 
@@ -519,7 +519,7 @@ public class vp_FPSCamera : vp_Component {
         EasyTouch.On_TouchDown -= On_EasyTouchDrag;
         EasyTouch.On_TouchStart -= On_EasyTouchDragStart;
         EasyTouch.On_TouchUp -= On_EasyTouchDragEnd;
-        joystickRegistered = false;
+        touchHandlersRegistered = false;
     }
 
     void OnDestroy()
@@ -527,7 +527,7 @@ public class vp_FPSCamera : vp_Component {
         EasyTouch.On_TouchDown -= On_EasyTouchDrag;
         EasyTouch.On_TouchStart -= On_EasyTouchDragStart;
         EasyTouch.On_TouchUp -= On_EasyTouchDragEnd;
-        joystickRegistered = false;
+        touchHandlersRegistered = false;
     }
     protected void UpdateMouseLook()
 	{

@@ -121,7 +121,7 @@ public static class ShopScenes
 		loading.SetActiveRecursively(false);
 	}
 
-	static GameObject Tile(InventoryGUIManager inv, GameObject list, string name, int type, string key, string icon, string iconSelected, System.Action<ShopElement> item)
+	static GameObject Tile(InventoryGUIManager inv, GameObject list, string name, int type, string key, string icon, string iconSelected, System.Action<ShopElement> setItemType)
 	{
 		GameObject tile = Button(list, name, inv.gameObject, "SelectItem", type, null, icon);
 		tile.Add<ShopElement>(e =>
@@ -132,7 +132,7 @@ public static class ShopScenes
 			e.selectedSpriteName = iconSelected;
 			e.itemLabel = Label(tile, name + "-Name", key);
 			e.equipOrBuyLabel = Label(tile, name + "-Label");
-			item(e);
+			setItemType(e);
 		});
 		return tile;
 	}

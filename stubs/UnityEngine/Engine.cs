@@ -16,7 +16,7 @@ namespace UnityEngine
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly List<string> sceneOrder = new List<string>();
-		static readonly Dictionary<string, Object> prefabs = new Dictionary<string, Object>();
+		static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
 		static readonly List<KeyValuePair<Object, float>> pendingDestroy = new List<KeyValuePair<Object, float>>();
 		static readonly List<Behaviour> pendingAwake = new List<Behaviour>();
 		internal static bool buildingPrefab;
@@ -45,7 +45,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject g in objects.Where(g => g.transform.parent == null).ToList())
 				try { DestroyNow(g); } catch (Exception) { }
-			objects.Clear(); scenes.Clear(); sceneOrder.Clear(); prefabs.Clear(); pendingDestroy.Clear(); pendingAwake.Clear();
+			objects.Clear(); scenes.Clear(); sceneOrder.Clear(); resources.Clear(); pendingDestroy.Clear(); pendingAwake.Clear();
 			building = 0; buildingPrefab = false; Errors.Clear(); pendingLevel = null; QuitRequested = false;
 			Time.Reset(); Input.Reset(); GUI.Reset();
 			Application.loadedLevelName = string.Empty; Application.loadedLevel = -1;
@@ -58,12 +58,12 @@ namespace UnityEngine
 		/// <summary>Builds a prefab: objects made inside are templates, outside the scene, never awoken.</summary>
 		public static GameObject Prefab(Func<GameObject> build)
 		{
-			bool was = buildingPrefab;
+			bool wasBuildingPrefab = buildingPrefab;
 			buildingPrefab = true;
-			try { return build(); } finally { buildingPrefab = was; }
+			try { return build(); } finally { buildingPrefab = wasBuildingPrefab; }
 		}
-		public static void RegisterResource(string path, Object asset) { prefabs[path] = asset; }
-		internal static Object FindResource(string path) { prefabs.TryGetValue(path, out Object o); return o; }
+		public static void RegisterResource(string path, Object asset) { resources[path] = asset; }
+		internal static Object FindResource(string path) { resources.TryGetValue(path, out Object o); return o; }
 
 		/// <summary>Loads a scene now: the scene's objects go, the kept ones stay, the builder makes the new ones.</summary>
 		public static void LoadScene(string name)

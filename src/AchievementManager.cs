@@ -81,11 +81,11 @@ public class AchievementManager : MonoBehaviour
                     // Marking the entry done makes checkAchievement return false from now on, so
                     // each achievement fires its banner only once.
                     achievementsStaticData[i].achievementDone = true;
-                    string value = localizationManager.GetText(achievementsStaticData[i].achievementName, "" + achievementsStaticData[i].value);
+                    string text = localizationManager.GetText(achievementsStaticData[i].achievementName, "" + achievementsStaticData[i].value);
                     // Only the text before the first '$' is shown; a string with no '$' is shown
                     // whole.
-                    string[] results = value.Split('$');
-                    achievementLabel.text = results[0];
+                    string[] parts = text.Split('$');
+                    achievementLabel.text = parts[0];
                     // If the banner is already down, the tween is not replayed; only the label
                     // text and the hide timer are refreshed.
                     if (!isRunning)

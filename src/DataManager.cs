@@ -565,33 +565,33 @@ public class DataManager : MonoBehaviour
         string path = es2Settings.pcDataPath + "/equipement.txt";
         for (int i = 0; i < configManager.weaponShopStaticInfo.Length; i++)
         {
-            ShopWeaponStatus temp = new ShopWeaponStatus();
-            temp.bought = false;
-            temp.equiped = false;
+            ShopWeaponStatus status = new ShopWeaponStatus();
+            status.bought = false;
+            status.equiped = false;
             // Shop types are numbered from 1, so entry i holds type i + 1 and the default value 0
             // matches no entry.
-            temp.weaponType = (WeaponType)(i + 1);
-            weaponStatus[i] = temp;
+            status.weaponType = (WeaponType)(i + 1);
+            weaponStatus[i] = status;
         }
         for (int i = 0; i < configManager.barrierShopStaticInfo.Length; i++)
         {
-            ShopArmorStatus temp = new ShopArmorStatus();
-            temp.bought = false;
-            temp.equiped = false;
-            temp.armorType = (ArmorType)(i + 1);
-            armorStatus[i] = temp;
+            ShopArmorStatus status = new ShopArmorStatus();
+            status.bought = false;
+            status.equiped = false;
+            status.armorType = (ArmorType)(i + 1);
+            armorStatus[i] = status;
         }
 
         if (ES2.Exists(path + "?tag=weaponBuyStatus"))
         {
             // The saved array holds the type numbers of bought items; numbers that match no entry
             // are ignored.
-            int[] val = ES2.LoadArray<int>(path + "?tag=weaponBuyStatus");
-            for(int i=0; i < val.Length;i++)
+            int[] boughtTypes = ES2.LoadArray<int>(path + "?tag=weaponBuyStatus");
+            for(int i=0; i < boughtTypes.Length;i++)
             {
                 for (int j = 0; j < weaponStatus.Length; j++)
                 {
-                    if ((int)weaponStatus[j].weaponType == val[i])
+                    if ((int)weaponStatus[j].weaponType == boughtTypes[i])
                     {
                         weaponStatus[j].bought = true;
                     }
@@ -602,12 +602,12 @@ public class DataManager : MonoBehaviour
         
         if (ES2.Exists(path + "?tag=armorBuyStatus"))
         {
-            int[] val = ES2.LoadArray<int>(path + "?tag=armorBuyStatus");
-            for (int i = 0; i < val.Length; i++)
+            int[] boughtTypes = ES2.LoadArray<int>(path + "?tag=armorBuyStatus");
+            for (int i = 0; i < boughtTypes.Length; i++)
             {
                 for (int j = 0; j < armorStatus.Length; j++)
                 {
-                    if ((int)armorStatus[j].armorType == val[i])
+                    if ((int)armorStatus[j].armorType == boughtTypes[i])
                     {
                         armorStatus[j].bought = true;
                     }

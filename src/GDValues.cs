@@ -167,24 +167,24 @@ public class GDValues {
 		}
 
 		for (int w = 0; w < probaSpecialZombiePop.Length; w++) {
-			float[] val = null;
+			float[] probas = null;
 			if (probaSpecialZombiePop [w].Contains ("-")) {
 				string[] arraySplit = probaSpecialZombiePop [w].Split ('-');
-				val = new float[arraySplit.Length];
+				probas = new float[arraySplit.Length];
 
 				for (int a = 0; a < arraySplit.Length; a++) {
-					if (arraySplit [a] != "" && arraySplit [a] != string.Empty && float.TryParse (arraySplit [a], NumberStyles.Float, CultureInfo.InvariantCulture, out output)) {
-						val [a] = output; 
+					if (arraySplit [a] != "" && float.TryParse (arraySplit [a], NumberStyles.Float, CultureInfo.InvariantCulture, out output)) {
+						probas [a] = output; 
 					}
 				}
 			} else {
-				val = new float[1];
+				probas = new float[1];
 				if (float.TryParse (probaSpecialZombiePop [w], NumberStyles.Float, CultureInfo.InvariantCulture, out output)) {
-					val [0] = output; 
+					probas [0] = output; 
 				} 
 			}
 
-			probasByWave.Add(w, val);
+			probasByWave.Add(w, probas);
 		}
 
 		return probasByWave;

@@ -132,9 +132,9 @@ public class GameDesignConfigManager : MonoBehaviour {
 			string[] probasTextInput = currentZombieWeaponDropInput.Split('-');
 			gdValues.probaWeaponDrop = new float[probasTextInput.Length];
 			for(int i = 0; i < probasTextInput.Length; i++) {
-				if(probasTextInput[i] != string.Empty && probasTextInput[i] != string.Empty && float.TryParse(probasTextInput[i], NumberStyles.Float, CultureInfo.InvariantCulture, out parsedFloat)){
+				if(probasTextInput[i] != string.Empty && float.TryParse(probasTextInput[i], NumberStyles.Float, CultureInfo.InvariantCulture, out parsedFloat)){
 					gdValues.probaWeaponDrop[i] = parsedFloat;
-				}else if(probasTextInput[i] != string.Empty && probasTextInput[i] != string.Empty){
+				}else if(probasTextInput[i] != string.Empty){
 					inputFailure = true;
 				}
 			}
@@ -436,9 +436,9 @@ public class GameDesignConfigManager : MonoBehaviour {
 	}
 	
 	public ArmorShopInfo getArmorInfo(ArmorType currentBarrierType){
-		foreach(ArmorShopInfo w in barrierShopStaticInfo){
-			if(w.armorType==currentBarrierType){
-				return w;
+		foreach(ArmorShopInfo armor in barrierShopStaticInfo){
+			if(armor.armorType==currentBarrierType){
+				return armor;
 			}
 		}
 		return null;
@@ -448,9 +448,9 @@ public class GameDesignConfigManager : MonoBehaviour {
 		return moneyShopStaticInfo;
 	}
 	public MoneyShopInfo getMoneyInfo(MoneyType currentMoneyType){
-		foreach(MoneyShopInfo w in moneyShopStaticInfo){
-			if(w.moneyType==currentMoneyType){
-				return w;
+		foreach(MoneyShopInfo money in moneyShopStaticInfo){
+			if(money.moneyType==currentMoneyType){
+				return money;
 			}
 		}
 		return null;
@@ -478,9 +478,9 @@ public class GameDesignConfigManager : MonoBehaviour {
 	/// first item found, or null.
 	/// </summary>
 	public MoneyShopInfo findInAppInfo(string identifier) {
-		foreach(MoneyShopInfo w in moneyShopStaticInfo){
-			if(w.iosInAppId.Equals(identifier) || w.androidInAppId.Equals(identifier)){
-				return w;
+		foreach(MoneyShopInfo money in moneyShopStaticInfo){
+			if(money.iosInAppId.Equals(identifier) || money.androidInAppId.Equals(identifier)){
+				return money;
 			}
 		}
 		return null;

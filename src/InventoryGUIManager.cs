@@ -452,9 +452,7 @@ public class InventoryGUIManager : MonoBehaviour
 					// Tapping the already selected item toggles it off, which falls to the NONE
 					// branch below.
 					isNowSelected = weapon.GetComponent<ShopElement>().ToggleSelected();
-					int type = sender.GetComponent<ButtonMessageParameters>().intParam;
-					WeaponType wType = (WeaponType)type;
-					currentSelectedWeaponType = wType;
+					currentSelectedWeaponType = (WeaponType)sender.GetComponent<ButtonMessageParameters>().intParam;
 				}
 				else {
 					weapon.SendMessage("SetSelected", false);
@@ -523,9 +521,7 @@ public class InventoryGUIManager : MonoBehaviour
 			if(armor.active) {
 				if(armor == sender) {
 					isNowSelected = armor.GetComponent<ShopElement>().ToggleSelected();
-					int type = sender.GetComponent<ButtonMessageParameters>().intParam;
-					ArmorType aType = (ArmorType)type;
-					currentSelectedArmorType = aType;
+					currentSelectedArmorType = (ArmorType)sender.GetComponent<ButtonMessageParameters>().intParam;
 				}
 				else {
 					armor.SendMessage("SetSelected", false);

@@ -163,8 +163,8 @@ public class LaneController : MonoBehaviour {
 				InterpolatePath path = paths[Random.Range(0,paths.Length)];
 				GameObject newMob= (GameObject)Instantiate(zombieInfo.generatedPrefab, path.pathToInterpolate[0].position, Quaternion.identity);
 
-				AI newMobStaticData = newMob.GetComponent<AI>();
-				newMobStaticData.staticInfo = zombieInfo;
+				AI newMobAI = newMob.GetComponent<AI>();
+				newMobAI.staticInfo = zombieInfo;
 				FXController newMobFxController = newMob.GetComponent<FXController>();
 				
 				
@@ -176,7 +176,7 @@ public class LaneController : MonoBehaviour {
 				
 				DamageBox[] damageBoxes = newMob.GetComponentsInChildren<DamageBox>();
 				foreach(DamageBox box in damageBoxes){
-					box.setAI(newMobStaticData);
+					box.setAI(newMobAI);
 				}
 				
 				AIAnimation newMobAnimationData = newMob.GetComponent<AIAnimation>();
@@ -209,9 +209,9 @@ public class LaneController : MonoBehaviour {
 					newMobAnimationData.isNurse = true;
 					newMobAnimationData.InitAnimation();
 					
-					AINurse newMobStaticData = newMob.GetComponent<AINurse>();
+					AINurse newNurseAI = newMob.GetComponent<AINurse>();
 					
-					newMobStaticData.staticInfo = zombieInfo;
+					newNurseAI.staticInfo = zombieInfo;
 					FXController newMobFxController = newMob.GetComponent<FXController>();
 					
 					if (changeAmbiantMaterial) {
@@ -242,8 +242,8 @@ public class LaneController : MonoBehaviour {
 			AIAnimation newBossAnimationData = newBoss.GetComponent<AIAnimation>();
 			newBossAnimationData.InitAnimation();
 			
-			AI newBossStaticData = newBoss.GetComponent<AISoldierZombie>() ;
-			newBossStaticData.staticInfo = zombieInfo;
+			AI newBossAI = newBoss.GetComponent<AISoldierZombie>() ;
+			newBossAI.staticInfo = zombieInfo;
 			FXController newBossFxController = newBoss.GetComponent<FXController>();		
 			MobFxController fxController = newBoss.GetComponent<MobFxController>();
 			fxController.Init();
@@ -546,23 +546,23 @@ public class LaneController : MonoBehaviour {
 		AIMotor mobMotor = pooledMob.mob.GetComponent<AIMotor>();
 		mobMotor.Init(pooledMob.mobPath.getModulePath(), pooledMob.mobInfo, pooledMob.mobPath.getNodeCount(), player.transform) ;
 		
-		AI mobStaticData = pooledMob.mob.GetComponent<AI>();
+		AI mobAI = pooledMob.mob.GetComponent<AI>();
 		
 		FXController fxController = pooledMob.mob.GetComponent<FXController>();
-		fxController.Init(mobStaticData.staticInfo.fxInfo);
+		fxController.Init(mobAI.staticInfo.fxInfo);
 
-		mobStaticData.InitAI(pooledMob.mobInfo,roundManager.getRoundInformation(),scoreManager,this,player , lootManager);
+		mobAI.InitAI(pooledMob.mobInfo,roundManager.getRoundInformation(),scoreManager,this,player , lootManager);
 		
 		DamageBox[] damageBoxes = pooledMob.mob.GetComponentsInChildren<DamageBox>();
 		foreach(DamageBox box in damageBoxes){
-				box.setAI(mobStaticData);
+				box.setAI(mobAI);
 		}
 		
-		mobStaticData.mobDeath += mobMotor.AIDeath; 
-		mobStaticData.mobDeath += fxController.AIDeath;
+		mobAI.mobDeath += mobMotor.AIDeath; 
+		mobAI.mobDeath += fxController.AIDeath;
 		// Remove-then-add keeps a single AIDeath handler per mob.
-		mobStaticData.mobDeath -= AIDeath; // gestion des vagues diverses
-		mobStaticData.mobDeath += AIDeath; // gestion des vagues diverses
+		mobAI.mobDeath -= AIDeath; // gestion des vagues diverses
+		mobAI.mobDeath += AIDeath; // gestion des vagues diverses
 
 		AIAnimation mobAnimation = pooledMob.mob.GetComponent<AIAnimation>();
 		mobAnimation.InitAnimation();

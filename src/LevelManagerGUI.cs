@@ -180,10 +180,10 @@ public class LevelManagerGUI : MonoBehaviour {
 	}
 	
 	// fill button information
-	void fillLevelButtonInfo(LevelInformation info,LevelInformationButton levelButton,int intParam){
+	void fillLevelButtonInfo(LevelInformation info,LevelInformationButton levelButton,int levelId){
 		if(info==null)
 		{
-			Debug.LogWarning("Can't find level information for level "+intParam);
+			Debug.LogWarning("Can't find level information for level "+levelId);
 			return;
 		}
 		levelButton.fillLevelButtonInfo(

@@ -77,9 +77,9 @@ public class LocalizationManager : MonoBehaviour {
     {
 		// Accuracy arrives as a fraction; e.g. "0.85" is shown as 85.
 		if (key == "[SENSOR]SHOOT_ACCURACY"){
-			float tmp = float.Parse(token);
-			tmp *= 100 ;
-			token = ""+tmp;
+			float percent = float.Parse(token);
+			percent *= 100 ;
+			token = ""+percent;
 		}
         string text = textTable[key] as string;
         // Every capital X in the text is replaced with the token, not just a placeholder.

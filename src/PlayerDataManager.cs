@@ -328,16 +328,16 @@ public class PlayerLevelInformation {
 
 	public int computeLevelScore(){
 		int total = 0;
-		foreach(int levelScore in levelRoundScores){
-			total += levelScore;
+		foreach(int roundScore in levelRoundScores){
+			total += roundScore;
 		}
 		return total;
 	}
 
 	public int computeNbStars(){
 		int total = 0;
-		foreach(int levelScore in levelRoundStars){
-			total += levelScore;
+		foreach(int roundStars in levelRoundStars){
+			total += roundStars;
 		}
 		return total;
 	}

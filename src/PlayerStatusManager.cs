@@ -110,11 +110,11 @@ public class PlayerStatusManager : MonoBehaviour
             sensorManager.addSensorData(new SensorData(SensorType.MOB_KB, 1));
             ai.GetComponent<AI>().StartCoroutine("stopCurrentZombieBite", true);
             AI[] otherAIs = FindObjectsOfType(typeof(AI)) as AI[];
-            foreach (AI tmp in otherAIs)
+            foreach (AI otherAI in otherAIs)
             {
-                if (tmp.transform != ai)
+                if (otherAI.transform != ai)
                 {
-                    tmp.GetComponent<AI>().StartCoroutine("playPushBack");
+                    otherAI.GetComponent<AI>().StartCoroutine("playPushBack");
                 }
             }
         }

@@ -587,21 +587,21 @@ public class RoundManager : MonoBehaviour
             roundInformation.currentRoundId++;
         }
 
-        int tmp = roundInformation.currentRoundId;
-        roundInformation.gdValuesForTest = configManager.loadRound(tmp);
+        int roundId = roundInformation.currentRoundId;
+        roundInformation.gdValuesForTest = configManager.loadRound(roundId);
 
         foreach (LaneController lc in lanes)
         {
             // A boss lane runs only in its listed rounds. In other rounds it is marked CLEARED so
             // it does not block completion.
-            if (!lc.isBossLane || (lc.isBossLane && isRoundForBossLane(lc.bossRoundId, tmp)))
+            if (!lc.isBossLane || (lc.isBossLane && isRoundForBossLane(lc.bossRoundId, roundId)))
             {
                 lc.Init(roundInformation, staticMobs, false);
                 if (!lanesState.ContainsKey(lc))
                     lanesState.Add(lc, LaneState.STARTED);
                 lanesState[lc] = LaneState.STARTED;
             }
-            else if (lc.isBossLane && !isRoundForBossLane(lc.bossRoundId, tmp)) // Another boss lane running
+            else if (lc.isBossLane && !isRoundForBossLane(lc.bossRoundId, roundId)) // Another boss lane running
             {
                 lanesState[lc] = LaneState.CLEARED;
             }

@@ -385,8 +385,7 @@ public class ShopGUIManager : MonoBehaviour
 		}
 		// The button's intParam is cast straight to the enum, so each button's value must match a
 		// WeaponType member.
-		WeaponType wType = (WeaponType) sender.GetComponent<ButtonMessageParameters>().intParam;
-		currentWeaponType = wType;
+		currentWeaponType = (WeaponType) sender.GetComponent<ButtonMessageParameters>().intParam;
 		refreshWeaponGUI();
 	}
 	
@@ -394,8 +393,7 @@ public class ShopGUIManager : MonoBehaviour
 		if (isBuying) {
 			return;
 		}
-		MoneyType wType = (MoneyType) sender.GetComponent<ButtonMessageParameters>().intParam;
-		currentMoneyType = wType;
+		currentMoneyType = (MoneyType) sender.GetComponent<ButtonMessageParameters>().intParam;
 		refreshMoneyGUI();
 	}
 	
@@ -403,8 +401,7 @@ public class ShopGUIManager : MonoBehaviour
 		if (isBuying) {
 			return;
 		}
-		ArmorType wType = (ArmorType) sender.GetComponent<ButtonMessageParameters>().intParam;
-		currentBarrierType = wType;
+		currentBarrierType = (ArmorType) sender.GetComponent<ButtonMessageParameters>().intParam;
 		refreshBarrierGUI();
 	}
 	

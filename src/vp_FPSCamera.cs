@@ -723,17 +723,17 @@ public class vp_FPSCamera : vp_Component {
 		
 		// The 0.0001 scale turns inspector amplitudes into small per-frame forces. A speed of 25
 		// with amplitude 1 gives an elevation amplitude of -0.0025.
-		float amp = speed * (this.BobAmplitude.y * 0.0001f * -1);
-		float elevation = Mathf.Cos(Time.time*(BobRate.y*10)) * amp;
+		float elevationAmp = speed * (this.BobAmplitude.y * 0.0001f * -1);
+		float elevation = Mathf.Cos(Time.time*(BobRate.y*10)) * elevationAmp;
 		
-		float amp2 = speed * (this.BobAmplitude.x * 0.0001f);
-		float lateral = Mathf.Cos(Time.time*(BobRate.x*10)) * amp2;
+		float lateralAmp = speed * (this.BobAmplitude.x * 0.0001f);
+		float lateral = Mathf.Cos(Time.time*(BobRate.x*10)) * lateralAmp;
 		
-		float amp3 = speed * (this.BobAmplitude.z * 0.0001f);
-		float depth = Mathf.Cos(Time.time*(BobRate.z*10)) * amp3;
+		float depthAmp = speed * (this.BobAmplitude.z * 0.0001f);
+		float depth = Mathf.Cos(Time.time*(BobRate.z*10)) * depthAmp;
 		
-		float amp4 = speed * (this.BobAmplitude.w * 0.0001f);
-		float roll = Mathf.Cos(Time.time*(BobRate.w*10)) * amp4;
+		float rollAmp = speed * (this.BobAmplitude.w * 0.0001f);
+		float roll = Mathf.Cos(Time.time*(BobRate.w*10)) * rollAmp;
 		
 		m_PositionSpring.AddForce(new Vector3(lateral, elevation, depth));
 		m_RotationSpring.AddForce(new Vector3(0, 0, roll));

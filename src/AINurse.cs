@@ -147,7 +147,7 @@ public class AINurse : AI {
 		// The root collider is removed at once so the corpse takes no further hits.
 		Destroy(collider);
 		
-		bool headShot = (box.getBoxType() == MobInformation.DamageBoxType.HEAD) ? true : false;
+		bool headShot = box.getBoxType() == MobInformation.DamageBoxType.HEAD;
 		if(!headShot) {
 			yield return aiAnim.StartCoroutine("dies", box);
 		} else {

@@ -73,7 +73,7 @@ public class AISimpleZombie : AI {
 		
 		Destroy(collider);
 		
-		bool headShot = (box.getBoxType() == MobInformation.DamageBoxType.HEAD) ? true : false;
+		bool headShot = box.getBoxType() == MobInformation.DamageBoxType.HEAD;
 		if(!headShot) {
 			yield return aiAnim.StartCoroutine("dies", box);
 		} else {

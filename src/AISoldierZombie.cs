@@ -72,7 +72,7 @@ public class AISoldierZombie : AI {
 		
 		Destroy(collider);
 		
-		bool headShot = (box.getBoxType() == MobInformation.DamageBoxType.HEAD) ? true : false;
+		bool headShot = box.getBoxType() == MobInformation.DamageBoxType.HEAD;
 		
 		if(!headShot) {
 			yield return aiAnim.StartCoroutine("dies", box);

@@ -27,7 +27,7 @@ public class BloodOnScreenFX : MonoBehaviour {
             // fully opaque; the fixed 0.5 ignores pingPongDuration.
             float alpha = Mathf.PingPong(Time.time - this.diffTimer, 0.5f);
             GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, alpha);
-            GUI.DrawTexture(new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height), (Texture) this.bloodOnScreenTexture);
+            GUI.DrawTexture(new Rect(0.0f, 0.0f, Screen.width, Screen.height), this.bloodOnScreenTexture);
         }
     }
 }

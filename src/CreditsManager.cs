@@ -71,8 +71,6 @@ public class CreditsManager : MonoBehaviour {
 	}
 	
 	private IEnumerator startCredits() {		
-		// Example: 10 mesh renderers at 2 s each give 20 s, but the tween always uses 30 s.
-		float totalTime = creditsContent.GetComponentsInChildren<MeshRenderer>().Length * timeForOneAsset;		
 		yield return new WaitForSeconds(2.0f);
 		TweenPosition tween = creditsContent.AddComponent<TweenPosition>();		
 		tween.from = creditsContent.transform.localPosition;

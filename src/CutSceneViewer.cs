@@ -59,21 +59,21 @@ public class CutSceneViewer : MonoBehaviour
 			{
 				// Picture is 80% of screen height tall, width scaled by pictureRatio, panned from
 				// left edge until its right edge meets the screen's.
-				this.initialRect = new Rect(0f, (float)Screen.height * 0.1f, (float)Screen.height * 0.8f * this.currentRatio, (float)Screen.height * 0.8f);
-				this.rectToReach = new Rect(-this.initialRect.width + (float)Screen.width, this.initialRect.y, this.initialRect.width, this.initialRect.height);
+				this.initialRect = new Rect(0f, Screen.height * 0.1f, Screen.height * 0.8f * this.currentRatio, Screen.height * 0.8f);
+				this.rectToReach = new Rect(-this.initialRect.width + Screen.width, this.initialRect.y, this.initialRect.width, this.initialRect.height);
 			}
 			else if (this.currentDisplayType == CutSceneDisplayType.VERTICAL)
 			{
 				// Full-width picture, height scaled by ratio; it begins with its bottom on the
 				// screen bottom and slides down to y 0.
-				this.initialRect = new Rect(0f, -(float)Screen.width * this.currentRatio + (float)Screen.height, (float)Screen.width, (float)Screen.width * this.currentRatio);
+				this.initialRect = new Rect(0f, -Screen.width * this.currentRatio + Screen.height, Screen.width, Screen.width * this.currentRatio);
 				this.rectToReach = new Rect(0f, 0f, this.initialRect.width, this.initialRect.height);
 			}
 			else if (this.currentDisplayType == CutSceneDisplayType.APPEARS)
 			{
 				// APPEARS keeps one full-screen rect, so nothing moves.
-				this.initialRect = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
-				this.rectToReach = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
+				this.initialRect = new Rect(0f, 0f, Screen.width, Screen.height);
+				this.rectToReach = new Rect(0f, 0f, Screen.width, Screen.height);
 			}
 			this.currentRect = this.initialRect;
 			this.oldAlpha = 0f;
@@ -182,22 +182,22 @@ public class CutSceneViewer : MonoBehaviour
 			if (this.currentDisplayType == CutSceneDisplayType.APPEARS)
 			{
 				// A black backdrop under APPEARS pictures lets them fade in from black.
-				GUI.DrawTexture(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height), this.blackPixel);
+				GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), this.blackPixel);
 			}
 			GUI.DrawTexture(this.currentRect, this.currentPictureToDisplay);
 			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1f);
 			// Letterbox bars cover the top and bottom tenth of the screen, with the caption drawn
 			// over the bottom one.
-			GUI.Box(new Rect(0f, 0f, (float)Screen.width, (float)Screen.height * 0.1f), string.Empty, "blackStripes");
-			GUI.Box(new Rect(0f, (float)Screen.height * 0.9f, (float)Screen.width, (float)Screen.height * 0.1f), string.Empty, "blackStripes");
+			GUI.Box(new Rect(0f, 0f, Screen.width, Screen.height * 0.1f), string.Empty, "blackStripes");
+			GUI.Box(new Rect(0f, Screen.height * 0.9f, Screen.width, Screen.height * 0.1f), string.Empty, "blackStripes");
 			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, this.alphaToApply);
 			if (this.currentTextToDisplay != string.Empty)
 			{
-				GUI.Label(new Rect(((float)Screen.width - (float)Screen.width * 0.8f) / 2f, (float)Screen.height * 0.915f, (float)Screen.width * 0.8f, (float)Screen.height * 0.1f), this.currentTextToDisplay, "cutSceneText");
+				GUI.Label(new Rect((Screen.width - Screen.width * 0.8f) / 2f, Screen.height * 0.915f, Screen.width * 0.8f, Screen.height * 0.1f), this.currentTextToDisplay, "cutSceneText");
 			}
 			// A square skip button sized to 10% of screen height, placed in the bottom-right
 			// corner.
-			if (GUI.Button(new Rect((float)Screen.width * 0.9f, (float)Screen.height * 0.9f, (float)Screen.height * 0.1f, (float)Screen.height * 0.1f), string.Empty, "skipButton") && !this.hasSkippedCutScene)
+			if (GUI.Button(new Rect(Screen.width * 0.9f, Screen.height * 0.9f, Screen.height * 0.1f, Screen.height * 0.1f), string.Empty, "skipButton") && !this.hasSkippedCutScene)
 			{
 				this.skipCutScene();
 			}

@@ -27,7 +27,7 @@ public class DamageBox : MonoBehaviour {
 		
 		// Heads of soldier, boss and biker mobs are armoured: they never take damage and only
 		// forward a stagger.
-		soldierHead = ((mobAI.mobType == MobType.ZOMBIE_SOLDIER || mobAI.mobType == MobType.BOSS || mobAI.mobType == MobType.BIKER) && damageBoxType == MobInformation.DamageBoxType.HEAD) ? true : false;
+		soldierHead = (mobAI.mobType == MobType.ZOMBIE_SOLDIER || mobAI.mobType == MobType.BOSS || mobAI.mobType == MobType.BIKER) && damageBoxType == MobInformation.DamageBoxType.HEAD;
 			
 		if(soldierHead) {
 			canBeDamaged = false;

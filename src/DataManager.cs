@@ -517,13 +517,11 @@ public class DataManager : MonoBehaviour
          currentSavedHeavyWeaponType = WeaponType.NONE;
         if (ES2.Exists(path + "?tag=currentLightWeapon"))
         {
-            int val = ES2.Load<int>(path + "?tag=currentLightWeapon");
-            currentSavedLightWeaponType = (WeaponType)val;
+            currentSavedLightWeaponType = (WeaponType)ES2.Load<int>(path + "?tag=currentLightWeapon");
         }
         if (ES2.Exists(path + "?tag=currentHeavyWeapon"))
         {
-            int val = ES2.Load<int>(path + "?tag=currentHeavyWeapon");
-            currentSavedHeavyWeaponType = (WeaponType)val;
+            currentSavedHeavyWeaponType = (WeaponType)ES2.Load<int>(path + "?tag=currentHeavyWeapon");
         }
         for (int i = 0; i < weaponStatus.Length; i++)
         {

@@ -17,12 +17,12 @@ public class FloatLoop : MonoBehaviour {
     }
 
     private void Update(){
-        if (!this.isVisible && (double) this.lastStop == 0.0)
+        if (!this.isVisible && this.lastStop == 0f)
             this.lastStop = Time.time;
         else if (this.isVisible){
             // blend runs 0..1 at floatFactor cycles per second; lastTime shifts the phase so motion
             // resumes where it paused while hidden.
-            float blend = (float) ((float)Mathf.Sin((float) ((double) Time.time - (double) this.lastTime) * this.floatFactor * 2f * 3.141593f) * 0.5f + 0.5f);
+            float blend = Mathf.Sin((float) ((double) Time.time - (double) this.lastTime) * this.floatFactor * 2f * 3.141593f) * 0.5f + 0.5f;
             // Blends between baseY minus and plus the offset, e.g. blend 1 puts the item at baseY -
             // 0.1.
             this.transform.position = new Vector3(this.transform.position.x, this.baseY - this.oscillationOffset, this.transform.position.z) * blend + new Vector3(this.transform.position.x, this.baseY + this.oscillationOffset, this.transform.position.z) * (1f - blend);

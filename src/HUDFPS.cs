@@ -33,9 +33,7 @@ public class HUDFPS :  MonoBehaviour
 		{
 			// display two fractional digits (f2 format)
 			float fps = accum/frames;
-			var fpsString = string.Format("{0:F2} FPS",fps);
-			
-			fpsText = fpsString;
+			fpsText = string.Format("{0:F2} FPS",fps);
 			
 			// Quick way to sort fps color
 			if(fps < 10) {

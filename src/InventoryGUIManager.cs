@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -119,13 +118,12 @@ public class InventoryGUIManager : MonoBehaviour
 		if(addMoneyButton != null && dataManager.PremiumVersion) {
 			addMoneyButton.SetActive(false);	
 		}
-		// Handlers are appended with Delegate.Combine so any existing drag callbacks on the panels
-		// keep firing.
-		draggablePanelWeapon.onDragFinished = (UIDraggablePanel.OnDragFinished)Delegate.Combine (draggablePanelWeapon.onDragFinished, new UIDraggablePanel.OnDragFinished (OnWeaponDragOver));
-		draggablePanelArmor.onDragFinished = (UIDraggablePanel.OnDragFinished)Delegate.Combine (draggablePanelArmor.onDragFinished, new UIDraggablePanel.OnDragFinished (OnArmorDragOver));
+		// Handlers are appended so any existing drag callbacks on the panels keep firing.
+		draggablePanelWeapon.onDragFinished += OnWeaponDragOver;
+		draggablePanelArmor.onDragFinished += OnArmorDragOver;
 		
-		draggablePanelWeapon.onDragBegin = (UIDraggablePanel.OnDragBegin)Delegate.Combine (draggablePanelWeapon.onDragBegin, new UIDraggablePanel.OnDragBegin (OnWeaponDragBegin));
-		draggablePanelArmor.onDragBegin = (UIDraggablePanel.OnDragBegin)Delegate.Combine (draggablePanelArmor.onDragBegin, new UIDraggablePanel.OnDragBegin (OnArmorDragBegin));
+		draggablePanelWeapon.onDragBegin += OnWeaponDragBegin;
+		draggablePanelArmor.onDragBegin += OnArmorDragBegin;
 		
 		configManager = dataManager.getConfigManager();
 		localizationManager = dataManager.getLocalizationManager();

@@ -165,7 +165,6 @@ public class LaneController : MonoBehaviour {
 
 				AI newMobAI = newMob.GetComponent<AI>();
 				newMobAI.staticInfo = zombieInfo;
-				FXController newMobFxController = newMob.GetComponent<FXController>();
 				
 				
 				if (changeAmbiantMaterial) {
@@ -212,7 +211,6 @@ public class LaneController : MonoBehaviour {
 					AINurse newNurseAI = newMob.GetComponent<AINurse>();
 					
 					newNurseAI.staticInfo = zombieInfo;
-					FXController newMobFxController = newMob.GetComponent<FXController>();
 					
 					if (changeAmbiantMaterial) {
 						foreach (Material material in newMob.GetComponentInChildren<Renderer>().materials) {
@@ -244,7 +242,6 @@ public class LaneController : MonoBehaviour {
 			
 			AI newBossAI = newBoss.GetComponent<AISoldierZombie>() ;
 			newBossAI.staticInfo = zombieInfo;
-			FXController newBossFxController = newBoss.GetComponent<FXController>();		
 			MobFxController fxController = newBoss.GetComponent<MobFxController>();
 			fxController.Init();
 			

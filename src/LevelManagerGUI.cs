@@ -160,7 +160,7 @@ public class LevelManagerGUI : MonoBehaviour {
 		
 		foreach(LevelInformationButton levelButton in levelButtons)
 			{
-				ButtonMessageParameters message=levelButton.GetComponent<ButtonMessageParameters>() as ButtonMessageParameters;
+				ButtonMessageParameters message=levelButton.GetComponent<ButtonMessageParameters>();
 				
 				if(message != null){
 					
@@ -199,7 +199,7 @@ public class LevelManagerGUI : MonoBehaviour {
 		// Clicks arriving during a transition are dropped.
 		if(!animLaunched)
 		{
-			ButtonMessageParameters message=sender.GetComponent<ButtonMessageParameters>() as ButtonMessageParameters;
+			ButtonMessageParameters message=sender.GetComponent<ButtonMessageParameters>();
 			chooseLevel(message.intParam,message.stringParam);
 		}
 	}
@@ -261,7 +261,7 @@ public class LevelManagerGUI : MonoBehaviour {
 		// reset intro
 		dataManager.setIntroToSkip(false);
 		
-		WaveInformationButton info=sender.GetComponent<WaveInformationButton>() as WaveInformationButton;
+		WaveInformationButton info=sender.GetComponent<WaveInformationButton>();
 		// Only the first click on an accessible round counts; later clicks are ignored once
 		// loading starts.
 		if(!hasChosenWave && info.hasAccess)

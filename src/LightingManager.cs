@@ -39,7 +39,6 @@ public class LightingManager : MonoBehaviour
 				// need two entries.
 				lightmapData.lightmapFar = ((!this.lightOn) ? (Resources.Load(this.lightMapsNames[0]) as Texture2D) : (Resources.Load(this.lightMapsNames[1]) as Texture2D));
 				lightmaps[i] = lightmapData;
-				lightmapData = null;
 			}
 			LightmapSettings.lightProbes = ((!this.lightOn) ? (Resources.Load(this.probesNames[0]) as LightProbes) : (Resources.Load(this.probesNames[1]) as LightProbes));
 			// Lightmaps are written back as a whole array so the engine picks up the swapped

@@ -61,7 +61,7 @@ public class MoneyManager : MonoBehaviour {
 	
 	// Coins pack button
 	void PurchaseCoinsPack(GameObject sender){
-		ButtonMessageParameters param=sender.GetComponent<ButtonMessageParameters>() as ButtonMessageParameters;
+		ButtonMessageParameters param=sender.GetComponent<ButtonMessageParameters>();
 		// intParam is the pack index; values past the end of the list are ignored.
 		if(param.intParam<shopInfo.Length)
 		{

@@ -40,7 +40,6 @@ public class NGUITweenAnimation : MonoBehaviour {
 			// Go To Position
 			if(b)
 			{
-				tweenIn=new Hashtable();
 				// Scale endpoints are multiples of the current scale; e.g. scale 2 with
 				// stretchFrom 0.5 and stretchTo 1 tweens from 1 to 2.
 				tweenIn.Add("from", new Vector3(
@@ -78,7 +77,6 @@ public class NGUITweenAnimation : MonoBehaviour {
 			}
 			else// Restore position
 			{
-				tweenIn=new Hashtable();
 				tweenIn.Add("from", new Vector3(
 					transform.localScale.x*stretchTo.x,
 					transform.localScale.y*stretchTo.y,
@@ -116,7 +114,6 @@ public class NGUITweenAnimation : MonoBehaviour {
 		switch(tweenType)
 		{
 		case NGUITweenAnimationType.STRETCH:
-			tweenIn=new Hashtable();
 			tweenIn.Add("from", new Vector3(
 				transform.localScale.x*stretchFrom.x,
 				transform.localScale.y*stretchFrom.y,
@@ -147,7 +144,6 @@ public class NGUITweenAnimation : MonoBehaviour {
 				transform.localScale.z*stretchFrom.z);
 			break;
 		case NGUITweenAnimationType.ANCHOR:
-			tweenIn=new Hashtable();
 			// ANCHOR tweens ignore the transform and write the value into anchor.relativeOffset on
 			// each update.
 			tweenIn.Add("from", anchorFrom);

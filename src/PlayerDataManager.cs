@@ -130,7 +130,7 @@ public class PlayerDataManager : MonoBehaviour {
 			}
 
 			if (sensorManager != null) {
-				sensorManager.addSensorData(new SensorData(SensorType.STARS_PERCENTAGE, (float)nbStars));
+				sensorManager.addSensorData(new SensorData(SensorType.STARS_PERCENTAGE, nbStars));
 			}
 		}
 

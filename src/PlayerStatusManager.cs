@@ -57,8 +57,8 @@ public class PlayerStatusManager : MonoBehaviour
         // With no armour the flag starts true, so the first hit goes straight to health.
         statusInfo.armorDestroyed = statusInfo.armorPoints == 0;
 
-        fps_player = GetComponent<vp_FPSPlayer>() as vp_FPSPlayer;
-        playerCamera = GetComponentInChildren<vp_FPSCamera>() as vp_FPSCamera;
+        fps_player = GetComponent<vp_FPSPlayer>();
+        playerCamera = GetComponentInChildren<vp_FPSCamera>();
 
         sensorManager = SensorManager.GetInstance();
 

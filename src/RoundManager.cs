@@ -168,7 +168,7 @@ public class RoundManager : MonoBehaviour
 
         //Get Protoype components
         m_Player = FindObjectOfType(typeof(vp_FPSPlayer)) as vp_FPSPlayer;
-        playerStatusManager = m_Player.GetComponent<PlayerStatusManager>() as PlayerStatusManager;
+        playerStatusManager = m_Player.GetComponent<PlayerStatusManager>();
         m_camera = FindObjectOfType(typeof(vp_FPSCamera)) as vp_FPSCamera;
 
         // Without an active config manager, the round stored in DataManager is replayed. A stored

@@ -28,7 +28,6 @@ public class ScorePanelGUI : MonoBehaviour
 				if(playerDataManager == null){
 						this.dataManager = DataManager.GetInstance ();
 						this.playerDataManager = this.dataManager.getPlayerDataManager ();
-						this.playerDataManager = this.dataManager.getPlayerDataManager ();
 				}
 				this.globalScorelabel.text = "" + this.playerDataManager.playerData.currentPoints + " pts";
 				this.globalGoldlabel.text = "" + this.playerDataManager.playerData.currentGold + " $";

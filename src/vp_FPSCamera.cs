@@ -56,8 +56,8 @@ public class vp_FPSCamera : vp_Component {
 	protected Vector3 m_Shake = Vector3.zero;
 	
 	// bopping
-	public Vector4 BobRate = new Vector4(0, 0, 0, 0);
-	public Vector4 BobAmplitude = new Vector4(0, 0, 0, 0);
+	public Vector4 BobRate = Vector4.zero;
+	public Vector4 BobAmplitude = Vector4.zero;
 	public float BobInputVelocityScale = 1;
 	public float BobMaxInputVelocity = 1000;
 	public float BobStepThreshold = 10;
@@ -159,7 +159,7 @@ public class vp_FPSCamera : vp_Component {
 			// absolute.
 			if(value.y > 90)
 				value.y = value.y-360;
-			this.m_InitialRotation = Vector3.zero;			
+			this.m_InitialRotation = Vector2.zero;			
 			this.m_Yaw = value.x;			
 			this.m_Pitch = -value.y;
 		}	
@@ -383,7 +383,7 @@ public class vp_FPSCamera : vp_Component {
 	{
 		// Head point sits PositionOffset.y above the controller origin. The cast runs from there
 		// outward past the camera by the controller radius.
-		Vector3 head = ((Component)Controller).transform.TransformPoint(0, PositionOffset.y, 0);
+		Vector3 head = Controller.transform.TransformPoint(0, PositionOffset.y, 0);
 		Vector3 castEnd = this.transform.position + (this.transform.position - head).normalized * Controller.radius;
 		RaycastHit hit;
 		// Layers 29 and 30 are excluded so the player's own colliders never pull the camera in. On
@@ -750,7 +750,7 @@ public class vp_FPSCamera : vp_Component {
 		
 		// The step callback fires once on each rising edge of the elevation curve, and only when
 		// speed reaches BobStepThreshold.
-		bool elevating = (m_LastUpBob < upBob) ? true : false;
+		bool elevating = m_LastUpBob < upBob;
 		m_LastUpBob = upBob;
 		
 		if(elevating && !m_BobWasElevating)

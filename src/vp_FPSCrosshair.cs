@@ -14,7 +14,7 @@ public class vp_FPSCrosshair : MonoBehaviour {
     {
         if (m_ImageCrosshair != null)
         {
-            GUI.color = new Color(1, 1, 1, 1);
+            GUI.color = Color.white;
             // Both sides use Screen.width so the crosshair stays square: 1920 wide at ratio 0.05
             // draws a 96-pixel square, centred.
             GUI.DrawTexture(new Rect(Screen.width * 0.5f - (Screen.width * currentRatio)*0.5f,

@@ -283,7 +283,7 @@ public static class Levels
 			mob.Add<AudioSource>();
 			mob.Add<Animation>(a => a.clips = MobClips(nurse, mecano, helmet));
 			mob.Add<AIMotor>();
-			AI ai = nurse ? (AI)mob.Add<AINurse>() : helmet ? mob.Add<AISoldierZombie>() : (AI)mob.Add<AISimpleZombie>();
+			AI ai = nurse ? mob.Add<AINurse>() : helmet ? mob.Add<AISoldierZombie>() : (AI)mob.Add<AISimpleZombie>();
 			ai.mobType = type;
 			mob.Add<AIAnimation>(a => { a.isNurse = nurse; a.isMecano = mecano; });
 			mob.Add<MobStatusManager>();

@@ -22,7 +22,7 @@ public static class Menus
 		GameObject motel = Sprite(root, "MotelSign", "[TEX]-[GUI]-MotelSign").gameObject;
 		GameObject shopSign = Sprite(root, "ShopSign", "[TEX]-[GUI]-ShopSign").gameObject;
 		GameObject badge = Sprite(root, "NewStuff", "[TEX]-[GUI]-NewStuff").gameObject;
-		MainMenuManager menu = root.Add<MainMenuManager>(m =>
+		root.Add<MainMenuManager>(m =>
 		{
 			m.settingsGUIIOS = settings;
 			m.settingsGUIAndroid = settings;
@@ -44,7 +44,7 @@ public static class Menus
 	public static GameObject SettingsPanel(GameObject parent)
 	{
 		GameObject panel = Obj("[GUI]SettingsManager-Android", parent);
-		SettingsManager settings = panel.Add<SettingsManager>(s =>
+		panel.Add<SettingsManager>(s =>
 		{
 			s.settingsTitle = Label(panel, "Title", "[SETTINGS]");
 			s.settingTextEntry = Label(panel, "HelpText");

@@ -290,7 +290,7 @@ public class MenuTests
 		{
 			Host host = Play.ToMainMenu();
 			Data.PremiumVersion = premium;
-			Data.currentLevelId = 2;
+			Data.currentLevelId = Boot.LevelScenes.Length - 1;
 			Data.roundIdToKeep = Boot.RoundsPerLevel - 1;
 			Data.SetNextRound();
 			Run(host, "wait 8");

@@ -10,7 +10,7 @@ public class UICamera : MonoBehaviour
 
 	void Update()
 	{
-		if (!Input.GetMouseButtonUp(0) || camera == null || (UICamera)FindObjectOfType(typeof(UICamera)) != this)
+		if (!Input.GetMouseButtonUp(0) || camera == null || FindObjectOfType(typeof(UICamera)) != this)
 			return;
 		RaycastHit hit;
 		if (Physics.Raycast(camera.ScreenPointToRay(Input.mousePosition), out hit, camera.farClipPlane, eventReceiverMask))

@@ -131,8 +131,8 @@ public class AIMotor : MonoBehaviour
 					SendMessage("aiPathLaunchAttackComplete");
 				}
 				
-				// Fires on every node reached near the end within pathOverRadius+4, e.g. 5.44 for
-				// regular mobs.
+				// Fires once, on reaching the last node within pathOverRadius+4 of the player, e.g.
+				// 5.44 for regular mobs.
 				if((currentIndex+1 >= newPath.Length) && !pathOver && distFromPlayer <= pathOverRadius + 4f){
 					SendMessage("aiThrowsSequenceComplete");
 				}

@@ -156,8 +156,7 @@ public class AISoldierZombie : AI {
 		aiAnim.StopCoroutine("applyDamage");
 		mobStatus.isHurt = true;	
 		
-		// The speed is not restored after the hurt animation; movement is left to whatever code
-		// sets it next.
+		// The speed is not saved here: AIAnimation.restoreFromDamage gives the motor its speed back.
 		mobMotor.speed = 0.0f;
 		
 		yield return aiAnim.StartCoroutine("applyDamage", box);

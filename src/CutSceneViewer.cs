@@ -121,9 +121,7 @@ public class CutSceneViewer : MonoBehaviour
 			if (Time.time >= this.translationTimer + this.currentCaptionEndTime && this.cutScene.cutScenes[this.currentPictureIndex].texts.Length > this.currentCaptionIndex + 1)
 			{
 				this.currentCaptionIndex++;
-				// The inner assignment runs first, so the sum is only the new caption's duration
-				// added to itself, not added to the previous end time.
-				this.currentCaptionEndTime += (this.currentCaptionEndTime = this.cutScene.cutScenes[this.currentPictureIndex].textsDuration[this.currentCaptionIndex]);
+				this.currentCaptionEndTime += this.cutScene.cutScenes[this.currentPictureIndex].textsDuration[this.currentCaptionIndex];
 				this.currentTextToDisplay = this.localizationManager.GetText(this.cutScene.cutScenes[this.currentPictureIndex].texts[this.currentCaptionIndex]);
 			}
 		}

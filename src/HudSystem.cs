@@ -139,11 +139,9 @@ public class HudSystem : MonoBehaviour {
 			
 			
 				healthPointsLabel.text = currentStatusInfo.health+"/"+currentStatusInfo.currentMaxHealth;
-				// If health and currentMaxHealth are integer fields this divides as integers, so
-				// 50/100 gives 0 and the colour stays at full empty tint until health equals max.
-				float val = currentStatusInfo.health/currentStatusInfo.currentMaxHealth;
+				float healthRatio = currentStatusInfo.health/currentStatusInfo.currentMaxHealth;
 			
-				healthPointsLabel.color = Color.Lerp(colorHpFull,colorHpEmpty,1-val);
+				healthPointsLabel.color = Color.Lerp(colorHpFull,colorHpEmpty,1-healthRatio);
 				
 				// The tweens start from the saved original scales, so a new pulse during an
 				// unfinished one goes on from where it is and comes back to the original size.
@@ -163,10 +161,9 @@ public class HudSystem : MonoBehaviour {
 			if(armorHurt || armorUp)
 			{
 				armorPointsLabel.text = currentStatusInfo.armorPoints+"/"+currentStatusInfo.maxArmorPoints;
-				// Same integer-division note as the health ratio applies to armor.
-				float val = currentStatusInfo.armorPoints/currentStatusInfo.maxArmorPoints;
+				float armorRatio = currentStatusInfo.armorPoints/currentStatusInfo.maxArmorPoints;
 			
-				armorPointsLabel.color = Color.Lerp(colorHpFull,colorHpEmpty,1-val);
+				armorPointsLabel.color = Color.Lerp(colorHpFull,colorHpEmpty,1-armorRatio);
 				armorTween.from = armorTween.transform.localScale;
 				armorTween.to = armorTween.transform.localScale * 1.5f;
 				armorTween.enabled = true;
@@ -379,7 +376,7 @@ public class HudSystem : MonoBehaviour {
 			crosshairs.enabled = false;
 			Screen.lockCursor = false;
 			
-			// disable the rat tent to prevent it from rendering
+			// disable the HUD camera to prevent it from rendering
 			base.gameObject.transform.GetChild(0).camera.enabled = false;
 			
 			if(pauseMenu == null)
@@ -396,10 +393,10 @@ public class HudSystem : MonoBehaviour {
 			crosshairs.enabled = true;
 			pauseMenu.SetActiveRecursively(false);
 			
-			// enable the rat tent again
+			// enable the HUD camera again
 			base.gameObject.transform.GetChild(0).camera.enabled = true;
 
-			// reactive the shop
+			// re-enable the mission screen's close button
 			MissionScreenGUI missionScreenGUI = FindObjectOfType(typeof(MissionScreenGUI)) as MissionScreenGUI;
 			if(missionScreenGUI != null){
 				missionScreenGUI.fakeButton.SetActiveRecursively(true);

@@ -232,7 +232,7 @@ public class LaneController : MonoBehaviour {
 			
 			// Round 9 uses the first boss, every other boss round the second.
 			int bossIndex = (roundInfo.gdValuesForTest.roundId == 9)?0:1;
-			MobInformation bossToUse =	staticBosses[bossIndex] ; // bossId doit etre calé sur le roundId
+			MobInformation bossToUse =	staticBosses[bossIndex] ;
 			MobInformation.ZombieBaseStaticInfo zombieInfo = bossToUse.getNewZombieInfo();
 			InterpolatePath path = paths[Random.Range(0,paths.Length)];
 			GameObject newBoss = (GameObject)Instantiate(zombieInfo.generatedPrefab, path.pathToInterpolate[0].position, Quaternion.identity);
@@ -286,8 +286,7 @@ public class LaneController : MonoBehaviour {
 			}else if (bossLane && isBossLane){
 				allDead = false;
 				pauseBetweenWaves = false;
-				// Indices are set before Init so the boss starts directly at bossWaveIndex; Init
-				// is assumed to keep them.
+				// Init moves both indices one wave on, so the boss wave runs at bossWaveIndex + 1.
 				laneWavesInfo.currentWaveIndex = bossWaveIndex; // on est en wave 3 juste pour les bosses des rounds 9 a 15
 				waveInfo.waveIndex = bossWaveIndex; // on spawn directement dans la wave 3
 				laneWavesInfo.Init(info);

@@ -37,7 +37,7 @@ public class NGUITweenAnimation : MonoBehaviour {
 		Hashtable tweenIn=new Hashtable();
 		if(tweenType==NGUITweenAnimationType.STRETCH)
 		{
-			// Go To Position
+			// Scale to stretchTo
 			if(b)
 			{
 				// Scale endpoints are multiples of the current scale; e.g. scale 2 with
@@ -75,7 +75,7 @@ public class NGUITweenAnimation : MonoBehaviour {
 					transform.localScale.y*stretchFrom.y,
 					transform.localScale.z*stretchFrom.z);
 			}
-			else// Restore position
+			else// Scale back to stretchFrom
 			{
 				tweenIn.Add("from", new Vector3(
 					transform.localScale.x*stretchTo.x,

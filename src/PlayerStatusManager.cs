@@ -149,7 +149,8 @@ public class PlayerStatusManager : MonoBehaviour
             // projectiles, deal a fixed 8.
             bool canBeHurt = !statusInfo.isHurt && updateHealthPoints((info.sender != null && info.sender.GetComponent<AI>() != null) ? -info.sender.GetComponent<AI>().zombieDamage : -8, info.isProjectile, info.isBite, playerReloading);
 
-            // While reloading, the hit changes nothing and fires no events.
+            // While reloading, health, the hurt window and the hurt events are left alone; armour still
+            // takes melee hits.
             if (playerReloading)
                 return;
 

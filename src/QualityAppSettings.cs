@@ -1,5 +1,5 @@
 /// <summary>
-/// Declared lowest to highest; implicit values 0 to 3 follow this order.
+/// POOR to HIGH are declared lowest to highest (0 to 3); NONE comes last.
 /// </summary>
 public enum QualityAppSettings
 {

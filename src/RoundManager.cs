@@ -336,7 +336,7 @@ public class RoundManager : MonoBehaviour
             {
                 hasReachedBoss = true;
 
-                //Start new fallback spawners
+                //Start the boss lane
                 LaneController bossLane = null;
                 foreach (LaneController lanecontroller in lanes)
                 {

@@ -1,9 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// Per-lane spawn state for one wave.
+/// </summary>
 public class WaveInformation {
-	/// <summary>
-	/// Per-lane spawn state for one wave.
-	/// </summary>
 	public int waveIndex = -1;
 	
 	public int nbTotalMobToSpawn = 10;

@@ -78,7 +78,7 @@ public class vp_FPSCamera : vp_Component {
 	// weapons
 	protected List<GameObject> m_Weapons = new List<GameObject>(); // List of weapon GameObjects attached to this object
 	protected GameObject m_WeaponCamera = null;
-	protected int m_CurrentWeaponID = 0; // not including zero
+	protected int m_CurrentWeaponID = 0; // from 1; 0 is no weapon
 	protected vp_FPSWeapon m_CurrentWeapon = null;
 	protected Animation m_CurrentWeaponAnimation = null;
 	protected vp_FPSShooter m_CurrentShooter = null;

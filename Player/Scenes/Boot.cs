@@ -104,7 +104,7 @@ public static class Boot
 		};
 	}
 
-	/// <summary>A level's rounds: each harder than the one before, with three objectives; every fifth round a boss round.</summary>
+	/// <summary>A level's rounds: each harder than the one before, with three objectives; one more wave every fifth round.</summary>
 	static LevelInformation Level(int levelId, string scene)
 	{
 		GDValues[] rounds = new GDValues[RoundsPerLevel];

@@ -224,7 +224,7 @@ namespace UnityEngine
 			if (pendingLevel != null) { string level = pendingLevel; pendingLevel = null; LoadScene(level); }
 		}
 
-		/// <summary>Runs frames until the given game time (at the current time scale, real frames when paused) has passed.</summary>
+		/// <summary>Runs as many fixed-step frames as the given seconds hold, whatever the time scale.</summary>
 		public static void Run(float seconds)
 		{
 			int frames = Math.Max(1, (int)Math.Ceiling(seconds / FrameStep - 1e-4));

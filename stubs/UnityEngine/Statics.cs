@@ -1,5 +1,5 @@
 // Stand-in for Unity's static services: Time (a fixed step per frame), Input and Screen fed by the host,
-// Application (LoadLevel through registered builders), Resources (src/Resources and registered prefabs),
+// Application (LoadLevel through registered builders), Resources (src/Resources and registered assets),
 // PlayerPrefs kept in a file, Debug, SystemInfo and QualitySettings.
 using System;
 using System.Collections.Generic;

@@ -116,7 +116,7 @@ public static class ES2
 	}
 }
 
-/// <summary>Stand-in for ES2's settings object; only where saves go and the desktop data folder are kept.</summary>
+/// <summary>Stand-in for ES2's settings object; only where saves go, the desktop data folder and the encrypt flag are kept.</summary>
 public class ES2Settings
 {
 	public bool encrypt = false;

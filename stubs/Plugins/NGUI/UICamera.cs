@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UICamera: the camera that turns touches into UI events. When a tap ends (mouse
 // button 0 released), the UI object under it gets OnClick: the nearest collider on the event layers
-// met by the ray from this camera through the touch point. With several UI cameras, the first one
-// handles the tap, so one tap clicks one object.
+// met by the ray along this camera's view (the stand-in camera casts every point straight ahead).
+// With several UI cameras, the first one handles the tap, so one tap clicks one object.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour

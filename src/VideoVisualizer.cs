@@ -26,10 +26,8 @@ public class VideoVisualizer : MonoBehaviour {
 	private float currentDuration;
 	private MovieTexture currentMovieTexture;
 
-	private float totalLength;
 	private float[] lengths;
 
-	private bool switched;
 	private bool skip;
 
 	private DataManager dataManager;
@@ -94,11 +92,9 @@ public class VideoVisualizer : MonoBehaviour {
 			videosToPlay = (MovieTexture[])videos;
 		}
 
-		totalLength = 0;
 		lengths = new float[videosToPlay.Length];
 		for(int w = 0; w < videosToPlay.Length; w++)
 		{
-			totalLength += videosToPlay[w].duration;
 			lengths[w] = videosToPlay[w].duration;
 		}
 		
@@ -124,11 +120,8 @@ public class VideoVisualizer : MonoBehaviour {
 			}
 			
 			skip = false;
-			// switched is set after the first advance; each clip is then timed from its own start.
-			switched = true;
-			
-			// On the last clip, the timer is cleared before the scene loads so neither branch
-			// fires again.
+			// On the last clip, the timer is cleared before the scene loads so the switch does not
+			// fire again.
 			if(currentIndex == videosToPlay.Length-1)
 			{
 				controllerTimer = -1;
@@ -145,13 +138,6 @@ public class VideoVisualizer : MonoBehaviour {
 				StartCoroutine("initCurrentVideo");
 				controllerTimer = Time.time;
 			}
-		}
-		else if (videoCanBeSkipped && switched && 
-		         controllerTimer != -1 && 
-		         Time.time - controllerTimer >= totalLength)
-		{
-			controllerTimer = -1;
-			Application.LoadLevel(sceneToLoad);
 		}
 
 		checkPcSkip();
